@@ -1,0 +1,9 @@
+namespace ObsaDex.SelnozoStudio.EditorDataTypes
+{
+    public enum MarkerDisplay
+    {
+        TextOnly,
+        TextWithThumbnail,
+        ThumbnailOnly
+    }
+}

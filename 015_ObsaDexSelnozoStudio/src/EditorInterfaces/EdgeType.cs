@@ -1,0 +1,8 @@
+namespace ObsaDex.SelnozoStudio.EditorInterfaces
+{
+    public enum EdgeType
+    {
+        Start,
+        End
+    };
+}
