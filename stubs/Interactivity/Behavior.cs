@@ -1,0 +1,38 @@
+// Stand-in for System.Windows.Interactivity's Behavior and Behavior<T> (the library is not served).
+using System.Windows;
+
+namespace System.Windows.Interactivity
+{
+    public abstract class Behavior : DependencyObject
+    {
+        public DependencyObject AssociatedObject { get; private set; }
+
+        public void Attach(DependencyObject dependencyObject)
+        {
+            AssociatedObject = dependencyObject;
+            OnAttached();
+        }
+
+        public void Detach()
+        {
+            OnDetaching();
+            AssociatedObject = null;
+        }
+
+        protected virtual void OnAttached()
+        {
+        }
+
+        protected virtual void OnDetaching()
+        {
+        }
+    }
+
+    public abstract class Behavior<T> : Behavior where T : DependencyObject
+    {
+        public new T AssociatedObject
+        {
+            get { return (T)base.AssociatedObject; }
+        }
+    }
+}
