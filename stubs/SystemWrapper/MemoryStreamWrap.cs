@@ -1,13 +1,13 @@
-// Stand-in for SystemWrapper's MemoryStreamWrap (the library is not served): wraps a MemoryStream.
+// Stand-in for SystemWrapper's MemoryStreamWrap (the library is not served): wraps the stream it is given.
 using System.IO;
 
 namespace SystemWrapper.IO
 {
     public class MemoryStreamWrap : IStreamWrap
     {
-        private readonly MemoryStream _stream;
+        private readonly Stream _stream;
 
-        public MemoryStreamWrap(MemoryStream stream)
+        public MemoryStreamWrap(Stream stream)
         {
             _stream = stream;
         }

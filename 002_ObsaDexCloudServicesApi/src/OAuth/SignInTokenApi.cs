@@ -1,5 +1,6 @@
 using System.Net;
 using RestSharp;
+using RestSharp.Authenticators;
 using ObsaDex.CloudServices.Api.Apis.Errors;
 
 namespace ObsaDex.CloudServices.Api.OAuth

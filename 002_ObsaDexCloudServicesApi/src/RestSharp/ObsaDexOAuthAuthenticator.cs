@@ -1,5 +1,6 @@
 using System.Linq;
 using RestSharp;
+using RestSharp.Authenticators;
 using ObsaDex.CloudServices.Api.OAuth;
 
 namespace ObsaDex.CloudServices.Api.RestSharp

@@ -12,7 +12,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
     public class AccountApi : BaseApi, IAccountApi
     {
         public AccountApi(IOauth2AccessTokenProvider accessTokenProvider, ApiConfig config)
-            : base(accessTokenProvider, config, "api/v1", supportsJson: true)
+            : base(accessTokenProvider, config, "api/v1", needsAuth: true)
         {
         }
 

@@ -13,7 +13,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
         private const string _mediaApiEndpoint = "media/{0}";
 
         public MediaApi(IOauth2AccessTokenProvider tokenProvider, ApiConfig config)
-            : base(tokenProvider, config, "api/v1", supportsJson: true)
+            : base(tokenProvider, config, "api/v1", needsAuth: true)
         {
         }
 

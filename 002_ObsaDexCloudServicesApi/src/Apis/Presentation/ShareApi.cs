@@ -15,7 +15,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
     public class ShareApi : BaseApi, IShareApi
     {
         public ShareApi(IOauth2AccessTokenProvider tokenProvider, ApiConfig config)
-            : base(tokenProvider, config, "api/v1", supportsJson: true)
+            : base(tokenProvider, config, "api/v1", needsAuth: true)
         {
         }
 

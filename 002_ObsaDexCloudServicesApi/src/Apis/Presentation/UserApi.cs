@@ -11,7 +11,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
     public class UserApi : BaseApi, IUserApi
     {
         public UserApi(IOauth2AccessTokenProvider accessTokenProvider, ApiConfig config)
-            : base(accessTokenProvider, config, "api/v1", supportsJson: true)
+            : base(accessTokenProvider, config, "api/v1", needsAuth: true)
         {
         }
 

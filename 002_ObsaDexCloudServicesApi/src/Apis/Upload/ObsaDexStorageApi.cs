@@ -131,7 +131,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
             };
             // The form field name "chunkData" must match what the server expects for a single
             // chunk.
-            request.AddFile("chunkData", writeAction, "chunkData");
+            request.AddFile("chunkData", writeAction, "chunkData", sizeInBytes);
 
             var response = _restClient.Execute(request);
 
@@ -170,7 +170,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
                                       var buffer = new byte[sizeInBytes];
                                       chunkCopy.Value.Read(buffer, 0, sizeInBytes);
                                       writeStream.Write(buffer, 0, sizeInBytes);
-                                  }, name);
+                                  }, name, chunk.Key.SizeInBytes);
             }
 
             var response = _restClient.Execute(request);

@@ -1,4 +1,3 @@
-using ObsaDex.CloudServices.Common;
 
 namespace ObsaDex.CloudServices.Api.Clients.Presentation
 {
