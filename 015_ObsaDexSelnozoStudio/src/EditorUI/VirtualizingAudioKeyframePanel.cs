@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using ObsaDex.SelnozoStudio.Editor.ViewModel;
-using ObsaDex.SelnozoStudio.Editor.ViewModel.NuevoViewModel;
 using ObsaDex.SelnozoStudio.ExtensionMethods;
 
 namespace ObsaDex.SelnozoStudio.EditorUI

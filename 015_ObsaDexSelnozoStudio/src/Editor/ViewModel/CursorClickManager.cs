@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ObsaDex.SelnozoStudio.EditorDataTypes;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
-using ObsaDex.Hyde.Common;
 
 namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ObsaDex.SelnozoStudio.EditorDataTypes;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
-using ObsaDex.Utility;
 
 
 namespace ObsaDex.SelnozoStudio.Editor.ViewModel

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using ObsaDex.SelnozoStudio.EditorDataTypes;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
-using ObsaDex.SelnozoStudio.EditorViewModel;
 
 namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 {

@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using ObsaDex.SelnozoStudio.Common.WPFElements;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
 using ObsaDex.SelnozoStudio.EditorDataTypes;
 using WPFElementsRes;

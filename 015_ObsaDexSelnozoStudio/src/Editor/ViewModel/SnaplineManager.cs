@@ -7,7 +7,6 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
     using System.Windows;
     using EditorDataTypes;
     using EditorInterfaces;
-    using Editor.Annotations;
     using System.Windows.Media;
 
     /// <summary>

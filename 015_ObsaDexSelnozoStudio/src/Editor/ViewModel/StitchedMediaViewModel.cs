@@ -1,7 +1,6 @@
 namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 {
     using System.Linq;
-    using Annotations;
     using EditorDataTypes;
     using EditorInterfaces;
     using ObsaDex.SelnozoStudio.Editor.Command;

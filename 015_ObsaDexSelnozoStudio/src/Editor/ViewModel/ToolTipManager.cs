@@ -3,13 +3,8 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
     using System;
     using System.Windows;
     using System.Windows.Threading;
-    using ObsaDex.SelnozoStudio.UIUtils;
     using ObsaDex.SelnozoStudio.EditorInterfaces;
     using ObsaDex.SelnozoStudio.EditorDataTypes;
-    using ObsaDex.SelnozoStudio.EditorMediaOperations;
-    using ObsaDex.SelnozoStudio.EditorMediaInterfaces;
-    using ObsaDex.SelnozoStudio.CustomTimeline;
-    using ObsaDex.SelnozoStudio.EditorModel;
     using Microsoft.Expression.Interactivity;
 
     /// <summary>

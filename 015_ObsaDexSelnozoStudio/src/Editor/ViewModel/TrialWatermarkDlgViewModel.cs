@@ -1,4 +1,3 @@
-using ObsaDex.SelnozoStudio.EditorUI.Helpers;
 using ObsaDex.SelnozoStudio.EditorUI.Interfaces;
 
 namespace ObsaDex.SelnozoStudio.Editor.ViewModel

@@ -5,7 +5,6 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
     using System.Windows.Controls.Primitives;
     using Microsoft.Expression.Interactivity;
     using ObsaDex.SelnozoStudio.Editor.ViewModel;
-    using ObsaDex.WPF.Utility;
 
     /// <summary>
     /// Sets the timeline view model's IsZooming flag for as long as the slider's thumb is being

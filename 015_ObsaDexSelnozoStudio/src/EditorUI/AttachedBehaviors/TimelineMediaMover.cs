@@ -14,9 +14,6 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
     using ObsaDex.SelnozoStudio.EditorInterfaces;
     using ObsaDex.SelnozoStudio.EditorUI.Timeline;
     using ObsaDex.SelnozoStudio.ExtensionMethods;
-    using ObsaDex.SelnozoStudio.Recorder.View;
-    using ObsaDex.SelnozoStudio.TransitionPlugin;
-    using ObsaDex.WPF.Utility;
 
     /// <summary>
     /// Moves a timeline clip or group along and between tracks while its Thumb is dragged, using

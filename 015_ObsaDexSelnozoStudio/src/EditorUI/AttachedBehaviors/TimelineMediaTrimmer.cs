@@ -12,7 +12,6 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
     using ObsaDex.SelnozoStudio.EditorDataTypes;
     using ObsaDex.SelnozoStudio.EditorUI.Timeline;
     using ObsaDex.SelnozoStudio.ExtensionMethods;
-    using ObsaDex.WPF.Utility;
 
     /// <summary>
     /// Trims the start or end of a clip while its Thumb is dragged. The reference mouse position is

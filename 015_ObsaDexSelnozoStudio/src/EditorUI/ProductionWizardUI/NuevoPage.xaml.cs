@@ -5,15 +5,9 @@ using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using System.Xml.Serialization;
 using System.Windows.Interactivity;
-using ObsaDex.WPFCommonControls;
 using ObsaDex.SelnozoStudio.Editor.ViewModel;
 using ObsaDex.SelnozoStudio.Editor;
-using ObsaDex.SelnozoStudio.EditorResources;
-using ObsaDex.SelnozoStudio.QuizEditor.ViewModel;
-using ObsaDex.SelnozoStudio.QuizPlayerResources;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
-using ObsaDex.SelnozoStudio.EditorResources.Controls;
-using ObsaDex.Hyde.Common;
 
 namespace ObsaDex.SelnozoStudio.EditorUI.ProductionWizardUI
 {

@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Runtime.CompilerServices;
 using ObsaDex.SelnozoStudio.EditorUI.CustomControls;
-using ObsaDex.SelnozoStudio.EditorUI.Keyframes;
-using ObsaDex.SelnozoStudio.EditorUI.Model;
-using ObsaDex.SelnozoStudio.EditorUI.Model.Timeline;
 
 #endregion
 

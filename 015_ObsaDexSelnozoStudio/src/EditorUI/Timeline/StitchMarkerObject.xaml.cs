@@ -4,13 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
 using ObsaDex.SelnozoStudio.Editor;
-using ObsaDex.SelnozoStudio.EditorCommands;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
-using ObsaDex.SelnozoStudio.Editor.Commands;
 using ObsaDex.SelnozoStudio.Editor.ViewModel;
-using ObsaDex.SelnozoStudio.Editor.Commands.BuiltIn;
-using ObsaDex.SelnozoStudio.EditorResources.Controls;
-using ObsaDex.Hyde.Common;
 
 namespace ObsaDex.SelnozoStudio.EditorUI.Timeline
 {

@@ -1,14 +1,7 @@
 #region Using
 
 using System.Runtime.CompilerServices;
-using ObsaDex.SelnozoStudio.EditorUI.Behaviors;
 using ObsaDex.SelnozoStudio.EditorUI.CustomControls;
-using ObsaDex.SelnozoStudio.EditorUI.DragDropTypes;
-using ObsaDex.SelnozoStudio.EditorUI.Keyframes;
-using ObsaDex.SelnozoStudio.EditorUI.Model;
-using ObsaDex.SelnozoStudio.EditorUI.Quizzing;
-using ObsaDex.SelnozoStudio.EditorUI.TimelineUI.ViewModel;
-using ObsaDex.SelnozoStudio.EditorUI.TimelineUI.ViewModelInterfaces;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

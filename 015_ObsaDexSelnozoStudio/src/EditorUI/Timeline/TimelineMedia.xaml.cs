@@ -2,7 +2,6 @@ using System;
 using System.Windows.Controls;
 using System.Windows;
 using ObsaDex.SelnozoStudio.EditorUI.CustomControls;
-using ObsaDex.SelnozoStudio.EditorUI.ViewModel;
 
 namespace ObsaDex.SelnozoStudio.EditorUI.Timeline
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ObsaDex.SelnozoStudio.EditorUtils;
 
 namespace ObsaDex.SelnozoStudio.EditorUI.Timeline
 {

@@ -1,11 +1,6 @@
 using System.Windows;
 
 using ObsaDex.SelnozoStudio.EditorDataTypes;
-using ObsaDex.SelnozoStudio.EditorDataTypes.Interfaces;
-using ObsaDex.SelnozoStudio.Editor.ViewModel.Extensions;
-using ObsaDex.SelnozoStudio.EditorUI.Common.Dialogs.ProjectSettings;
-using ObsaDex.SelnozoStudio.EditorUI.UserControls;
-using ObsaDex.SelnozoStudio.EditorViewModel;
 
 namespace ObsaDex.SelnozoStudio.EditorUI.ProductionWizardUI.AttachedBehaviors
 {

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using ObsaDex.SelnozoStudio.Editor.ViewModel.NuevoViewModel;
+using ObsaDex.SelnozoStudio.Editor.ViewModel;
 using ObsaDex.SelnozoStudio.ExtensionMethods;
 using Microsoft.Expression.Interactivity;
 
