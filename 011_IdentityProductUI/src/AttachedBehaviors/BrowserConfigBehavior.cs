@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interactivity;
 using Identity.Product.UI.Impl;
+using WPFElements.Helpers;
 
 namespace Identity.Product.UI.AttachedBehaviors
 {

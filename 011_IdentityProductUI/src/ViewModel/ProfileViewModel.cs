@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
-using Identity.Logging;
+using Identity.Product.Logging;
 using Identity.Product.UI.Impl;
 using Identity.Product.UI.Resources;
 using IIdentityController = Identity.Product.UI.Interfaces.IAccountController;

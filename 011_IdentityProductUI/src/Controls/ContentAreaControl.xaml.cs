@@ -1,0 +1,25 @@
+using System.Windows;
+
+namespace Identity.Product.UI.Controls
+{
+	/// <summary>
+	/// Shows one content screen: image, headline and body text. ContentImageTop puts the image
+	/// above the text, otherwise below it.
+	/// </summary>
+	public partial class ContentAreaControl
+	{
+		public static readonly DependencyProperty ContentImageTopProperty = DependencyProperty.Register(
+			"ContentImageTop", typeof(bool), typeof(ContentAreaControl), new PropertyMetadata(true));
+
+		public ContentAreaControl()
+		{
+			InitializeComponent();
+		}
+
+		public bool ContentImageTop
+		{
+			get { return (bool)GetValue(ContentImageTopProperty); }
+			set { SetValue(ContentImageTopProperty, value); }
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System.ComponentModel;
+
+namespace WPFCommonViewModel.ViewModel
+{
+	/// <summary>
+	/// Base of the view models: raises PropertyChanged for the property named.
+	/// </summary>
+	public abstract class ViewModelBase : INotifyPropertyChanged
+	{
+		public event PropertyChangedEventHandler PropertyChanged;
+
+		protected void OnPropertyChanged(string propertyName)
+		{
+			var handler = PropertyChanged;
+			if (handler != null)
+			{
+				handler(this, new PropertyChangedEventArgs(propertyName));
+			}
+		}
+	}
+}
