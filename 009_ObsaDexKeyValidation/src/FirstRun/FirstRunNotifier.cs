@@ -54,7 +54,7 @@ namespace ObsaDex.KeyValidation.FirstRun
             {
                 Dependency.DependencyContainer.Resolve<IBackgroundTask<FirstRunEventArgs>>();
             }
-            catch (Microsoft.Practices.Unity.ResolutionFailedException)
+            catch (Unity.ResolutionFailedException)
             {
                 Dependency.DependencyContainer.RegisterType<IBackgroundTask<FirstRunEventArgs>, BackgroundTask<FirstRunEventArgs>>();
             }

@@ -18,14 +18,12 @@ namespace ObsaDex.KeyValidation.SystemApis
                 var returnValue = new StringBuilder();
                 var directory = fileName;
                 
-                // CodeBase is a file URI, so the directory begins with "file:\" and that prefix is
-                // stripped.
-                var baseDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                // CodeBase is a file URI; its local path gives the directory on any platform.
+                var baseDirectory = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
                 // If no directory is found, the bare file name is read relative to the current
                 // directory.
                 if (!string.IsNullOrEmpty(baseDirectory))
                 {
-                    baseDirectory = baseDirectory.Replace("file:\\", string.Empty);
                     directory = Path.Combine(baseDirectory, fileName);
                 }
 

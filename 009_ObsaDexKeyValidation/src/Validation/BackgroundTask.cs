@@ -51,7 +51,7 @@ namespace ObsaDex.KeyValidation.Validation
             {
                 Dependency.DependencyContainer.Resolve<TTheInterface>();
             }
-            catch (Microsoft.Practices.Unity.ResolutionFailedException)
+            catch (Unity.ResolutionFailedException)
             {
                 Dependency.DependencyContainer.RegisterType<TTheInterface, TTheType>();
             }
@@ -67,7 +67,7 @@ namespace ObsaDex.KeyValidation.Validation
             {
                 Dependency.DependencyContainer.Resolve<TTheInterface>();
             }
-            catch (Microsoft.Practices.Unity.ResolutionFailedException)
+            catch (Unity.ResolutionFailedException)
             {
                 Dependency.DependencyContainer.RegisterInstance(theInstance);
             }

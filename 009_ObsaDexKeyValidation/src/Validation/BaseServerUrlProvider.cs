@@ -24,18 +24,20 @@ namespace ObsaDex.KeyValidation.Validation
             var baseServerXml = _fileReader.GetStringIfExists("activationserver.xml");
             // Live is used when the file is missing, unreadable or blank.
             var baseServer = BaseServer.Live;
+            Uri serverAddress = null;
             if (!string.IsNullOrWhiteSpace(baseServerXml))
             {
                 using (var reader = new StringReader(baseServerXml))
                 {
-                    baseServer = ParseServerFromXml(reader);
+                    baseServer = ParseServerFromXml(reader, out serverAddress);
                 }
             }
-            return TranslateServerToUri(baseServer);
+            return serverAddress ?? TranslateServerToUri(baseServer);
         }
 
-        private static BaseServer ParseServerFromXml(TextReader reader)
+        private static BaseServer ParseServerFromXml(TextReader reader, out Uri serverAddress)
         {
+            serverAddress = null;
             string stringValue;
             try
             {
@@ -57,6 +59,10 @@ namespace ObsaDex.KeyValidation.Validation
             {
                 return BaseServer.Live;
             }
+
+            // An absolute address in place of a name, such as a server on this machine, is used
+            // as it is.
+            Uri.TryCreate(stringValue, UriKind.Absolute, out serverAddress);
 
             BaseServer server;
             // The name must match a BaseServer member; matching is case-sensitive and a numeric

@@ -45,7 +45,7 @@ namespace ObsaDex.KeyValidation.Validation
             {
                 Dependency.DependencyContainer.Resolve<IBackgroundTask<ValidationEventArgs>>();
             }
-            catch (Microsoft.Practices.Unity.ResolutionFailedException)
+            catch (Unity.ResolutionFailedException)
             {
                 // Only registered when missing, so a replacement background task registered
                 // earlier is kept.
