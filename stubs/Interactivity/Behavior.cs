@@ -1,9 +1,11 @@
 // Stand-in for System.Windows.Interactivity's Behavior and Behavior<T> (the library is not served).
+// A Freezable, so that bindings set on a behaviour take the DataContext and names of its owner.
 using System.Windows;
+using System.Windows.Media.Animation;
 
 namespace System.Windows.Interactivity
 {
-    public abstract class Behavior : DependencyObject
+    public abstract class Behavior : Animatable
     {
         public DependencyObject AssociatedObject { get; private set; }
 
@@ -25,6 +27,11 @@ namespace System.Windows.Interactivity
 
         protected virtual void OnDetaching()
         {
+        }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return (Freezable)System.Activator.CreateInstance(GetType());
         }
     }
 

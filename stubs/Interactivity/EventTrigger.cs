@@ -1,8 +1,10 @@
 // Stand-in for System.Windows.Interactivity's EventTrigger and TriggerAction (the library is not
-// served): runs its actions when the named event of its source (or of the owner) is raised.
+// served): runs its actions when the named event of its source (or of the owner) is raised. A
+// Freezable, so that a binding on SourceObject finds the names of its owner.
 using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Windows.Markup;
+using System.Windows.Media.Animation;
 
 namespace System.Windows.Interactivity
 {
@@ -14,7 +16,7 @@ namespace System.Windows.Interactivity
     }
 
     [ContentProperty("Actions")]
-    public class EventTrigger : DependencyObject
+    public class EventTrigger : Animatable
     {
         public static readonly DependencyProperty SourceObjectProperty = DependencyProperty.Register(
             "SourceObject", typeof(object), typeof(EventTrigger), new PropertyMetadata(null, OnSourceObjectChanged));
@@ -48,6 +50,11 @@ namespace System.Windows.Interactivity
                 action.AssociatedObject = owner;
             }
             Hook(SourceObject ?? owner);
+        }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return new EventTrigger();
         }
 
         private static void OnSourceObjectChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

@@ -1,6 +1,7 @@
 // Stand-in for System.Windows.Interactivity's Interaction, BehaviorCollection and TriggerCollection
-// (the library is not served): attached collections that attach their items to the owner.
-using System.Collections.ObjectModel;
+// (the library is not served): attached collections that attach their items to the owner. They are
+// Freezable collections, so their items take the owner as inheritance context.
+using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Markup;
 
@@ -40,41 +41,64 @@ namespace System.Windows.Interactivity
         }
     }
 
-    public class BehaviorCollection : Collection<Behavior>
+    public class BehaviorCollection : FreezableCollection<Behavior>
     {
         private readonly DependencyObject _owner;
 
         internal BehaviorCollection(DependencyObject owner)
         {
             _owner = owner;
+            ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
         }
 
-        protected override void InsertItem(int index, Behavior item)
+        protected override Freezable CreateInstanceCore()
         {
-            base.InsertItem(index, item);
-            item.Attach(_owner);
+            return new BehaviorCollection(_owner);
         }
 
-        protected override void RemoveItem(int index)
+        private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            this[index].Detach();
-            base.RemoveItem(index);
+            if (e.OldItems != null)
+            {
+                foreach (Behavior item in e.OldItems)
+                {
+                    item.Detach();
+                }
+            }
+            if (e.NewItems != null)
+            {
+                foreach (Behavior item in e.NewItems)
+                {
+                    item.Attach(_owner);
+                }
+            }
         }
     }
 
-    public class TriggerCollection : Collection<EventTrigger>
+    public class TriggerCollection : FreezableCollection<EventTrigger>
     {
         private readonly DependencyObject _owner;
 
         internal TriggerCollection(DependencyObject owner)
         {
             _owner = owner;
+            ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
         }
 
-        protected override void InsertItem(int index, EventTrigger item)
+        protected override Freezable CreateInstanceCore()
         {
-            base.InsertItem(index, item);
-            item.Attach(_owner);
+            return new TriggerCollection(_owner);
+        }
+
+        private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems != null)
+            {
+                foreach (EventTrigger item in e.NewItems)
+                {
+                    item.Attach(_owner);
+                }
+            }
         }
     }
 }
