@@ -302,8 +302,7 @@ namespace InProductNotifications
         public Color HeaderBackgroundColor
         {
             get { return _headerBackgroundColor; }
-            // The event name's casing differs from the property name.
-            set { _headerBackgroundColor = value; OnPropertyChanged("HeaderBackGroundColor"); }
+            set { _headerBackgroundColor = value; OnPropertyChanged("HeaderBackgroundColor"); }
         }
 
         private Color _unreadColor;

@@ -1,0 +1,8 @@
+namespace InProductNotifications
+{
+    public enum ListState
+    {
+        Empty,
+        NotEmpty
+    }
+}
