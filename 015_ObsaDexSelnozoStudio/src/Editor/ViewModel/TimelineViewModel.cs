@@ -1,0 +1,6 @@
+namespace ObsaDex.SelnozoStudio.Editor.ViewModel
+{
+    public class TimelineViewModel : ViewModelBase
+    {
+    }
+}

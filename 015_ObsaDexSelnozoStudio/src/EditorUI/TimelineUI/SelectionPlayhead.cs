@@ -1,0 +1,8 @@
+namespace ObsaDex.SelnozoStudio.EditorUI.TimelineUI
+{
+    using System.Windows.Controls;
+
+    public class SelectionPlayhead : Control
+    {
+    }
+}
