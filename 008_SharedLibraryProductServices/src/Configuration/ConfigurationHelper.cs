@@ -1,9 +1,6 @@
 using System;
 using RestSharp;
-using SharedLibrary.Product.UI.Interaction;
 using System.Runtime.Serialization.Json;
-using SharedLibrary.Product.UI.Data.Selnozo;
-using SharedLibrary.Product.UI.Data.Selnozo.Settings;
 using SharedLibrary.Product.Services.Model;
 
 namespace SharedLibrary.Product.Services.Configuration
