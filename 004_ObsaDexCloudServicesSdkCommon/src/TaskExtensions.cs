@@ -34,11 +34,16 @@ namespace ObsaDex.CloudServices.Sdk.Common
 
             Task handleExceptionTaskContinuation;
 
-            // A supplied handler takes over fault handling and is expected to complete tcs itself;
-            // if the handler throws, its fault is forwarded below instead.
+            // A supplied handler handles the faults it knows by completing tcs itself; a fault it
+            // leaves alone is forwarded as it is, and if the handler throws, its fault is forwarded
+            // below instead.
             if(handleExceptionTask != null)
             {
-                handleExceptionTaskContinuation = task.ContinueWith(t => handleExceptionTask.Invoke(t, tcs),
+                handleExceptionTaskContinuation = task.ContinueWith(t =>
+                                                                    {
+                                                                        handleExceptionTask.Invoke(t, tcs);
+                                                                        tcs.TrySetException(t.Exception.InnerExceptions);
+                                                                    },
                                                                     TaskContinuationOptions.OnlyOnFaulted);
 
                 handleExceptionTaskContinuation.ContinueWith(t => t.Exception.Handle(tcs.TrySetException),

@@ -23,10 +23,18 @@ namespace CloudServer
             Storage = new StorageService(this);
             Library = new LibraryService(this);
             Assets = new AssetService(this);
+            Metadata = new MetadataService(this);
+            Presentation = new PresentationService(this);
+            Profiles = new ProfileService(this);
+            Assessments = new AssessmentService(this);
             _handlers.Add(Sts.Handle);
             _handlers.Add(Storage.Handle);
             _handlers.Add(Library.Handle);
             _handlers.Add(Assets.Handle);
+            _handlers.Add(Metadata.Handle);
+            _handlers.Add(Presentation.Handle);
+            _handlers.Add(Profiles.Handle);
+            _handlers.Add(Assessments.Handle);
         }
 
         /// <summary>
@@ -38,6 +46,10 @@ namespace CloudServer
         public StorageService Storage { get; private set; }
         public LibraryService Library { get; private set; }
         public AssetService Assets { get; private set; }
+        public MetadataService Metadata { get; private set; }
+        public PresentationService Presentation { get; private set; }
+        public ProfileService Profiles { get; private set; }
+        public AssessmentService Assessments { get; private set; }
 
         /// <param name="port">0 picks a free port.</param>
         public void Start(int port = 0)

@@ -27,6 +27,8 @@ namespace CloudServer
             public string OwnerId;
             public Dictionary<int, byte[]> Chunks = new Dictionary<int, byte[]>();
             public byte[] Content;
+            public DateTime Created = DateTime.UtcNow;
+            public long Views;
         }
 
         /// <summary>
@@ -55,8 +57,13 @@ namespace CloudServer
             if (x.Is("GET", 4) && x.Segments[3] == "content")
             {
                 var stored = Find(x.Segments[2]);
-                if (stored == null || stored.Content == null) x.Error(404, "No such complete file.");
-                else x.ReplyBytes(200, "application/octet-stream", stored.Content);
+                if (stored == null || stored.Content == null)
+                {
+                    x.Error(404, "No such complete file.");
+                    return true;
+                }
+                lock (_files) stored.Views++;
+                x.ReplyBytes(200, "application/octet-stream", stored.Content);
                 return true;
             }
             var grant = _server.Authorize(x);

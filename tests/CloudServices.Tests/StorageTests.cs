@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using ObsaDex.CloudServices.Api.Apis.Upload;
 using ObsaDex.CloudServices.Api.Clients.Upload;
 using Xunit;
 
@@ -42,6 +43,44 @@ namespace CloudServices.Tests
             Assert.Equal(1, completed);
             Assert.True(_client.IsFileComplete(file.Id));
             File.Delete(path);
+        }
+    
+        [Fact]
+        public void ResendsTheChunksThatCompleteReportsMissing()
+        {
+            _cloud.Server.Storage.ChunkFailures = 2;
+            _client.ChunksPerRequest = 2;
+
+            var file = _client.Upload(new MemoryStream(Bytes(4500)), "clip.mp4");
+
+            Assert.Equal(Bytes(4500), _cloud.Server.Storage.Find(file.Id).Content);
+        }
+
+        [Fact]
+        public void FailsWhenEveryChunkUploadFails()
+        {
+            _cloud.Server.Storage.ChunkFailures = int.MaxValue;
+            var completed = 0;
+            _client.UploadCompleted += (s, e) => completed++;
+
+            Assert.Throws<UploadFailedException>(() => _client.Upload(new MemoryStream(Bytes(2500)), "clip.mp4"));
+            Assert.Equal(0, completed);
+        }
+
+        [Fact]
+        public void CopiesDeletesAndCreatesFilesFromUrls()
+        {
+            var original = _client.Upload(new MemoryStream(Bytes(1500)), "clip.mp4");
+
+            var copy = _client.CopyFileAsync(original.Id).Result;
+            var fetched = _client.CreateFileFromUrl(original.ContentUrl);
+            _client.DeleteFile(original.Id);
+
+            Assert.Equal(Bytes(1500), new WebClient().DownloadData(_client.GetContentUriAsync(copy.Id).Result));
+            Assert.True(_client.IsFileCompleteAsync(fetched.Id).Result);
+            Assert.Equal(Bytes(1500), new WebClient().DownloadData(fetched.ContentUrl));
+            Assert.Throws<InvalidCloudFileException>(() => _client.GetContentUri(original.Id));
+            Assert.Throws<AggregateException>(() => _client.DeleteFileAsync(original.Id).Wait());
         }
     }
 }

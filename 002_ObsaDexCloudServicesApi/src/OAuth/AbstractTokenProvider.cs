@@ -161,7 +161,7 @@ namespace ObsaDex.CloudServices.Api.OAuth
 					throw new InvalidClientException("Client id or secret was invalid");
 
 				case AccessTokenError.InvalidGrant:
-					throw new InvalidGrantException("Requested scope was invalid");
+					throw new InvalidGrantException("Requested grant was invalid");
 
 				default: 
 					throw new UnexpectedServerResponseException(

@@ -32,6 +32,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
 
             var body = new PostMediaRequest
             {
+                Thumbnails = mediaInfo.Thumbnails,
                 Title = mediaInfo.Title,
                 Description = mediaInfo.Description,
                 Latitude = mediaInfo.Latitude,
