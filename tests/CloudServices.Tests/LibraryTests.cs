@@ -60,7 +60,12 @@ namespace CloudServices.Tests
             var listing = _library.ListPublishes(destination, folder);
             var summary = listing.Publishes.Single();
             Assert.Equal(job.PublishId, summary.PublishId);
-            Assert.Equal(PublishType.Folder, _library.ListPublishes(destination).Publishes.Single().PublishType);
+            var rootJob = _library.PutFileInDestinationAsync(new PutFileRequest
+            {
+                PublishRequests = new List<PublishRequest> { new PublishRequest { ObsaDexFileId = fileId, DestinationId = destination } }
+            }).Result.Jobs.Single();
+            Assert.Equal(new[] { PublishType.Folder, PublishType.File }, _library.ListPublishes(destination).Publishes.Select(p => p.PublishType).ToArray());
+            Assert.Equal("clip.mp4", _library.GetPublish(destination, _library.GetJobAsync(rootJob.JobId).Result.PublishId).FileName);
             var detail = _library.GetPublish(destination, summary.PublishId);
             Assert.Equal("demo.mp4", detail.FileName);
             Assert.Equal("frames", new WebClient().DownloadString(detail.DownloadUrl));

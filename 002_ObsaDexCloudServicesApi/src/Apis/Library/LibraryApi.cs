@@ -191,8 +191,8 @@ namespace ObsaDex.CloudServices.Api.Apis.Library
             return RestClient.AuthenticateAndExecuteTaskAsync<PutFileResponse>(putFileRequest, _accessTokenProvider)
                              .ContinueAndPropagateExceptions(response =>
                              {
-                                 HandleErrorResponses(response, HttpStatusCode.OK);
-                                 VerifyDeserializationSuccess(response, HttpStatusCode.OK);
+                                 HandleErrorResponses(response, HttpStatusCode.Accepted, HttpStatusCode.OK);
+                                 VerifyDeserializationSuccess(response, HttpStatusCode.Accepted);
                                  return response.Data;
                              });
         }
