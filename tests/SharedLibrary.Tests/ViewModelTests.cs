@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SharedLibrary.Tests
 {
-    public class BrowseTests
+    public class ViewModelTests
     {
         [Fact]
         public void SelectingADestinationListsItsTreeAndExpandingAFolderListsWhatIsInIt()
@@ -29,6 +29,21 @@ namespace SharedLibrary.Tests
                 Assert.Equal("top.trec", destinationVm.ExportFileName);
                 Assert.True(destinationVm.IsFileSelected);
                 Assert.False(destinationVm.IsFolderSelected);
+            }
+        }
+
+        [Fact]
+        public void TheExportWindowOffersTheDestinationsThatTakePublishesUnderTheFilesName()
+        {
+            using (var cloud = new Cloud())
+            {
+                cloud.Server.Library.AddDestination(cloud.UserId, "Drive", "share", "list");
+                cloud.Server.Library.AddDestination(cloud.UserId, "Tube", "publish");
+
+                var destination = new ExportWindowVm(cloud.Client, null, "/videos/demo.mp4").Destinations.Single();
+
+                Assert.Equal("Tube", destination.Destination.Name);
+                Assert.Equal("demo", destination.ExportFileName);
             }
         }
     }
