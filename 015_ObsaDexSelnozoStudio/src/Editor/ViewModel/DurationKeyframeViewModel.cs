@@ -235,7 +235,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
             // The keyframe is selected before the drag is handed to the modifier, passing whether
             // the multiple-selection key is held.
-            SetIsSelected(true, Utility.Util.IsMultipleSelectionKeyDown());
+            SetIsSelected(true, Util.IsMultipleSelectionKeyDown());
 
             KeyframeModifier.StartDurationDrag(ParentMediaId, Id, KeyframeType);
         }

@@ -334,7 +334,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 			{
 				return;
 			}
-			KeyframeModifier.EditKeyframe(KeyframeType == KeyframeType.Zoom ? TabViewTypes.Zoom : TabViewTypes.CursorEffect, ParentMediaId, Id);
+			KeyframeModifier.EditKeyframe(KeyframeType == KeyframeType.Zoom ? TabViewTypes.TabViewZoomNPan : TabViewTypes.TabViewCursorEffects, ParentMediaId, Id);
 		}
 
 		public ICommand EditKeyframeCommand

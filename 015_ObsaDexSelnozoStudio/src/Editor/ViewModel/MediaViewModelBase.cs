@@ -622,6 +622,14 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
             }
         }
 
+        /// <summary>
+        /// Selects the media, adding to the selection while Shift or Control is held.
+        /// </summary>
+        public void SetIsSelected(bool selected)
+        {
+            SetIsSelected(selected, Util.IsMultipleSelectionKeyDown());
+        }
+
         public bool IsLocked
         {
             get { return _isLocked; }

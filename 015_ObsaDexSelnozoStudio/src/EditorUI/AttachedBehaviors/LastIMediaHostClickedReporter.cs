@@ -2,6 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Windows;
 using Microsoft.Expression.Interactivity;
+using ObsaDex.SelnozoStudio.Editor;
 using ObsaDex.SelnozoStudio.Editor.ViewModel;
 using System;
 using ObsaDex.SelnozoStudio.EditorInterfaces;

@@ -84,7 +84,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
 
             MediaVM.SnaplineManager.PrepareDragContext(new SnapDragContext
             {
-                DragContextType = TrimPosition == TrimPosition.Start ? SnapDragContextType.ClipSpeedModifierLeft : SnapDragContextType.ClipSpeedModifierRight,
+                DragContextType = TrimPosition == TrimPosition.Start ? SnapDragContextType.TrimMediaStartEdge : SnapDragContextType.TrimMediaEndEdge,
                 ObjectId = MediaVM.MediaId,
                 TrackId = MediaVM.TrackId,
                 InitialTime = MediaVM.GlobalStartTime + (TrimPosition == TrimPosition.End ? MediaVM.Duration : 0)

@@ -116,8 +116,8 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
             SnaplineManager.PrepareDragContext(new SnapDragContext
             {
                 DragContextType = (TrimPosition == TrimPosition.Start)
-                    ? SnapDragContextType.TrimLeftM
-                    : SnapDragContextType.TrimRightM,
+                    ? SnapDragContextType.TrimMediaStartEdge
+                    : SnapDragContextType.TrimMediaEndEdge,
                 ObjectId = MediaVM.MediaId,
                 TrackId = MediaVM.TrackId,
                 InitialTime = MediaVM.GlobalStartTime + ((TrimPosition == TrimPosition.End) ? MediaVM.Duration : 0),
