@@ -26,4 +26,17 @@ public class IInProuductNotifcationsAdapter : InProductNotifications.IInProductN
     public unsafe IInProuductNotifcationsAdapter(IInProductCallback* pCallback) {
         m_pCallback = pCallback;
     }
+
+    // Each call goes to the native callback's virtual functions, in the interface's order.
+    public unsafe void OnMessagesUpdated(int nMessageCount) {
+        ((delegate* unmanaged[Thiscall]<IInProductCallback*, int, void>)m_pCallback->vtable[0])(m_pCallback, nMessageCount);
+    }
+
+    public unsafe void OnPopupClosed() {
+        ((delegate* unmanaged[Thiscall]<IInProductCallback*, void>)m_pCallback->vtable[1])(m_pCallback);
+    }
+
+    public unsafe void OnClickShowMoreBtn() {
+        ((delegate* unmanaged[Thiscall]<IInProductCallback*, void>)m_pCallback->vtable[2])(m_pCallback);
+    }
 }

@@ -251,13 +251,13 @@ internal unsafe partial class Module1
         EditorMediaLib.EdgeType ret = default(EditorMediaLib.EdgeType);
         switch (type)
         {
-            case EdgeType.EdgeExtendable:
+            case EdgeType.Start:
             {
                 ret = EditorMediaLib.EdgeType.EDGE_EXTENDABLE;
                 break;
             }
 
-            case EdgeType.EdgeExtended:
+            case EdgeType.End:
             {
                 ret = EditorMediaLib.EdgeType.EDGE_EXTENDED;
                 break;

@@ -13,7 +13,7 @@ namespace EditorInterop {
   using System.Windows;
 
 
-  public class MixerGate : BaseGate, IMixer {
+  public partial class MixerGate : BaseGate, IMixer {
     public MixerGate(BaseStarGate baseStarGate) {
       bool release = false;
 

@@ -4,7 +4,6 @@ using BaseTimeline = EditorMediaLib.Timeline.Timeline;
 using System.Runtime.InteropServices;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
 using EditorDataTypes = ObsaDex.SelnozoStudio.EditorDataTypes;
-using VideoInfo = EditorInterop.Decode.VideoInfo;
 using Size = System.Drawing.Size;
 using SWC = System.Windows.Controls;
 

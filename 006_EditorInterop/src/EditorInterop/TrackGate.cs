@@ -1340,12 +1340,12 @@ namespace EditorInterop
         /// the native struct layout, or every field after the first change will read the wrong
         /// data.
         /// </summary>
-        private unsafe EditorInterfaces.MediaTransform ConvertMediaTransform(MediaProperties* props)
+        private unsafe EditorDataTypes.MediaTransform ConvertMediaTransform(MediaProperties* props)
         {
             // The block is read through a byte pointer so the offsets below are in bytes. Adding 8
             // to a double pointer would move 64 bytes instead.
             byte* data = (byte*)props;
-            var transform = new EditorInterfaces.MediaTransform
+            var transform = new EditorDataTypes.MediaTransform
             {
                 ScaleX = *(double*)data,
                 ScaleY = *(double*)(data + 8),

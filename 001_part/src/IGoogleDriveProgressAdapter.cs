@@ -1,0 +1,25 @@
+/// <summary>
+/// Hands the Google Drive client's progress to the native progress callback. Holds a raw native
+/// pointer and never frees it.
+/// </summary>
+public class IGoogleDriveProgressAdapter : DrariZo.IProgress
+{
+    protected unsafe IGoogleDriveProgress* m_pProgress;
+
+    //Constructor.
+    public unsafe IGoogleDriveProgressAdapter(IGoogleDriveProgress* pProgress)
+    {
+        m_pProgress = pProgress;
+    }
+
+    // Each call goes to the native callback's virtual functions, in the interface's order.
+    public unsafe void SetProgress(double dPercent)
+    {
+        ((delegate* unmanaged[Thiscall]<IGoogleDriveProgress*, double, void>)m_pProgress->vtable[0])(m_pProgress, dPercent);
+    }
+
+    public unsafe bool GetCanceled()
+    {
+        return ((delegate* unmanaged[Thiscall]<IGoogleDriveProgress*, byte>)m_pProgress->vtable[1])(m_pProgress) != 0;
+    }
+}

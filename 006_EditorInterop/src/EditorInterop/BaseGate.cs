@@ -1,0 +1,52 @@
+using System;
+
+namespace EditorInterop
+{
+    /// <summary>
+    /// Base of the gates: holds the native project manager that a gate's calls go to, and the
+    /// dispose pattern the gates override.
+    /// </summary>
+    public abstract unsafe class BaseGate : IDisposable
+    {
+        private void* _projectManager;
+
+        public virtual void SetProjectManager(void* projectManager)
+        {
+            _projectManager = projectManager;
+        }
+
+        public virtual void ClearProjectManager()
+        {
+            _projectManager = null;
+        }
+
+        public virtual void SetReporter(void* reporter)
+        {
+        }
+
+        protected void* getProjectManager()
+        {
+            return _projectManager;
+        }
+
+        protected EditorMediaLib.ProjectManager Engine
+        {
+            get { return EditorMediaLib.ProjectManager.FromPointer(_projectManager); }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+
+        ~BaseGate()
+        {
+            Dispose(false);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using ObsaDex.SelnozoStudio.Editor.ViewModel;
+using ObsaDex.SelnozoStudio.EditorDataTypes;
+using ObsaDex.SelnozoStudio.EditorInterfaces;
+
+namespace EditorInterop
+{
+    /// <summary>
+    /// The managed-to-native half of the gate: each IMixer call goes on to the editor's engine.
+    /// </summary>
+    public partial class MixerGate
+    {
+        public virtual void AddTrack(ObjectId mixerId, int index) { Engine.Call("IMixer", nameof(AddTrack), mixerId, index); }
+        public virtual void RemoveEmptyTracks(ObjectId mixerId) { Engine.Call("IMixer", nameof(RemoveEmptyTracks), mixerId); }
+        public virtual void RemoveTrack(ObjectId trackId) { Engine.Call("IMixer", nameof(RemoveTrack), trackId); }
+    }
+}

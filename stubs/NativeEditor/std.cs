@@ -1,0 +1,163 @@
+// Stands in for the native std declarations of the editor host: opaque structs passed by pointer.
+
+namespace std
+{
+    public struct ContainerWndPtrAllocator { }
+    public struct ContainerWndPtrVector { }
+    public struct HotkeyInfoAllocator { }
+    public struct HotkeyInfoVector { }
+    public struct IntAllocator { }
+    public struct IntConstIterator { }
+    public struct IntVector { }
+    public struct SnapContextAllocator { }
+    public struct SnapContextConstIterator { }
+    public struct SnapContextIterator { }
+    public struct SnapContextVector { }
+    public struct SnapContextVectorValue { }
+    public struct StdString { }
+    public struct _Container_base0 { }
+    public struct _Exception_ptr { }
+    public struct _Iterator_base0 { }
+    public unsafe struct _Iterator_base12
+    {
+        public void* _Myproxy;
+        public _Iterator_base12* _Mynextiter;
+    }
+    public enum _Nonscalar_ptr_iterator_tag {  }
+    public enum _Scalar_ptr_iterator_tag {  }
+    public struct aah { }
+    public struct aai { }
+    public struct aao { }
+    public struct aap { }
+    public struct aaq { }
+    public struct aba { }
+    public struct abb { }
+    public struct abc { }
+    public struct abd { }
+    public struct abe { }
+    public struct abf { }
+    public struct abi { }
+    public struct abj { }
+    public struct abs { }
+    public struct abt { }
+    public struct abu { }
+    public struct abv { }
+    public struct aby { }
+    public struct abz { }
+    public struct acc { }
+    public struct acl { }
+    public unsafe struct acn
+    {
+        public struct _Node { }
+    }
+    public struct aco { }
+    public struct acp { }
+    public unsafe struct acq
+    {
+        public struct _Node { }
+    }
+    public struct acr { }
+    public struct acs { }
+    public unsafe struct act
+    {
+        public struct _Node { }
+    }
+    public struct adt { }
+    public struct adu { }
+    public struct adv { }
+    public struct adw { }
+    public struct adx { }
+    public unsafe struct aj
+    {
+        public sbyte* _Ptr;
+    }
+    public struct allocator<T> { }
+    public struct basic_string<T0, T1, T2> { }
+    public struct bk { }
+    public unsafe struct bm
+    {
+        public _Bxty _Bx;
+        public int _Mysize;
+        public int _Myres;
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit, Size = 16)] public struct _Bxty { [System.Runtime.InteropServices.FieldOffset(0)] public sbyte* _Ptr; }
+    }
+    public unsafe struct bw
+    {
+        public _Bxty _Bx;
+        public int _Mysize;
+        public int _Myres;
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit, Size = 16)] public struct _Bxty { [System.Runtime.InteropServices.FieldOffset(0)] public char* _Ptr; }
+    }
+    public struct char_traits<T> { }
+    public struct cv { }
+    public struct cx { }
+    public unsafe struct cz
+    {
+        public sbyte* _Ptr;
+    }
+    public struct da { }
+    public struct db { }
+    public struct exception { }
+    public unsafe struct hu
+    {
+        public EditorMediaLib.GoogleBasicFileType* _First;
+        public EditorMediaLib.GoogleBasicFileType* _Mylast;
+        public EditorMediaLib.GoogleBasicFileType* _Myend;
+    }
+    public unsafe struct hx
+    {
+        public EditorMediaLib.GoogleFileType* _First;
+        public EditorMediaLib.GoogleFileType* _Mylast;
+        public EditorMediaLib.GoogleFileType* _Myend;
+    }
+    public unsafe struct hy
+    {
+        public EditorMediaLib.GoogleFileType* _Ptr;
+    }
+    public unsafe struct hz
+    {
+        public EditorMediaLib.GoogleFileType* _Ptr;
+    }
+    public struct ia { }
+    public struct ic { }
+    public unsafe struct ig
+    {
+        public EditorMediaLib.GoogleBasicFileType* _First;
+        public EditorMediaLib.GoogleBasicFileType* _Mylast;
+        public EditorMediaLib.GoogleBasicFileType* _Myend;
+    }
+    public unsafe struct ih
+    {
+        public EditorMediaLib.GoogleFileType* _First;
+        public EditorMediaLib.GoogleFileType* _Mylast;
+        public EditorMediaLib.GoogleFileType* _Myend;
+    }
+    public unsafe struct ios_base
+    {
+        public struct failure { }
+    }
+    public struct jg { }
+    public struct jh { }
+    public struct jj { }
+    public unsafe struct locale
+    {
+        public _Locimp* _Ptr;
+        public struct _Locimp { }
+    }
+    public struct mediaInfoPtr_t { }
+    public struct ol { }
+    public struct om { }
+    public struct rp { }
+    public struct runtime_error { }
+    public struct system_error { }
+    public struct te { }
+    public struct tg { }
+    public struct tx { }
+    public struct tz { }
+    public struct vectorChar_t { }
+    public struct zn { }
+    public struct zo { }
+    public struct zp { }
+    public struct zq { }
+    public struct zr { }
+}
