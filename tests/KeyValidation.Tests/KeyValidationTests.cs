@@ -146,10 +146,12 @@ namespace KeyValidation.Tests
         private static List<ValidationResult> TakeUntilDone(BlockingCollection<ValidationResult> results)
         {
             var taken = new List<ValidationResult>();
+            var deadline = DateTime.UtcNow.AddSeconds(20);
             ValidationResult result;
             do
             {
-                Assert.True(results.TryTake(out result, 20000), "no answer: " + string.Join(", ", taken));
+                var wait = (int)Math.Max(0, (deadline - DateTime.UtcNow).TotalMilliseconds);
+                Assert.True(results.TryTake(out result, wait), "no answer: " + string.Join(", ", taken.Distinct()));
                 taken.Add(result);
             }
             while (result != ValidationResult.Invalid && result != ValidationResult.Valid);
