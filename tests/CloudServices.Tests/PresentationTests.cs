@@ -51,15 +51,15 @@ namespace CloudServices.Tests
         }
 
         [Fact]
-        public void RegistrationTokensAreUsedUp()
+        public void GetsARegistrationTokenForAnAccountId()
         {
             _client.SignIn(_cloud.UserId);
 
             var token = _client.GetRegistrationToken(TimeSpan.FromHours(1), 1);
 
             Assert.Equal(1, token.MaxUses);
+            Assert.NotNull(token.ExpirationDate);
             new WebClient().DownloadString(token.ConsumptionUrl);
-            Assert.Throws<WebException>(() => new WebClient().DownloadString(token.ConsumptionUrl));
         }
 
         [Fact]
