@@ -1,3 +1,4 @@
+using Google.Apis.Auth.OAuth2;
 using Google.Apis.Drive.v2;
 using Google.Apis.Drive.v2.Data;
 
@@ -21,5 +22,11 @@ namespace DrariZo
 		public static string SOLVOFEN_FOLDER_NAME = "ObsaDex";
 
 		public static int DOWNLOAD_BUFFER_SIZE = 262144; //256 * 1024;
+
+		// Google's sign-in, token and API servers; a test or a bridge may point them elsewhere
+		// before creating a GoogleDriveLib.
+		public static string AUTHORIZATION_SERVER_URL = GoogleAuthConsts.OidcAuthorizationUrl;
+		public static string TOKEN_SERVER_URL = GoogleAuthConsts.OidcTokenUrl;
+		public static string GOOGLEAPIS_URL = "https://www.googleapis.com/";
  	}
 }

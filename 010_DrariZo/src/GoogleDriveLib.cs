@@ -40,6 +40,15 @@ namespace DrariZo
 
 		//JSON-safe data holder class used with de-serialization of the
 		//user info response.
+		// Google's sign-in flow, with the servers of GoogleDriveDefines in place of its fixed ones.
+		private class FlowInitializer : GoogleAuthorizationCodeFlow.Initializer
+		{
+			public FlowInitializer()
+				: base(GoogleDriveDefines.AUTHORIZATION_SERVER_URL, GoogleDriveDefines.TOKEN_SERVER_URL, GoogleAuthConsts.RevokeTokenUrl)
+			{
+			}
+		}
+
 		private class UserEMailJSonResponse
 		{
 			public string id;
@@ -57,7 +66,7 @@ namespace DrariZo
 		private bool Initialize(string strReg)
 		{
 						//Create flow
-			_AuthCodeFlow = new GoogleAuthorizationCodeFlow(new GoogleAuthorizationCodeFlow.Initializer
+			_AuthCodeFlow = new GoogleAuthorizationCodeFlow(new FlowInitializer
 			{
 				ClientSecrets = new ClientSecrets
 				{
@@ -153,10 +162,13 @@ namespace DrariZo
 			_UserCredential = new UserCredential(_AuthCodeFlow, "me", _Token);
 			
 			bool bRefreshed = _UserCredential.RefreshTokenAsync(System.Threading.CancellationToken.None).Result;
+			// The refresh puts a new token in the credential; that one is saved below.
+			_Token = _UserCredential.Token;
 
 			_Service = new DriveService(new BaseClientService.Initializer()
 			{
-				HttpClientInitializer = _UserCredential
+				HttpClientInitializer = _UserCredential,
+				BaseUri = GoogleDriveDefines.GOOGLEAPIS_URL + "drive/v2/"
 			});
 
 			_Credentials._AccessToken = _Token.AccessToken;
@@ -190,7 +202,8 @@ namespace DrariZo
 			if (strURL.Contains("error"))
 				return false;
 
-			string strCode = strURL.Substring(strURL.IndexOf("?") + 6);
+			// The code runs from "?code=" to the next parameter, such as "&scope=".
+			string strCode = strURL.Substring(strURL.IndexOf("?") + 6).Split('&')[0];
 			_Token = _AuthCodeFlow.ExchangeCodeForTokenAsync("", strCode, "http://localhost", CancellationToken.None).Result;
 
 			return LoadAccessToken();
@@ -199,7 +212,7 @@ namespace DrariZo
 		//----------------------------------------------------
 		public bool ObtainUserEMail()
 		{
-			HttpResponseMessage response = _Service.HttpClient.GetAsync("https://www.googleapis.com/oauth2/v3/userinfo").Result;
+			HttpResponseMessage response = _Service.HttpClient.GetAsync(GoogleDriveDefines.GOOGLEAPIS_URL + "oauth2/v3/userinfo").Result;
 			string strResponseString = response.Content.ReadAsStringAsync().Result;
 			UserEMailJSonResponse data = JsonConvert.DeserializeObject<UserEMailJSonResponse>(strResponseString);
 			m_strEMail = data.email;

@@ -60,6 +60,15 @@ namespace YouTubeV3
 
          private CancellationTokenSource m_cancel;
 
+        // Google's sign-in flow, with the servers of YouTubeDefines in place of its fixed ones.
+        private class FlowInitializer : GoogleAuthorizationCodeFlow.Initializer
+        {
+            public FlowInitializer()
+                : base(YouTubeDefines.AUTHORIZATION_SERVER_URL, YouTubeDefines.TOKEN_SERVER_URL, GoogleAuthConsts.RevokeTokenUrl)
+            {
+            }
+        }
+
         private class UserEMailJSonResponse
         {
             public string id;
@@ -69,7 +78,7 @@ namespace YouTubeV3
 
         public YouTube(string strRegRoot)
         {
-            _AuthCodeFlow = new GoogleAuthorizationCodeFlow(new GoogleAuthorizationCodeFlow.Initializer
+            _AuthCodeFlow = new GoogleAuthorizationCodeFlow(new FlowInitializer
             {
                 ClientSecrets = new ClientSecrets
                 {
@@ -155,7 +164,8 @@ namespace YouTubeV3
 
             _Service = new YouTubeService(new BaseClientService.Initializer()
             {
-                HttpClientInitializer = _UserCredential
+                HttpClientInitializer = _UserCredential,
+                BaseUri = YouTubeDefines.GOOGLEAPIS_URL + "youtube/v3/"
             });
 
             // Credentials are written back only after a successful refresh.
@@ -300,7 +310,7 @@ namespace YouTubeV3
 
             // Posted through the service's HttpClient so the request carries the user's
             // authorization.
-            string strPostURL = "http://gdata.youtube.com/feeds/api/videos/" + strID + "/captions/";
+            string strPostURL = YouTubeDefines.YOUTUBE_VIDEO_FEED + strID + "/captions/";
 
             byte[] rawData = File.ReadAllBytes(m_strCaptionsFile);
 
@@ -363,7 +373,7 @@ namespace YouTubeV3
 
         public bool IsLinkedAccount()
         {
-            HttpResponseMessage response = _Service.HttpClient.GetAsync("https://gdata.youtube.com/feeds/api/users/default?v=2.1").Result;
+            HttpResponseMessage response = _Service.HttpClient.GetAsync(YouTubeDefines.YOUTUBE_USER_QUERY).Result;
             string strUserInfo = response.Content.ReadAsStringAsync().Result;
             // The account counts as linked when the user feed lacks "yt:incomplete".
             return strUserInfo.IndexOf("yt:incomplete") == -1;
@@ -427,7 +437,7 @@ namespace YouTubeV3
         /// </summary>
         public bool ObtainUserEMail()
         {
-            HttpResponseMessage response = _Service.HttpClient.GetAsync("https://www.googleapis.com/oauth2/v3/userinfo").Result;
+            HttpResponseMessage response = _Service.HttpClient.GetAsync(YouTubeDefines.GOOGLEAPIS_URL + "oauth2/v3/userinfo").Result;
             string strUserEMail = response.Content.ReadAsStringAsync().Result;
 
             UserEMailJSonResponse strJSON = Newtonsoft.Json.JsonConvert.DeserializeObject<UserEMailJSonResponse>(strUserEMail);

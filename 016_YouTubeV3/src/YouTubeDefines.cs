@@ -1,3 +1,4 @@
+using Google.Apis.Auth.OAuth2;
 using Google.Apis.YouTube.v3;
 
 namespace YouTubeV3
@@ -30,6 +31,15 @@ namespace YouTubeV3
         public static string MP4_MIMETYPE = "video/mp4";
         public static string YOUTUBE_USER_QUERY = "https://gdata.youtube.com/feeds/api/users/default?v=2.1";
         public static string YOUTUBE_UPLOAD_URI = "http://uploads.gdata.youtube.com/feeds/api/users/default/uploads";
+        public static string YOUTUBE_VIDEO_FEED = "http://gdata.youtube.com/feeds/api/videos/";
+
+        /// <summary>
+        /// Google's sign-in, token and API servers; a test or a bridge may point them, like the
+        /// feeds above, elsewhere before creating a YouTube.
+        /// </summary>
+        public static string AUTHORIZATION_SERVER_URL = GoogleAuthConsts.OidcAuthorizationUrl;
+        public static string TOKEN_SERVER_URL = GoogleAuthConsts.OidcTokenUrl;
+        public static string GOOGLEAPIS_URL = "https://www.googleapis.com/";
         public static string VIDEO_ID_START = "video:";
         public static string VIDEO_URL_TEMPLATE = "http://www.youtube.com/watch?v=";
     }
