@@ -6,7 +6,11 @@ namespace CSMediaLib
     public struct Color { }
     public struct Point { }
     public struct RationalTime { }
-    public struct TimeRange { }
+    public unsafe struct TimeRange
+    {
+        public double Start;
+        public double End;
+    }
     public struct TransformMatrix { }
     public struct dll { }
 }

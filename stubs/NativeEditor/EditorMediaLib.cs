@@ -8,23 +8,65 @@ namespace EditorMediaLib.Timeline
 namespace EditorMediaLib
 {
     public struct AudioEffectsReporter { }
-    public struct CalloutInfo { }
+    public unsafe struct CalloutInfo
+    {
+        public long DrawTime;
+        public std.bw FileName;
+        public std.bw FriendlyName;
+        public int Type;
+        public bool IsHotspot;
+    }
     public struct CalloutReporter { }
-    public struct CaptionInfo { }
+    public unsafe struct CaptionInfo
+    {
+        public int MediaId;
+        public int KeyframeId;
+        public std.bw Text;
+        public long Time;
+        public int Justification;
+    }
     public struct CaptionReporter { }
     public struct CommandHistoryReporter { }
-    public enum CopyPasteErrorType { None, Collapsed, FutureTrackHasMultipleItems, FutureTrackHasNoExistingItems, IncompatibleMedia, IncorrectPasteTarget, InternalError, MalformedXml }
-    public struct CursorClickTimesInfo { }
-    public struct CursorEffectInfo { }
+    public enum CopyPasteErrorType { CopyOrCutErrorNone, NoMediaSelected, NonVisualMediaSelected, NotAllAnimationsOnSameMedia, NotEnoughRoom, PasteErrorNone, RangeSelectionHasNoCopyableMedia, SelectionAcrossMixerForCopyOrCut }
+    public unsafe struct CursorClickTimesInfo
+    {
+        public int MediaId;
+        public int ClickCount;
+        public double* ClickTimes;
+        public int* ClickTypes;
+    }
+    public unsafe struct CursorEffectInfo
+    {
+        public int MediaId;
+        public int CursorEffectId;
+        public double LeadInLength;
+    }
     public struct CursorEffectReporter { }
     public struct DoubleKeyframeInfo { }
     public enum EdgeType { EDGE_EXTENDABLE, EDGE_EXTENDED }
-    public struct EditingStateInfo { }
+    public unsafe struct EditingStateInfo
+    {
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] public bool AudioEditingState;
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] public bool MarkerEditingState;
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] public bool CaptionEditingState;
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] public bool ProjectLoadingState;
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] public bool TransitionDraggingState;
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] public bool TimelineEnabledState;
+        [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] public bool QuizEditingState;
+    }
     public struct GoogleBasicFileType { }
     public struct GoogleFileType { }
-    public struct GroupInfo { }
+    public unsafe struct GroupInfo
+    {
+        public int MediaId;
+        public int TrackId;
+    }
     public struct GroupReporter { }
-    public struct HotkeyInfo { }
+    public unsafe struct HotkeyInfo
+    {
+        public int HotkeyType;
+        public std.bw HotkeyString;
+    }
     public struct IAudioEffectsBehavior { }
     public struct IBehaviorProvider { }
     public struct ICaptionController { }
@@ -69,20 +111,101 @@ namespace EditorMediaLib
     public struct IZoomPanKeyframeBehavior { }
     public enum KeyframeType {  }
     public struct MarkerReporter { }
-    public struct MediaInfo { }
+    public unsafe struct MediaInfo
+    {
+        public std.bw DisplayName;
+        public long Duration;
+        public long StartTime;
+        public long AudioMediaStartTime;
+        public int MediaType;
+        public long FadeInTime;
+        public long FadeOutTime;
+        public double Stretch;
+        public long TransitionStartAdjust;
+        public long TransitionDurationAdjust;
+        public int LeftMediaId;
+        public int RightMediaId;
+        public bool IsOnline;
+    }
     public struct MediaProperties { }
     public struct MediaReporter { }
     public struct NuevoReporter { }
-    public struct NuevoRestrictionBundle { }
+    public unsafe struct NuevoRestrictionBundle
+    {
+        public int MinimumWidth;
+        public int MinimumHeight;
+        public int MaximumWidth;
+        public int MaximumHeight;
+        public int MinimumQuizOrTOCWidth;
+        public int MinimumQuizOrTOCHeight;
+        public bool HasHotspots;
+        public int HotspotFrameRateMin;
+        public int FrameRateMin;
+        public int FrameRateMax;
+        public int KeyframeRateMin;
+        public int KeyframeRateMax;
+        public int VideoBitrateMin;
+        public int VideoBitrateMax;
+        public double VideoQualityMin;
+        public double VideoQualityMax;
+        public bool CanHaveMultiFiles;
+        public bool HasAudio;
+        public bool CanHaveTableOfContents;
+        public bool CanHaveCaptions;
+        public bool CanHaveQuizzing;
+        public bool HasScreenText;
+    }
     public unsafe struct NuevoTypes
     {
         public enum NuevoDisplayMode {  }
     }
-    public struct NuevoValueBundle { }
+    public unsafe struct NuevoValueBundle
+    {
+        public bool ProduceWithController;
+        public int NuevoTheme;
+        public bool AutoHideControls;
+        public bool PauseAtStart;
+        public int StartScreenThumbnailType;
+        public std.bw StartScreenThumbnailFileLocation;
+        public int EndAction;
+        public std.bw EndActionGoToUrlLocation;
+        public bool MaintainEmbedAspectRatio;
+        public int EmbedWidth;
+        public int EmbedHeight;
+        public bool MaintainAspectRatio;
+        public int VideoWidth;
+        public int VideoHeight;
+        public bool IsEditingDimension;
+        public bool IsAutoCalculateEmbedDimensions;
+        public int FrameRate;
+        public int KeyframeRate;
+        public int EncodeMode;
+        public int VideoBitrate;
+        public double VideoQuality;
+        public bool MultipleFilesBasedOnMarkers;
+        public int EncodingProfile;
+        public int EncodingLevel;
+        public bool EncodeAudio;
+        public int AudioBitrate;
+        public bool TableOfContents;
+        public bool Searchable;
+        public bool Captions;
+        public int ClosedCaptioning;
+        public bool CaptionsInitiallyVisible;
+        public bool Quizzing;
+        public bool NumberMarkerEntries;
+        public bool TOCInitiallyVisible;
+        public int TOCPosition;
+        public int MarkerDisplay;
+        public bool AllowCommentsForScreencast;
+        public int LibraryThumbnailType;
+        public std.bw LibraryThumbnailFileLocation;
+    }
     public struct PlayHeadReporter { }
     public struct PlayStateReporter { }
     public struct ProjectState { }
     public struct QuizReporter { }
+    public struct Reporter { }
     public struct ScreenMetaDataReporter { }
     public unsafe struct SmartFocus
     {
@@ -97,13 +220,35 @@ namespace EditorMediaLib
     public struct StitchedMediaReporter { }
     public struct TimelineReporter { }
     public enum TimelineZoomRequestType {  }
-    public struct TrackInfo { }
-    public struct TransitionInfo { }
+    public unsafe struct TrackInfo
+    {
+        public int TrackId;
+        public int MixerId;
+        public int TrackIndex;
+        public std.bw TrackName;
+        public double TrackHeight;
+        public bool IsHidden;
+        public bool IsLocked;
+    }
+    public unsafe struct TransitionInfo
+    {
+        public std.bw FileName;
+        public int Style;
+    }
     public struct TransitionReporter { }
-    public struct VisualEffectsInfo { }
+    public unsafe struct VisualEffectsInfo
+    {
+        public int MediaId;
+        public bool IsHotspot;
+    }
     public struct VisualEffectsReporter { }
     public struct WaveformLoaderCache { }
-    public struct ZoomPanInfo { }
+    public unsafe struct ZoomPanInfo
+    {
+        public int MediaId;
+        public int ZoomPanId;
+        public double LeadInLength;
+    }
     public struct ZoomPanReporter { }
     public struct aaw { }
 }

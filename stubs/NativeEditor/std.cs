@@ -136,15 +136,27 @@ namespace std
     {
         public struct failure { }
     }
-    public struct jg { }
-    public struct jh { }
+    public unsafe struct jg
+    {
+        public int* _First;
+        public int* _Mylast;
+    }
+    public unsafe struct jh
+    {
+        public EditorMediaLib.HotkeyInfo* _First;
+        public EditorMediaLib.HotkeyInfo* _Mylast;
+    }
     public struct jj { }
     public unsafe struct locale
     {
         public _Locimp* _Ptr;
         public struct _Locimp { }
     }
-    public struct mediaInfoPtr_t { }
+    public unsafe struct mediaInfoPtr_t
+    {
+        public EditorMediaLib.CaptionInfo** _First;
+        public EditorMediaLib.CaptionInfo** _Mylast;
+    }
     public struct ol { }
     public struct om { }
     public struct rp { }
@@ -154,7 +166,11 @@ namespace std
     public struct tg { }
     public struct tx { }
     public struct tz { }
-    public struct vectorChar_t { }
+    public unsafe struct vectorChar_t
+    {
+        public sbyte* _First;
+        public sbyte* _Mylast;
+    }
     public struct zn { }
     public struct zo { }
     public struct zp { }

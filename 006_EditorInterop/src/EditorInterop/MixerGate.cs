@@ -131,12 +131,22 @@ namespace EditorInterop {
     unsafe delegate void TrackAddedDelegate(EditorMediaLib.TrackInfo* trackInfo, boost.jf* newReporter);
 
     /// <summary>
-    /// Invoked from native code when a track is added; the event args carry a Track built from the
-    /// native pointers.
+    /// Invoked from native code when a track is added; the event args carry the native track info.
     /// </summary>
     unsafe void TrackAddedHandler(EditorMediaLib.TrackInfo* trackInfo, boost.jf* newTrackReporter) {
       var tEvent = new TrackAddedEventArgs();
-      tEvent.Track = new Track(this, trackInfo, newTrackReporter);
+      tEvent.TrackId = new ObjectId(trackInfo->TrackId);
+      tEvent.MixerId = new ObjectId(trackInfo->MixerId);
+      tEvent.TrackIndex = trackInfo->TrackIndex;
+      tEvent.TrackName = Module1.WideStringToManaged(&trackInfo->TrackName);
+      tEvent.TrackHeight = trackInfo->TrackHeight;
+      tEvent.IsHidden = trackInfo->IsHidden;
+      tEvent.IsLocked = trackInfo->IsLocked;
+
+      // The new track's reporter goes to the track gate.
+      var baseStarGate = _BaseStarGate.Target as BaseStarGate;
+      if (baseStarGate != null)
+        baseStarGate.GetTrackGate().SetReporter((void*)newTrackReporter);
 
       raise_TrackAdded(this, tEvent);
     }

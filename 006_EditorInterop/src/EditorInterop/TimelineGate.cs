@@ -308,7 +308,7 @@ namespace EditorInterop
         {
             // Managed and native config ids are cast by their numeric value, so the two enums must
             // agree.
-            return Gate.getIntConfigValue( (CSRenderLib.ConfigType) id);
+            return Engine.Query<int>("IConfigBehavior", "getIntConfigValue", (CSRenderLib.ConfigType) id);
         }
 
 
@@ -814,7 +814,7 @@ namespace EditorInterop
             ea.MediaId = media;
             keyframe = (EditorDataTypes.ObjectId) keyframeId;
             ea.KeyframeId = keyframe;
-            ea.KeyframeType = keyframeType;
+            ea.KeyframeType = (EditorDataTypes.KeyframeType) keyframeType;
             ea.IsSelected = selected;
             raise_KeyframeSelectionChanged(this, ea);
         }
@@ -876,7 +876,7 @@ namespace EditorInterop
         private void ConfigBoolUpdatedHandler(CSRenderLib.ConfigType id, [MarshalAs(UnmanagedType.I1)]bool newValue)
         {
             ConfigBoolUpdateEventArgs eventArgs = new ConfigBoolUpdateEventArgs();
-            eventArgs.id = id;
+            eventArgs.id = (EditorDataTypes.ConfigType) id;
             eventArgs.value = newValue;
             raise_ConfigBoolUpdate(this, eventArgs);
         }
@@ -891,12 +891,12 @@ namespace EditorInterop
             SpeechToTextRequestEventArgs ea = new SpeechToTextRequestEventArgs();
             // The native and managed option enums are cast by their numeric value, so both must
             // keep the same values.
-            ea.Option = (EditorDataTypes.SpeechToTextOption) *option;
+            ea.Option = (EditorDataTypes.SpeechToTextOption) (*option);
             raise_SpeechToTextRequest(this, ea);
-            // None means that a subscriber declined, or that the request arrived as None and was
+            // UndefinedOption means that a subscriber declined, or that the request arrived as UndefinedOption and was
             // never changed; in that case false is returned and the native option is left
             // untouched.
-            if(ea.Option == EditorDataTypes.SpeechToTextOption.None)
+            if(ea.Option == EditorDataTypes.SpeechToTextOption.UndefinedOption)
                 return false;
             *option = (EditorMediaLib.SpeechToText.SpeechToTextOption) ea.Option;
             return true;
@@ -904,16 +904,16 @@ namespace EditorInterop
 
         /// <summary>
         /// Same contract as the speech-to-text request: a subscriber's change is written back
-        /// through the pointer unless it is None.
+        /// through the pointer unless it is UndefinedOption.
         /// </summary>
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe private bool SmartFocusRequestHandler(EditorMediaLib.SmartFocus.SmartFocusOption* option)
         {
             SmartFocusRequestEventArgs ea = new SmartFocusRequestEventArgs();
-            ea.Option = (EditorDataTypes.SmartFocusOption) *option;
+            ea.Option = (EditorDataTypes.SmartFocusOption) (*option);
             raise_SmartFocusRequest(this, ea);
             // Returning false leaves *option as the native side passed it.
-            if(ea.Option == EditorDataTypes.SmartFocusOption.None)
+            if(ea.Option == EditorDataTypes.SmartFocusOption.UndefinedOption)
                 return false;
             *option = (EditorMediaLib.SmartFocus.SmartFocusOption) ea.Option;
             return true;
@@ -1068,32 +1068,32 @@ namespace EditorInterop
 			// left at its default.
 			switch (errorType)
 			{
-				case EditorMediaLib.CopyPasteErrorType.Collapsed : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.Collapsed;
+				case EditorMediaLib.CopyPasteErrorType.PasteErrorNone : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.PasteErrorNone;
 					break;
-				case EditorMediaLib.CopyPasteErrorType.FutureTrackHasMultipleItems : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.FutureTrackHasMultipleItems;
+				case EditorMediaLib.CopyPasteErrorType.NoMediaSelected : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.NoMediaSelected;
 					break;
-				case EditorMediaLib.CopyPasteErrorType.FutureTrackHasNoExistingItems : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.FutureTrackHasNoExistingItems;
+				case EditorMediaLib.CopyPasteErrorType.NonVisualMediaSelected : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.NonVisualMediaSelected;
 					break;
-				case EditorMediaLib.CopyPasteErrorType.IncorrectPasteTarget : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.IncorrectPasteTarget;
+				case EditorMediaLib.CopyPasteErrorType.NotEnoughRoom : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.NotEnoughRoom;
 					break;
-				case EditorMediaLib.CopyPasteErrorType.IncompatibleMedia : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.IncompatibleMedia;
+				case EditorMediaLib.CopyPasteErrorType.CopyOrCutErrorNone : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.CopyOrCutErrorNone;
 					break;
-				case EditorMediaLib.CopyPasteErrorType.InternalError : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.InternalError;
+				case EditorMediaLib.CopyPasteErrorType.SelectionAcrossMixerForCopyOrCut : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.SelectionAcrossMixerForCopyOrCut;
 					break;
-				case EditorMediaLib.CopyPasteErrorType.MalformedXml : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.MalformedXml;
+				case EditorMediaLib.CopyPasteErrorType.NotAllAnimationsOnSameMedia : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.NotAllAnimationsOnSameMedia;
 					break;
-				case EditorMediaLib.CopyPasteErrorType.None : 
-					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.None;
+				case EditorMediaLib.CopyPasteErrorType.RangeSelectionHasNoCopyableMedia : 
+					ea.ErrorType = EditorDataTypes.CopyPasteErrorType.RangeSelectionHasNoCopyableMedia;
 					break;
 			}
-            // The event is raised even for the None error type.
+            // The event is raised even for the PasteErrorNone error type.
             raise_CopyPasteError(this, ea);
         }
 

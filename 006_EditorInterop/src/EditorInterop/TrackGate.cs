@@ -1437,7 +1437,7 @@ namespace EditorInterop
             var eventArgs = new EditorInterfaces.KeyframeRemovedEventArgs();
             eventArgs.MediaId = (ObjectId)mediaId;
             eventArgs.KeyframeId = (ObjectId)keyframeId;
-            eventArgs.KeyframeType = type;
+            eventArgs.KeyframeType = (EditorDataTypes.KeyframeType)type;
             this.raise_KeyframeRemoved(this, eventArgs);
         }
 
