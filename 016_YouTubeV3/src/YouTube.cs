@@ -168,7 +168,9 @@ namespace YouTubeV3
                 BaseUri = YouTubeDefines.GOOGLEAPIS_URL + "youtube/v3/"
             });
 
-            // Credentials are written back only after a successful refresh.
+            // Credentials are written back only after a successful refresh, with the new token it
+            // put in the credential.
+            _Token = _UserCredential.Token;
             _Credentials._AccessToken = _Token.AccessToken;
             _Credentials._AccessTokenIssueDateUtc = _Token.Issued;
             _Credentials._RefreshToken = _Token.RefreshToken;
@@ -193,9 +195,9 @@ namespace YouTubeV3
                 return false;
             }
 
-            // Skips the six characters of "?code=", so the code must be the first query parameter,
-            // and everything after it becomes part of the code.
-            string strCode = strURL.Substring(strURL.IndexOf("?") + 6);
+            // Skips the six characters of "?code=", so the code must be the first query parameter;
+            // it ends at the next parameter, such as "&scope=".
+            string strCode = strURL.Substring(strURL.IndexOf("?") + 6).Split('&')[0];
             
             try
             {
