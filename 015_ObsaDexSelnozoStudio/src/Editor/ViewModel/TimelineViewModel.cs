@@ -303,10 +303,20 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
         #region Playhead (IPlayheadInfoProvider)
 
+        /// <summary>
+        /// The playhead's frame. Setting it asks the native side to move the playhead; the value
+        /// follows its PlayHeadChanged event.
+        /// </summary>
         public long CurrentFrame
         {
             get { return _currentFrame; }
-            private set { _currentFrame = value; OnPropertyChanged("CurrentFrame"); }
+            set
+            {
+                if (_currentFrame != value)
+                {
+                    _timeline.SetPlayHeadPosition(value);
+                }
+            }
         }
 
         public long SelectionStartFrame
@@ -933,7 +943,8 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
         private void TimelinePlayHeadChanged(object sender, PlayHeadEventArgs e)
         {
-            CurrentFrame = e.Position;
+            _currentFrame = e.Position;
+            OnPropertyChanged("CurrentFrame");
         }
 
         private void TimelineSelectedRangeChanged(object sender, SelectedRangeChangedEventArgs e)

@@ -1,8 +1,0 @@
-namespace ObsaDex.SelnozoStudio.EditorUI.TimelineUI
-{
-    using System.Windows.Controls;
-
-    public class SelectionPlayhead : Control
-    {
-    }
-}
