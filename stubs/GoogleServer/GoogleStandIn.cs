@@ -121,12 +121,10 @@ namespace GoogleServer
                 body = buffer.ToArray();
             }
             string path = request.Url.AbsolutePath;
-            string route = request.HttpMethod + " " + Regex.Replace(path, "^/(drive/v2/files|upload/session|feeds/api/videos)/[^/]+", "/$1/{id}");
-            string id = path.Split('/').Length > 4 ? path.Split('/')[4] : null;
-            if (path.StartsWith("/upload/session/"))
-            {
-                id = path.Split('/')[3];
-            }
+            // A route names the resource id {id}, as in "GET /drive/v2/files/{id}/permissions".
+            var idPath = Regex.Match(path, "^/(drive/v2/files|upload/session|feeds/api/videos)/([^/]+)");
+            string id = idPath.Success ? idPath.Groups[2].Value : null;
+            string route = request.HttpMethod + " " + (idPath.Success ? "/" + idPath.Groups[1].Value + "/{id}" + path.Substring(idPath.Length) : path);
             try
             {
                 lock (this)
