@@ -55,8 +55,8 @@ namespace ObsaDex.SelnozoStudio.Editor
             }
 
             // The resampled data holds one value per pixel of the stretched source; the clip starts
-            // AudioMediaStartTime source frames into it.
-            double sourceStartFrame = media.AudioMediaStartTime / stretch;
+            // AudioMediaStartTime source frames into it, which the stretch lengthens.
+            double sourceStartFrame = media.AudioMediaStartTime * stretch;
             int first = (int)Math.Max(0, (sourceStartFrame + media.WaveformStartTime) * pixelsPerFrame);
             int last = (int)Math.Min(samples.Length - 1, (sourceStartFrame + media.WaveformEndTime) * pixelsPerFrame);
             if (last <= first)
