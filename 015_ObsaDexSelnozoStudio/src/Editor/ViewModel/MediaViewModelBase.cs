@@ -1014,8 +1014,28 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
         #region IKeyframeHost
 
+        /// <summary>
+        /// A moved audio level keyframe is put back in time order, since the envelope is drawn
+        /// point to point, and the waveform laid out again.
+        /// </summary>
         public virtual void OnChildKeyframeTimeChanged(ObjectId keyframeId, KeyframeType keyframeType)
         {
+            if (keyframeType != KeyframeType.AudioLevel)
+            {
+                return;
+            }
+            var keyframe = _audioLevelKeyframeList.FirstOrDefault(item => item.Id == keyframeId);
+            if (keyframe == null)
+            {
+                return;
+            }
+            int oldIndex = _audioLevelKeyframeList.IndexOf(keyframe);
+            int newIndex = _audioLevelKeyframeList.Count(item => item != keyframe && item.KeyframeTime <= keyframe.KeyframeTime);
+            if (newIndex != oldIndex)
+            {
+                _audioLevelKeyframeList.Move(oldIndex, newIndex);
+            }
+            UpdateWaveformLayout();
         }
 
         #endregion
