@@ -20,6 +20,11 @@ namespace Editor.Tests
             media.AudioLevelKeyframeList[0].KeyframeTime = 25;
             Assert.Equal(new[] { 20.0, 25.0, 30.0 }, media.AudioLevelKeyframeList.Select(k => k.KeyframeTime));
             Assert.Same(media.KeyframeWithId(10L, ObsaDex.SelnozoStudio.EditorDataTypes.KeyframeType.AudioLevel), media.AudioLevelKeyframeList[1]);
+
+            // The envelope runs from each keyframe to the next; the last has none.
+            Assert.Same(media.AudioLevelKeyframeList[1], media.AudioLevelKeyframeList[0].NextKeyframe);
+            Assert.Same(media.AudioLevelKeyframeList[2], media.AudioLevelKeyframeList[1].NextKeyframe);
+            Assert.False(media.AudioLevelKeyframeList[2].HasNextKeyframe);
         }
     }
 }

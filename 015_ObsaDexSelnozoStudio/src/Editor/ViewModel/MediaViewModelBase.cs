@@ -792,7 +792,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         }
 
         /// <summary>
-        /// Inserts the keyframe in time order, since the envelope is drawn point to point.
+        /// Inserts the keyframe in time order, since the envelope is drawn from each point to the next.
         /// </summary>
         public void AddAudioLevelKeyframe(AudioLevelKeyframeViewModel keyframe)
         {
@@ -802,7 +802,19 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 index++;
             }
             _audioLevelKeyframeList.Insert(index, keyframe);
+            LinkAudioLevelKeyframes();
             UpdateWaveformLayout();
+        }
+
+        /// <summary>
+        /// Each audio level keyframe knows the one after it, which the envelope draws to.
+        /// </summary>
+        private void LinkAudioLevelKeyframes()
+        {
+            for (int i = 0; i < _audioLevelKeyframeList.Count; i++)
+            {
+                _audioLevelKeyframeList[i].NextKeyframe = i + 1 < _audioLevelKeyframeList.Count ? _audioLevelKeyframeList[i + 1] : null;
+            }
         }
 
         public KeyframeViewModel KeyframeWithId(ObjectId keyframeId, KeyframeType keyframeType)
@@ -829,6 +841,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                     if (audioKeyframe != null)
                     {
                         _audioLevelKeyframeList.Remove(audioKeyframe);
+                        LinkAudioLevelKeyframes();
                         UpdateWaveformLayout();
                     }
                     break;
@@ -1034,6 +1047,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
             if (newIndex != oldIndex)
             {
                 _audioLevelKeyframeList.Move(oldIndex, newIndex);
+                LinkAudioLevelKeyframes();
             }
             UpdateWaveformLayout();
         }
