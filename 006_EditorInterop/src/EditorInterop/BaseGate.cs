@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 namespace EditorInterop
 {
@@ -32,6 +33,20 @@ namespace EditorInterop
         protected EditorMediaLib.ProjectManager Engine
         {
             get { return EditorMediaLib.ProjectManager.FromPointer(_projectManager); }
+        }
+
+        /// <summary>
+        /// Hands the gate's callbacks, as function pointers, to one of the engine's reporters.
+        /// </summary>
+        protected static void HandCallbacks(void* reporter, string reporterName, params Delegate[] callbacks)
+        {
+            object[] pointers = new object[callbacks.Length];
+            for (int i = 0; i < callbacks.Length; i++)
+            {
+                pointers[i] = Marshal.GetFunctionPointerForDelegate(callbacks[i]);
+            }
+
+            EditorMediaLib.ProjectManager.FromPointer(reporter).Call(reporterName, "SetCallbacks", pointers);
         }
 
         public void Dispose()

@@ -14,5 +14,10 @@ namespace EditorInterop
         public virtual void AddTrack(ObjectId mixerId, int index) { Engine.Call("IMixer", nameof(AddTrack), mixerId, index); }
         public virtual void RemoveEmptyTracks(ObjectId mixerId) { Engine.Call("IMixer", nameof(RemoveEmptyTracks), mixerId); }
         public virtual void RemoveTrack(ObjectId trackId) { Engine.Call("IMixer", nameof(RemoveTrack), trackId); }
+
+        public override unsafe void SetReporter(void* reporter)
+        {
+            HandCallbacks(reporter, "MixerReporter", _trackAddedDelegate, _trackRemovedDelegate);
+        }
     }
 }

@@ -164,5 +164,35 @@ namespace EditorInterop
         private void ClearDoubleClickOnMediaCallbacks() { Engine.Call("ITabSwitchAndFocusBehavior", "ClearCallbacks"); }
         private void ClearConfigBehaviorCallbacks() { Engine.Call("IConfigBehavior", "ClearCallbacks"); }
         private void ClearClipboardBehaviorCallbacks() { Engine.Call("IClipboardBehavior", "ClearCallbacks"); }
+
+        /// <summary>
+        /// Hands every timeline callback to the engine's reporters and behaviours; the reverse of
+        /// CleanUpAllCallbackers.
+        /// </summary>
+        unsafe private void SetAllCallbackers()
+        {
+            HandCallbacks(getProjectManager(), "ProjectManager",
+                _timelineDurationChangedDelegate, _timelinePlayStateChangedDelegate,
+                _mixerAddedDelegate, _mixerRemovedDelegate, _playheadChangedDelegate,
+                _selectedRangeChangedDelegate, _playheadSelectorsAttachedDelegate,
+                _editingStateChangedDelegate, _suppressParameterTextChangedDelegate,
+                _brandNewMediaBeingAddedChangedDelegate, _mediaBeingAddedChangedDelegate,
+                _mediaElementSelectionChangedDelegate, _keyframeSelectionChangedDelegate,
+                _waveFormLoadedDelegate, _thumbnailLoadedDelegate,
+                _parameterThumbnailLoadedDelegate, _timelineZoomRequestDelegate,
+                _clipSpeedRequestDelegate, _mediaDurationRequestDelegate, _hotkeyUpdateDelegate,
+                _configBoolUpdateDelegate, _speechToTextRequestDelegate,
+                _smartFocusRequestDelegate, _doubleClickOnMediaDelegate,
+                _markerAddedToTimelineDelegate, _markerRemovedFromTimelineDelegate,
+                _markerChangedDelegate, _markerMovedDeletegate, _markerAddedToMediaDelegate,
+                _markerRemovedFromMediaDelegate, _markerChangedOnMediaDelegate,
+                _markerMovedOnMediaDelegate, _markerSelectionChangedDelegate,
+                _mediaMarkerSelectionChangedDelegate, _quizAddedToTimelineDelegate,
+                _quizAddedToMediaDelegate, _quizMovedDeletegate, _quizMovedOnMediaDelegate,
+                _quizRemovedFromTimelineDelegate, _quizChangedDelegate,
+                _quizRemovedFromMediaDelegate, _quizChangedOnMediaDelegate,
+                _quizSelectionChangedDelegate, _mediaQuizSelectionChangedDelegate,
+                _commandHistoryChangedDelegate, _copyPasteErrorDelegate);
+        }
     }
 }

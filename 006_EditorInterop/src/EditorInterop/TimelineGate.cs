@@ -282,12 +282,13 @@ namespace EditorInterop
 
 
         /// <summary>
-        /// The pointer is handed unchanged to the base class; the Clear* calls in
-        /// CleanUpAllCallbackers depend on it through getProjectManager.
+        /// The pointer is handed unchanged to the base class, then the callbacks go to it; the Clear*
+        /// calls in CleanUpAllCallbackers depend on it through getProjectManager.
         /// </summary>
         unsafe public virtual void SetBaseProjectManager(void* projectManger)
         {
             base.SetProjectManager(projectManger);
+            SetAllCallbackers();
         }
 
 

@@ -237,5 +237,24 @@ namespace EditorInterop
             eventArgs.Text = new string(text->_First, 0, (int)(text->_Mylast - text->_First));
             this.raise_CaptionKeyframeChanged(this, eventArgs);
         }
+
+        public override unsafe void SetReporter(void* reporter)
+        {
+            HandCallbacks(reporter, "TrackReporter",
+                _trackChangedDelegate, _trackHiddenChangedDelegate, _trackLockedChangedDelegate,
+                _mediaElementAddedDelegate, _mediaElementRemovedDelegate,
+                _mediaElementMovedDelegate, _mediaElementAudioEffectsChangedDelegate,
+                _mediaWaveFormIdChangedDelegate, _mediaElementVisualEffectsChangedDelegate,
+                _mediaElementChangedDelegate, _cursorClickTimesLoadedDelegate,
+                _appliedSmartFocusDelegate, _zoomPanAddedDelegate, _zoomPanRemovedDelegate,
+                _zoomPanChangedDelegate, _zoomPanInterpolaterChangedDelegate,
+                _cursorEffectAddedDelegate, _cursorEffectRemovedDelegate,
+                _cursorEffectChangedDelegate, _calloutChangedDelegate, _transitionChangedDelegate,
+                _groupChangedDelegate, _groupAddedDelegate, _keyframeRemovedDelegate,
+                _doubleKeyframeAddedDelegate, _doubleKeyframeChangedDelegate,
+                _captionAddedDelegate, _captionsAddedMediaDelegate, _captionsRemovedMediaDelegate,
+                _captionKeyframeChangedDelegate, _captionKeyframeMovedDelegate,
+                _stitchedMediaAddedDelegate, _stitchInfoChangedDelegate);
+        }
     }
 }
