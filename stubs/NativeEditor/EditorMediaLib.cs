@@ -27,7 +27,7 @@ namespace EditorMediaLib
     }
     public struct CaptionReporter { }
     public struct CommandHistoryReporter { }
-    public enum CopyPasteErrorType { CopyOrCutErrorNone, NoMediaSelected, NonVisualMediaSelected, NotAllAnimationsOnSameMedia, NotEnoughRoom, PasteErrorNone, RangeSelectionHasNoCopyableMedia, SelectionAcrossMixerForCopyOrCut }
+    public enum CopyPasteErrorType { PasteErrorNone, NoMediaSelected, NonVisualMediaSelected, NotEnoughRoom, CopyOrCutErrorNone, SelectionAcrossMixerForCopyOrCut, NotAllAnimationsOnSameMedia, RangeSelectionHasNoCopyableMedia }
     public unsafe struct CursorClickTimesInfo
     {
         public int MediaId;

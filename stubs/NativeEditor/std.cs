@@ -23,8 +23,8 @@ namespace std
         public void* _Myproxy;
         public _Iterator_base12* _Mynextiter;
     }
-    public enum _Nonscalar_ptr_iterator_tag {  }
-    public enum _Scalar_ptr_iterator_tag {  }
+    public struct _Nonscalar_ptr_iterator_tag { }
+    public struct _Scalar_ptr_iterator_tag { }
     public struct aah { }
     public struct aai { }
     public struct aao { }
