@@ -737,8 +737,12 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         {
             if ((e.MediaType & MediaTypes.Group) != 0)
             {
+                // An unnamed group is shown as "Group N", numbered in the order groups are added.
                 return new GroupViewModel(this, this, this, this, this, this, KeyframeManager, MediaDragger, MediaProvider,
-                                          TrackProvider, TrackModifier, MarkerManager, SnaplineManager, QuizManager);
+                                          TrackProvider, TrackModifier, MarkerManager, SnaplineManager, QuizManager)
+                {
+                    GroupNumber = ++_groupCount
+                };
             }
             if ((e.MediaType & MediaTypes.StitchedObject) != 0)
             {
@@ -1056,6 +1060,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
             CaptionProvider.ResetAll();
             WaveformManager.ResetAll();
             _calloutCount = 0;
+            _groupCount = 0;
             OnPropertyChanged("MediaList");
             OnPropertyChanged("Tracks");
             OnPropertyChanged("TrackInfoDictionary");
@@ -1101,6 +1106,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         private bool _canUndo;
         private bool _canRedo;
         private long _calloutCount;
+        private long _groupCount;
         private ICommand _groupSelectedItemsCommand;
         private ICommand _ungroupSelectedItemsCommand;
         private ICommand _unlinkAudioCommand;
