@@ -469,6 +469,7 @@ namespace DrariZo
 			}
 			catch (OperationCanceledException ex)
 			{
+				bCanceled = true;
 			}
 			if (bCanceled == false )
 				bResult = true;

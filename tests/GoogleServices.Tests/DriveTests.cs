@@ -179,6 +179,10 @@ namespace GoogleServices.Tests
             Assert.Equal(System.IO.File.ReadAllBytes(path), System.IO.File.ReadAllBytes(target));
             Assert.Equal(100, progress.Reported.Last());
             System.IO.File.Delete(target);
+
+            Assert.False(drive.DownloadFile(clip.GetURL(), target, clip.GetSize(), new Progress { Cancel = true }, ref canceled, ref outOfSpace));
+            Assert.True(canceled);
+            Assert.False(System.IO.File.Exists(target));
         }
 
         private bool noSpace;
