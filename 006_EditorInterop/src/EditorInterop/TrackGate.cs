@@ -1333,12 +1333,35 @@ namespace EditorInterop
         }
 
         /// <summary>
-        /// The editor's MediaTransform carries no fields, so nothing is read from the native
-        /// MediaProperties block.
+        /// Reads the transform fields straight out of the native MediaProperties block by byte
+        /// offset. Each field is an 8-byte double. Offsets 0, 8 and 16 hold scale X/Y/Z, 32 to 48
+        /// hold offset X/Y/Z, 56 to 72 hold rotation, 80 to 96 hold shear, and 136 holds opacity.
+        /// Bytes 24 to 31 and 104 to 135 are never read. These offsets must change together with
+        /// the native struct layout, or every field after the first change will read the wrong
+        /// data.
         /// </summary>
-        private unsafe EditorDataTypes.MediaTransform ConvertMediaTransform(MediaProperties* props)
+        private unsafe EditorInterfaces.MediaTransform ConvertMediaTransform(MediaProperties* props)
         {
-            return new EditorDataTypes.MediaTransform();
+            // The block is read through a byte pointer so the offsets below are in bytes. Adding 8
+            // to a double pointer would move 64 bytes instead.
+            byte* data = (byte*)props;
+            var transform = new EditorInterfaces.MediaTransform
+            {
+                ScaleX = *(double*)data,
+                ScaleY = *(double*)(data + 8),
+                ScaleZ = *(double*)(data + 16),
+                OffsetX = *(double*)(data + 32),
+                OffsetY = *(double*)(data + 40),
+                OffsetZ = *(double*)(data + 48),
+                RotationX = *(double*)(data + 56),
+                RotationY = *(double*)(data + 64),
+                RotationZ = *(double*)(data + 72),
+                ShearXY = *(double*)(data + 80),
+                ShearXZ = *(double*)(data + 88),
+                ShearYZ = *(double*)(data + 96),
+                Opacity = *(double*)(data + 136)
+            };
+            return transform;
         }
 
         /// <summary>
