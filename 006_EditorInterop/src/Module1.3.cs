@@ -251,13 +251,13 @@ internal unsafe partial class Module1
         EditorMediaLib.EdgeType ret = default(EditorMediaLib.EdgeType);
         switch (type)
         {
-            case EdgeType.Start:
+            case EdgeType.EdgeExtendable:
             {
                 ret = EditorMediaLib.EdgeType.EDGE_EXTENDABLE;
                 break;
             }
 
-            case EdgeType.End:
+            case EdgeType.EdgeExtended:
             {
                 ret = EditorMediaLib.EdgeType.EDGE_EXTENDED;
                 break;

@@ -3,6 +3,8 @@ namespace ObsaDex.SelnozoStudio.EditorInterfaces
     public enum EdgeType
     {
         Start,
-        End
+        End,
+        EdgeExtendable,
+        EdgeExtended
     };
 }
