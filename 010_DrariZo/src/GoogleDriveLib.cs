@@ -405,7 +405,7 @@ namespace DrariZo
 			strQuery += String.IsNullOrEmpty(strQuery) ? "trashed = false" : " and trashed = false";
   			request.Q = strQuery;
 
-			request.Fields = "items(id,title,mimeType,modifiedDate,downloadUrl,userPermission,fileExtension,fileSize,sharedWithMeDate,exportLinks)";
+			request.Fields = "nextPageToken,items(id,title,mimeType,modifiedDate,downloadUrl,userPermission,fileExtension,fileSize,sharedWithMeDate,exportLinks)";
 			m_ListOfItems = new List<DriveItem>();
 			do
 			{

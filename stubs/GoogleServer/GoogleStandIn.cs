@@ -40,6 +40,11 @@ namespace GoogleServer
         public bool HasYouTubeChannel = true;
 
         /// <summary>
+        /// Files in one page of a listing; the rest follow by nextPageToken.
+        /// </summary>
+        public int PageSize = 100;
+
+        /// <summary>
         /// The account's Drive files and folders as served, in the order they were made.
         /// </summary>
         public readonly List<JObject> Files = new List<JObject>();
@@ -169,7 +174,13 @@ namespace GoogleServer
                     break;
                 case "GET /drive/v2/files":
                     var items = Files.Where(f => Matches(f, query["q"])).ToList();
-                    Reply(context, 200, new JObject { ["items"] = new JArray(items) });
+                    int start = int.Parse(query["pageToken"] ?? "0");
+                    var page = new JObject { ["items"] = new JArray(items.Skip(start).Take(PageSize)) };
+                    if (start + PageSize < items.Count)
+                    {
+                        page["nextPageToken"] = (start + PageSize).ToString();
+                    }
+                    Reply(context, 200, Partial(page, query["fields"]));
                     break;
                 case "POST /drive/v2/files":
                     Reply(context, 200, CreateFile(JObject.Parse(Encoding.UTF8.GetString(body)), null));
@@ -412,6 +423,22 @@ namespace GoogleServer
                 }
             }
             return true;
+        }
+
+        // A partial response: only the top-level members that "fields" names, as "items(id),nextPageToken".
+        private static JObject Partial(JObject answer, string fields)
+        {
+            if (!string.IsNullOrEmpty(fields))
+            {
+                string top = fields;
+                while (Regex.IsMatch(top, @"\([^()]*\)"))
+                {
+                    top = Regex.Replace(top, @"\([^()]*\)", string.Empty);
+                }
+                var named = top.Split(',').Select(f => f.Trim()).ToList();
+                answer.Properties().Where(p => !named.Contains(p.Name)).ToList().ForEach(p => p.Remove());
+            }
+            return answer;
         }
 
         private static string NewId()

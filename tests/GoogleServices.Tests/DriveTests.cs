@@ -156,9 +156,11 @@ namespace GoogleServices.Tests
             var drive = SignIn();
             drive.CreateSOLVOFENFolder();
             string folderId = (string)Server.Files[0]["id"];
+            drive.UploadFile(WriteFile("notes.txt", 5), "notes.txt", folderId, new Progress(), GoogleDrivePrivacySetting.GOOGLEDRIVE_Public, ref noSpace);
             string path = WriteFile("clip.mp4", 300 * 1024);
             drive.UploadFile(path, "clip.mp4", folderId, new Progress(), GoogleDrivePrivacySetting.GOOGLEDRIVE_Public, ref noSpace);
-            drive.UploadFile(WriteFile("notes.txt", 5), "notes.txt", folderId, new Progress(), GoogleDrivePrivacySetting.GOOGLEDRIVE_Public, ref noSpace);
+            // One file a page: the clip is on the second page.
+            Server.PageSize = 1;
 
             Assert.True(drive.GetItems("mimeType = 'application/vnd.google-apps.folder'", false));
             var folders = Walk(drive.GetDriveList());
