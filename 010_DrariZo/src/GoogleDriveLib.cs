@@ -38,8 +38,6 @@ namespace DrariZo
 		private long m_dFileBytesTotal = 0;
 		private Exception m_Error = null;
 
-		//JSON-safe data holder class used with de-serialization of the
-		//user info response.
 		// Google's sign-in flow, with the servers of GoogleDriveDefines in place of its fixed ones.
 		private class FlowInitializer : GoogleAuthorizationCodeFlow.Initializer
 		{
@@ -49,6 +47,8 @@ namespace DrariZo
 			}
 		}
 
+		//JSON-safe data holder class used with de-serialization of the
+		//user info response.
 		private class UserEMailJSonResponse
 		{
 			public string id;
