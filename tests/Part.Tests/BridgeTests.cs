@@ -130,6 +130,10 @@ namespace Part.Tests
                 Assert.Equal(0, Module1.GoogleDriveDownloadFile(drive, url, (int)clip.GetSize(), file, (IGoogleDriveProgress*)progress.Pointer));
                 Assert.Equal(File.ReadAllBytes(path), File.ReadAllBytes(target));
                 Assert.Equal(100, progress.Reported.Last());
+                File.Delete(target);
+                progress.Cancel = true;
+                Assert.Equal(-1, Module1.GoogleDriveDownloadFile(drive, url, (int)clip.GetSize(), file, (IGoogleDriveProgress*)progress.Pointer));
+                Assert.False(File.Exists(target));
             }
             Assert.Equal(0, Module1.GoogleDriveFree(&drive));
         }

@@ -17,6 +17,7 @@ namespace Part.Tests
         private delegate byte GetCanceledFunction(IntPtr self);
 
         public readonly List<double> Reported = new List<double>();
+        public bool Cancel;
 
         private readonly SetProgressFunction _setProgress;
         private readonly GetCanceledFunction _getCanceled;
@@ -26,7 +27,7 @@ namespace Part.Tests
         public NativeProgress()
         {
             _setProgress = (self, percent) => Reported.Add(percent);
-            _getCanceled = self => 0;
+            _getCanceled = self => (byte)(Cancel ? 1 : 0);
             Marshal.WriteIntPtr(_vtable, 0, Marshal.GetFunctionPointerForDelegate(_setProgress));
             Marshal.WriteIntPtr(_vtable, IntPtr.Size, Marshal.GetFunctionPointerForDelegate(_getCanceled));
             Marshal.WriteIntPtr(Pointer, _vtable);
