@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using ObsaDex.CloudServices.Api.Apis.Upload;
 using ObsaDex.CloudServices.Api.Clients.Upload;
 using Xunit;
@@ -65,6 +66,18 @@ namespace CloudServices.Tests
 
             Assert.Throws<UploadFailedException>(() => _client.Upload(new MemoryStream(Bytes(2500)), "clip.mp4"));
             Assert.Equal(0, completed);
+        }
+
+        [Fact]
+        public void CancellingWhileTheLastChunksUploadCancelsTheUpload()
+        {
+            var cancellation = new CancellationTokenSource();
+            _client.UploadProgressChanged += (s, e) => { if (e.BytesSent == e.TotalBytes) cancellation.Cancel(); };
+
+            var upload = _client.UploadAsync(new MemoryStream(Bytes(2500)), "clip.mp4", cancellation.Token);
+
+            Assert.Throws<AggregateException>(() => upload.Wait());
+            Assert.True(upload.IsCanceled);
         }
 
         [Fact]

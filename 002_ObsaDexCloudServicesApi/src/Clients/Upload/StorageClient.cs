@@ -396,9 +396,17 @@ namespace ObsaDex.CloudServices.Api.Clients.Upload
                     OnUploadProgressChanged(new UploadProgressEventArgs(filename, totalBytes, totalBytesUploadedSoFar));
                 }
 
-                // If any upload task faulted or was cancelled, WaitAll throws an
-                // AggregateException.
-                Task.WaitAll(allPosts.ToArray());
+                // An upload task's fault ends in its continuation (Complete then names the chunks it
+                // did not store). A cancelled token ends the continuations early, and WaitAll throws
+                // an AggregateException for it, so a cancellation is passed on as one here.
+                try
+                {
+                    Task.WaitAll(allPosts.ToArray());
+                }
+                catch (AggregateException) when (token.IsCancellationRequested)
+                {
+                }
+                token.ThrowIfCancellationRequested();
             }
         }
 
