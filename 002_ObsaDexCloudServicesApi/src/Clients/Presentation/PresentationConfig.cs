@@ -1,4 +1,3 @@
-
 namespace ObsaDex.CloudServices.Api.Clients.Presentation
 {
     /// <summary>
