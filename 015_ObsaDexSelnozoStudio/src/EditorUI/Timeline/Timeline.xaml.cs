@@ -18,6 +18,8 @@ namespace ObsaDex.SelnozoStudio.EditorUI.Timeline
 			: this()
 		{
 			DataContext = viewModel;
+			// The snaplines measure the mouse against the timeline, as the drag behaviours do.
+			viewModel.SnaplineManager.TimelineVisual = this;
 		}
 	}
 }
