@@ -37,6 +37,9 @@ internal static class Program
         content.Children.Add(timeline);
 
         Window window = new Window { Title = "Selnozo Studio", Content = content, Width = 1280, Height = 800 };
-        return new Application().Run(window);
+        int exitCode = new Application().Run(window);
+        // The gates hold their StarGate weakly, as the native host held it for them.
+        GC.KeepAlive(starGate);
+        return exitCode;
     }
 }
