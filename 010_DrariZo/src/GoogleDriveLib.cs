@@ -470,6 +470,9 @@ namespace DrariZo
 			catch (OperationCanceledException ex)
 			{
 				bCanceled = true;
+				// The download stops at its next chunk: it is let finish, so that it reports to
+				// pProgress no more once this returns.
+				try { t.Wait(); } catch (AggregateException) { }
 			}
 			if (bCanceled == false )
 				bResult = true;
