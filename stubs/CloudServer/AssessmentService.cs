@@ -106,13 +106,13 @@ namespace CloudServer
         private void Create(Exchange x, string userId)
         {
             var body = x.Json as JObject;
-            var mediaId = body == null ? null : (string)Field(body, "StorageMediaId");
+            var mediaId = body == null ? null : (string)Exchange.Field(body, "StorageMediaId");
             if (_server.Storage.Find(mediaId) == null)
             {
                 x.Error(400, "StorageMediaId must name a stored file.");
                 return;
             }
-            var assessment = new Assessment { Id = TokenService.NewId(), OwnerId = userId, MediaId = mediaId, Title = (string)Field(body, "Title"), Created = DateTime.UtcNow };
+            var assessment = new Assessment { Id = TokenService.NewId(), OwnerId = userId, MediaId = mediaId, Title = (string)Exchange.Field(body, "Title"), Created = DateTime.UtcNow };
             _assessments[assessment.Id] = assessment;
             x.Reply(201, new
             {
@@ -145,12 +145,6 @@ namespace CloudServer
                 usersWithAnyView = viewers,
                 mediaDuration = TimeSpan.Zero
             });
-        }
-
-        private static JToken Field(JObject json, string name)
-        {
-            var property = json.Properties().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
-            return property == null ? null : property.Value;
         }
     }
 }

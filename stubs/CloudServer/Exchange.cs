@@ -72,6 +72,15 @@ namespace CloudServer
             return Form[name] ?? Query[name];
         }
 
+        /// <summary>
+        /// A member of a request body, whatever the case of its name; a JSON null gives null.
+        /// </summary>
+        public static JToken Field(JObject json, string name)
+        {
+            var property = json.Properties().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+            return property == null || property.Value.Type == JTokenType.Null ? null : property.Value;
+        }
+
         public string BearerToken
         {
             get

@@ -260,7 +260,7 @@ namespace CloudServer
         private void PublishFiles(Exchange x, string userId)
         {
             var body = x.Json as JObject;
-            var requests = body == null ? null : Field(body, "PublishRequests") as JArray;
+            var requests = body == null ? null : Exchange.Field(body, "PublishRequests") as JArray;
             if (requests == null || requests.Count == 0)
             {
                 x.Error(422, "PublishRequests is needed.");
@@ -269,24 +269,24 @@ namespace CloudServer
             var checkedRequests = new List<Tuple<Destination, StorageService.StoredFile, string, string>>();
             foreach (var request in requests.OfType<JObject>())
             {
-                var destination = Owned(x, (string)Field(request, "DestinationId"), userId);
+                var destination = Owned(x, (string)Exchange.Field(request, "DestinationId"), userId);
                 if (destination == null)
                 {
                     return;
                 }
-                var file = _server.Storage.Find((string)Field(request, "ObsaDexFileId"));
+                var file = _server.Storage.Find((string)Exchange.Field(request, "ObsaDexFileId"));
                 if (file == null || file.Content == null)
                 {
                     x.Error(422, "The stored file is unknown or not complete.");
                     return;
                 }
-                var folder = (string)Field(request, "PublishId");
+                var folder = (string)Exchange.Field(request, "PublishId");
                 if (folder != null && !destination.Publishes.Any(p => p.Id == folder && p.Type == "Folder"))
                 {
                     x.Error(404, "No such folder.");
                     return;
                 }
-                checkedRequests.Add(Tuple.Create(destination, file, folder, (string)Field(request, "FileName") ?? file.Name));
+                checkedRequests.Add(Tuple.Create(destination, file, folder, (string)Exchange.Field(request, "FileName") ?? file.Name));
             }
             var jobs = new List<object>();
             foreach (var request in checkedRequests)
@@ -314,15 +314,6 @@ namespace CloudServer
                 jobs.Add(new { jobId = job.Id, destinationId = job.DestinationId });
             }
             x.Reply(202, new { jobs });
-        }
-
-        /// <summary>
-        /// A member of a request body, whatever the case of its name.
-        /// </summary>
-        private static JToken Field(JObject json, string name)
-        {
-            var property = json.Properties().FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
-            return property == null || property.Value.Type == JTokenType.Null ? null : property.Value;
         }
     }
 }
