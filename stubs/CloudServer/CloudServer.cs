@@ -133,10 +133,7 @@ namespace CloudServer
             {
                 try
                 {
-                    context.Response.StatusCode = 500;
-                    var bytes = System.Text.Encoding.UTF8.GetBytes("{\"message\":" + Newtonsoft.Json.JsonConvert.ToString(ex.Message) + "}");
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
+                    Exchange.Reply(context.Response, 500, new { message = ex.Message });
                 }
                 catch (Exception)
                 {

@@ -98,21 +98,25 @@ namespace CloudServer
 
         public void Reply(int status, object json, params string[] headers)
         {
-            var text = json == null ? "" : (json as string ?? JsonConvert.SerializeObject(json));
             for (int i = 0; i + 1 < headers.Length; i += 2)
             {
                 _context.Response.AddHeader(headers[i], headers[i + 1]);
             }
-            ReplyBytes(status, "application/json", Encoding.UTF8.GetBytes(text));
+            Reply(_context.Response, status, json);
+        }
+
+        /// <summary>
+        /// A JSON reply written straight to a response, also where the request could not be read.
+        /// </summary>
+        public static void Reply(HttpListenerResponse response, int status, object json)
+        {
+            var text = json == null ? "" : (json as string ?? JsonConvert.SerializeObject(json));
+            Write(response, status, "application/json", Encoding.UTF8.GetBytes(text));
         }
 
         public void ReplyBytes(int status, string contentType, byte[] bytes)
         {
-            _context.Response.StatusCode = status;
-            _context.Response.ContentType = contentType;
-            _context.Response.ContentLength64 = bytes.Length;
-            _context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            _context.Response.Close();
+            Write(_context.Response, status, contentType, bytes);
         }
 
         /// <summary>
@@ -121,6 +125,15 @@ namespace CloudServer
         public void Error(int status, string message)
         {
             Reply(status, new { message });
+        }
+
+        private static void Write(HttpListenerResponse response, int status, string contentType, byte[] bytes)
+        {
+            response.StatusCode = status;
+            response.ContentType = contentType;
+            response.ContentLength64 = bytes.Length;
+            response.OutputStream.Write(bytes, 0, bytes.Length);
+            response.Close();
         }
 
         private void ReadMultipart(string boundary)
