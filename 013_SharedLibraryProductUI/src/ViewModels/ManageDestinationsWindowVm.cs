@@ -4,17 +4,22 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using SharedLibrary.Product.UI.Interfaces;
+using ObsaDex.CloudServices.Api.Apis.Library.Model;
 
 namespace SharedLibrary.Product.UI.ViewModels
 {
 	/// <summary>
 	/// Backs the manage-destinations window: lists all the user's destinations, shows the selected
-	/// one's control, and adds or removes destinations.
+	/// one's control, and adds or removes destinations. The export window does the same over the
+	/// destinations that take publishes.
 	/// </summary>
 	public class ManageDestinationsWindowVm : ViewModelBase
 	{
 		private readonly IServicesProvider _servicesProvider;
 		private readonly IUiConfiguration _uiConfiguration;
+		private readonly string _exportFileName;
+		private readonly bool _isImporting;
+		private readonly DestinationAction[] _requiredSupportedActions;
 		private DestinationControlVm _loadedControl;
 		private bool _isADestinationSelected;
 		private ICommand _cancelCommand;
@@ -24,9 +29,21 @@ namespace SharedLibrary.Product.UI.ViewModels
 		public event EventHandler OnCloseWindow;
 
 		public ManageDestinationsWindowVm(IServicesProvider servicesProvider, IUiConfiguration uiConfiguration)
+			: this(servicesProvider, uiConfiguration, null, true)
+		{
+		}
+
+		/// <summary>
+		/// Lists the destinations that support all of requiredSupportedActions, each built with
+		/// exportFileName and isImporting.
+		/// </summary>
+		protected ManageDestinationsWindowVm(IServicesProvider servicesProvider, IUiConfiguration uiConfiguration, string exportFileName, bool isImporting, params DestinationAction[] requiredSupportedActions)
 		{
 			_servicesProvider = servicesProvider;
 			_uiConfiguration = uiConfiguration;
+			_exportFileName = exportFileName;
+			_isImporting = isImporting;
+			_requiredSupportedActions = requiredSupportedActions;
 			Destinations = new ObservableCollection<CloudDestinationVm>();
 
 			RefreshDestinations();
@@ -93,9 +110,9 @@ namespace SharedLibrary.Product.UI.ViewModels
 			LoadedControl = null;
 			IsADestinationSelected = false;
 
-			foreach (var destination in _servicesProvider.GetUserDestinations())
+			foreach (var destination in _servicesProvider.GetUserDestinations(_requiredSupportedActions))
 			{
-				var cloudDestination = new CloudDestinationVm(_servicesProvider, destination, _uiConfiguration, null, true);
+				var cloudDestination = new CloudDestinationVm(_servicesProvider, destination, _uiConfiguration, _exportFileName, _isImporting);
 				CloudDestinationVm.AuthCredentialsUpdated onAuthCredentialsUpdated = () =>
 				{
 					cloudDestination.ResetAuthCredentialsDestinationControlVm();
@@ -155,7 +172,7 @@ namespace SharedLibrary.Product.UI.ViewModels
 			IsADestinationSelected = false;
 		}
 
-		private CloudDestinationVm GetSelectedDestination()
+		protected CloudDestinationVm GetSelectedDestination()
 		{
 			return Destinations.FirstOrDefault(x => x.IsSelected);
 		}
