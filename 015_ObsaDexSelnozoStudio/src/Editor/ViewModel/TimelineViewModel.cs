@@ -721,10 +721,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
             if (clip != null)
             {
                 WaveformManager.AddMedia(clip);
-                if (clip.IsOnline)
-                {
-                    UpdateThumbnail(clip);
-                }
+                clip.IsOnline = e.IsOnline;
             }
 
             MarkerManager.UpdateMarkersForMedia(media);
@@ -762,8 +759,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                                           TrackProvider, MarkerManager, SnaplineManager, QuizManager)
             {
                 FadeInTime = e.FadeInTime,
-                FadeOutTime = e.FadeOutTime,
-                IsOnline = e.IsOnline
+                FadeOutTime = e.FadeOutTime
             };
             if ((e.MediaType & MediaTypes.Callout) != 0)
             {
