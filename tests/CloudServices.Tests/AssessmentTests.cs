@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
 using ObsaDex.CloudServices.Api.Apis.Assessment;
-using ObsaDex.CloudServices.Api.Clients.Upload;
 using Xunit;
 
 namespace CloudServices.Tests
@@ -17,7 +15,7 @@ namespace CloudServices.Tests
         public void CreatesGetsReportsAndDeletesAnAssessment()
         {
             var provider = _cloud.SignIn();
-            var video = new StorageClient(provider, _cloud.Url).Upload(new MemoryStream(new byte[] { 1 }), "clip.mp4").Id;
+            var video = _cloud.Store("video");
             var api = new AssessmentApi(provider, _cloud.Url.TrimEnd('/'));
             var bob = _cloud.Server.Sts.AddUser("bob@example.com", "x", "Bob Stone");
 

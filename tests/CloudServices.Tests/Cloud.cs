@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Text;
+using ObsaDex.CloudServices.Api.Clients.Upload;
 using ObsaDex.CloudServices.Api.OAuth;
 
 namespace CloudServices.Tests
@@ -33,6 +36,12 @@ namespace CloudServices.Tests
         public IOauth2AccessTokenProvider SignIn()
         {
             return new ResourceOwnerPasswordCredentialAccessTokenProvider(Config(), Email, Password);
+        }
+
+        /// <returns>the id of a complete stored file holding the text</returns>
+        public string Store(string text)
+        {
+            return new StorageClient(SignIn(), Url).Upload(new MemoryStream(Encoding.UTF8.GetBytes(text)), "clip.mp4").Id;
         }
 
         public void Dispose()

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using ObsaDex.CloudServices.Api.Apis;
 using ObsaDex.CloudServices.Api.Apis.Errors;
 using ObsaDex.CloudServices.Api.Apis.Library;
 using ObsaDex.CloudServices.Api.Apis.Library.Model;
-using ObsaDex.CloudServices.Api.Clients.Upload;
 using Xunit;
 
 namespace CloudServices.Tests
@@ -23,12 +21,6 @@ namespace CloudServices.Tests
         }
 
         public void Dispose() { _cloud.Dispose(); }
-
-        private string Store(string text)
-        {
-            var client = new StorageClient(_cloud.SignIn(), _cloud.Url);
-            return client.Upload(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)), "clip.mp4").Id;
-        }
 
         [Fact]
         public void ListsTheUsersDestinationsThatAllowTheGivenActions()
@@ -48,7 +40,7 @@ namespace CloudServices.Tests
         {
             var destination = _cloud.Server.Library.AddDestination(_cloud.UserId, "Drive", "publish", "list");
             var folder = _cloud.Server.Library.AddFolder(destination, "Clips");
-            var fileId = Store("frames");
+            var fileId = _cloud.Store("frames");
 
             var jobs = _library.PutFileInDestination(new PutFileRequest
             {

@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text;
 using ObsaDex.CloudServices.Api.Apis.Exceptions;
 using ObsaDex.CloudServices.Api.Apis.Upload;
-using ObsaDex.CloudServices.Api.Clients.Upload;
 using Xunit;
 
 namespace CloudServices.Tests
@@ -24,9 +21,8 @@ namespace CloudServices.Tests
         public void SetsGetsAndReadsMetadataFromXmp()
         {
             var provider = _cloud.SignIn();
-            var storage = new StorageClient(provider, _cloud.Url);
-            var video = storage.Upload(new MemoryStream(new byte[] { 1, 2, 3 }), "clip.mp4").Id;
-            var xmp = storage.Upload(new MemoryStream(Encoding.UTF8.GetBytes(Xmp)), "clip.xmp").Id;
+            var video = _cloud.Store("video");
+            var xmp = _cloud.Store(Xmp);
             var api = new FileMetadataApi(provider, new Uri(_cloud.Url));
 
             api.Set(video, new MetadataEntry { Name = "camera", Value = "screen" });

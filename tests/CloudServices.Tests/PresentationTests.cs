@@ -6,7 +6,6 @@ using ObsaDex.CloudServices.Api;
 using ObsaDex.CloudServices.Api.Apis;
 using ObsaDex.CloudServices.Api.Apis.Presentation;
 using ObsaDex.CloudServices.Api.Clients.Presentation;
-using ObsaDex.CloudServices.Api.Clients.Upload;
 using ObsaDex.CloudServices.Api.Models;
 using Xunit;
 
@@ -66,7 +65,7 @@ namespace CloudServices.Tests
         public void PostsTheThumbnailsOfAMedia()
         {
             var provider = _cloud.SignIn();
-            var video = new StorageClient(provider, _cloud.Url).Upload(FileWith("video")).Id;
+            var video = _cloud.Store("video");
 
             new MediaApi(provider, new ApiConfig(_cloud.Url)).PostMedia(new MediaInfo
             {
