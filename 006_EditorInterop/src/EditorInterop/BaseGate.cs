@@ -38,7 +38,7 @@ namespace EditorInterop
         /// <summary>
         /// Hands the gate's callbacks, as function pointers, to one of the engine's reporters.
         /// </summary>
-        protected static void HandCallbacks(void* reporter, string reporterName, params Delegate[] callbacks)
+        internal static void HandCallbacks(void* reporter, string reporterName, params Delegate[] callbacks)
         {
             object[] pointers = new object[callbacks.Length];
             for (int i = 0; i < callbacks.Length; i++)

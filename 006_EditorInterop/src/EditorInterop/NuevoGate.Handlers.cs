@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using ObsaDex.SelnozoStudio.EditorDataTypes;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
 
@@ -85,14 +84,10 @@ namespace EditorInterop
 
         public unsafe void SetReporter(void* reporter)
         {
-          EditorMediaLib.ProjectManager.FromPointer(reporter).Call("NuevoReporter", "SetCallbacks",
-            Marshal.GetFunctionPointerForDelegate(_initNuevoUIDelegate),
-            Marshal.GetFunctionPointerForDelegate(_requestNuevoUIDelegate),
-            Marshal.GetFunctionPointerForDelegate(_updateValidDimensionsDelegate),
-            Marshal.GetFunctionPointerForDelegate(_updateValidBitrateDelegate),
-            Marshal.GetFunctionPointerForDelegate(_updateValidEmbedDimensionsDelegate),
-            Marshal.GetFunctionPointerForDelegate(_updateCaptionAreaProportionDelegate),
-            Marshal.GetFunctionPointerForDelegate(_updateControllerHeightDelegate));
+          BaseGate.HandCallbacks(reporter, "NuevoReporter",
+            _initNuevoUIDelegate, _requestNuevoUIDelegate, _updateValidDimensionsDelegate,
+            _updateValidBitrateDelegate, _updateValidEmbedDimensionsDelegate,
+            _updateCaptionAreaProportionDelegate, _updateControllerHeightDelegate);
         }
     }
 }

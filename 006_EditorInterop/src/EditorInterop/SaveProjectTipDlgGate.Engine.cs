@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using WPFElements.Dialogs;
 
@@ -13,7 +12,7 @@ namespace EditorInterop
   {
     private void SetSaveProjectTipDlgBehaviorCallbacks()
     {
-      Engine.Call("ISaveProjectTipDlgBehavior", "SetCallbacks", Marshal.GetFunctionPointerForDelegate(_openDialogDelegate));
+      HandCallbacks(getProjectManager(), "ISaveProjectTipDlgBehavior", _openDialogDelegate);
     }
 
     private void ClearSaveProjectTipDlgCallbacks()

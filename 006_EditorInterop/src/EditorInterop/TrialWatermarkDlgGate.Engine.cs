@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using EditorGate;
 using WPFElements.Dialogs;
@@ -14,7 +13,7 @@ namespace EditorInterop
   {
     private void SetTrialWatermarkDlgBehaviorCallbacks()
     {
-      Engine.Call("ITrialWatermarkDlgBehavior", "SetCallbacks", Marshal.GetFunctionPointerForDelegate(_openDialogDelegate));
+      HandCallbacks(getProjectManager(), "ITrialWatermarkDlgBehavior", _openDialogDelegate);
     }
 
     private void ClearTrialWatermarkDlgBehaviorCallbacks()
