@@ -68,7 +68,6 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         {
             PixelsPerFrameProvider = pixelsPerFrameProvider;
             ProjectPropertiesProvider = projectPropertiesProvider;
-            ThumbnailProvider = thumbnailProvider;
             EditingStateSignaller = editingStateSignaller;
             TimelineCommandProvider = timelineCommandProvider;
             HotkeyProvider = hotkeyProvider;
@@ -1011,7 +1010,6 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
         public IPixelsPerFrameProvider PixelsPerFrameProvider { get; private set; }
         public IProjectPropertiesProvider ProjectPropertiesProvider { get; private set; }
-        public IThumbnailProvider ThumbnailProvider { get; private set; }
         public IEditingStateSignaller EditingStateSignaller { get; private set; }
         public ITimelineCommandProvider TimelineCommandProvider { get; private set; }
         public IHotkeyProvider HotkeyProvider { get; private set; }
