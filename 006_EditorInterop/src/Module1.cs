@@ -66,12 +66,12 @@ internal partial class Module1
 
 	internal static unsafe void BadWeakPtrDestroy(boost.bad_weak_ptr* error)
 	{
-		Module1.dsm((std.exception*)error);
+		Module1.ExceptionDestruct((std.exception*)error);
 	}
 
 	internal static unsafe void RuntimeErrorDestroy(std.runtime_error* error)
 	{
-		Module1.dsm((std.exception*)error);
+		Module1.ExceptionDestruct((std.exception*)error);
 	}
 
 	internal static unsafe std.locale* LocaleCopy(std.locale* target, std.locale* _Right)
@@ -86,12 +86,12 @@ internal partial class Module1
 
 	internal static unsafe void SystemErrorDestroy(std.system_error* error)
 	{
-		Module1.dsm((std.exception*)error);
+		Module1.ExceptionDestruct((std.exception*)error);
 	}
 
 	internal static unsafe void IosFailureDestroy(std.ios_base.failure* error)
 	{
-		Module1.dsm((std.exception*)error);
+		Module1.ExceptionDestruct((std.exception*)error);
 	}
 
 	internal static unsafe std.bw* WideStringConstruct(std.bw* str, std.bw* _Right)
