@@ -177,7 +177,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 }
                 _isOnline = value;
                 OnPropertyChanged("IsOnline");
-                if (_isOnline && _thumbnailProvider != null)
+                if (_isOnline)
                 {
                     _thumbnailProvider.UpdateThumbnail(this);
                 }
