@@ -32,9 +32,9 @@ internal partial class Module1
         // first equal to 0 and skips the delete, so calling this twice is harmless.
         if (*(int*)_Vec != 0)
         {
-            // dsp runs on the container before its buffer is freed, while the pointer at offset 0
+            // ContainerOrphanAll runs on the container before its buffer is freed, while the pointer at offset 0
             // is still valid.
-            dsp((std._Container_base0*)_Vec);
+            ContainerOrphanAll((std._Container_base0*)_Vec);
             delete((void*)*(int*)_Vec);
         }
         *(int*)_Vec = 0;

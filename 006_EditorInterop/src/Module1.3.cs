@@ -300,9 +300,9 @@ internal unsafe partial class Module1
     {
         if (*(double**)this_ != null)
         {
-            // dsp runs before the buffer is released, while the container words still point at
+            // ContainerOrphanAll runs before the buffer is released, while the container words still point at
             // live storage.
-            dsp((std._Container_base0*)this_);
+            ContainerOrphanAll((std._Container_base0*)this_);
             delete(*(void**)this_);
         }
 
@@ -442,7 +442,7 @@ internal unsafe partial class Module1
     {
         if (*(EditorMediaLib.CaptionInfo**)this_ != null)
         {
-            dsp((std._Container_base0*)this_);
+            ContainerOrphanAll((std._Container_base0*)this_);
             std._Nonscalar_ptr_iterator_tag t2 = default(std._Nonscalar_ptr_iterator_tag);
             _Destroy(*(EditorMediaLib.CaptionInfo**)this_, *(EditorMediaLib.CaptionInfo**)((byte*)this_ + 4), (std.acl*)((byte*)this_ + 12), t2);
             delete(*(void**)this_);
@@ -576,7 +576,7 @@ internal unsafe partial class Module1
     {
         if (*(double**)this_ != null)
         {
-            dsp((std._Container_base0*)this_);
+            ContainerOrphanAll((std._Container_base0*)this_);
             delete(*(void**)this_);
         }
 
@@ -597,7 +597,7 @@ internal unsafe partial class Module1
     {
         if (*((std.bm**)this_) != null)
         {
-            dsp((std._Container_base0*)this_);
+            ContainerOrphanAll((std._Container_base0*)this_);
             std.bm* _Last = *((std.bm**)((byte*)this_ + 4));
             std.bm* ptr = *((std.bm**)this_);
 
@@ -705,7 +705,7 @@ internal unsafe partial class Module1
     {
         if (*(EditorMediaLib.CaptionInfo**)this_ != null)
         {
-            dsp((std._Container_base0*)this_);
+            ContainerOrphanAll((std._Container_base0*)this_);
             std._Nonscalar_ptr_iterator_tag t2 = default(std._Nonscalar_ptr_iterator_tag);
             _Destroy(*(EditorMediaLib.CaptionInfo**)this_, *(EditorMediaLib.CaptionInfo**)((byte*)this_ + 4), (std.acl*)((byte*)this_ + 12), t2);
             delete(*(void**)this_);

@@ -889,7 +889,7 @@ internal partial class Module1
 		// An empty list has a null _First; it is only reset and nothing is freed.
 		if (list->_First != null)
 		{
-			Module1.dsp((std._Container_base0*)list);
+			Module1.ContainerOrphanAll((std._Container_base0*)list);
 			EditorMediaLib.GoogleFileType* last = list->_Mylast;
 			EditorMediaLib.GoogleFileType* current = list->_First;
 			if (current != last)
