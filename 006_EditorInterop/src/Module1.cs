@@ -416,7 +416,7 @@ internal partial class Module1
 
 	internal static unsafe void ColorDestroy(CSMediaLib.Color* color)
 	{
-		Module1.dsr((CSMediaLib.CSObject*)color);
+		Module1.CSObjectDestruct((CSMediaLib.CSObject*)color);
 	}
 
 	internal static unsafe void CursorEffectClickPropertiesDestroy(GoMediaLib.CursorEffectClickProperties* properties)
