@@ -11,15 +11,13 @@ namespace EditorMediaLib
 {
     public class ProjectManager
     {
-        public virtual object Call(string behavior, string member, params object[] args)
+        public void Call(string behavior, string member, params object[] args)
         {
-            return null;
         }
 
         public T Query<T>(string behavior, string member, params object[] args)
         {
-            object answer = Call(behavior, member, args);
-            return answer == null ? default(T) : (T)answer;
+            return default(T);
         }
 
         public unsafe void* ToPointer()
