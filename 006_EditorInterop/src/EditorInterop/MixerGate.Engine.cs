@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using ObsaDex.SelnozoStudio.Editor.ViewModel;
 using ObsaDex.SelnozoStudio.EditorDataTypes;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
 
