@@ -49,12 +49,12 @@ namespace ActivationServer
         }
 
         /// <summary>
-        /// Answers the next request with this status and body instead, as a failing server or a
-        /// proxy in between would.
+        /// Answers the next request with this status instead, as a failing server or a proxy in
+        /// between would: a 200 carries a proxy's sign-in page, any other status an empty JSON body.
         /// </summary>
-        public void FailNext(int statusCode, string body)
+        public void FailNext(int statusCode)
         {
-            lock (_faults) _faults.Enqueue(new KeyValuePair<int, string>(statusCode, body));
+            lock (_faults) _faults.Enqueue(new KeyValuePair<int, string>(statusCode, statusCode == 200 ? "<html>Proxy sign-in</html>" : "{}"));
         }
 
         public void Dispose()

@@ -160,6 +160,10 @@ namespace CloudServer
                 return new { error = "invalid_client" };
             }
             var secret = x.Param("client_secret");
+            if (string.IsNullOrEmpty(secret) && string.IsNullOrEmpty(client.Secret))
+            {
+                secret = client.Secret; // an empty secret from a client that has none is no secret
+            }
             var scope = x.Param("scope");
             if (scope != null && client.Scopes.Length > 0 && scope.Split(' ').Any(s => s != "" && !client.Scopes.Contains(s)))
             {

@@ -87,12 +87,12 @@ namespace KeyValidation.Tests
         }
 
         [Theory]
-        [InlineData(500, "{}", ValidationResult.ServerError)]
-        [InlineData(407, "{}", ValidationResult.ProxyError)]
-        [InlineData(200, "<html>Proxy sign-in</html>", ValidationResult.PossibleProxyError)]
-        public void FailedReplyIsReportedAndRetried(int status, string body, ValidationResult expected)
+        [InlineData(500, ValidationResult.ServerError)]
+        [InlineData(407, ValidationResult.ProxyError)]
+        [InlineData(200, ValidationResult.PossibleProxyError)]
+        public void FailedReplyIsReportedAndRetried(int status, ValidationResult expected)
         {
-            _server.FailNext(status, body);
+            _server.FailNext(status);
             Assert.Equal(new[] { expected, ValidationResult.Invalid }, Validate(-1));
             Assert.Equal(2, _server.Requests.Length);
         }

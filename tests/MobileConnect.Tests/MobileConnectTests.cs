@@ -33,12 +33,15 @@ namespace MobileConnect.Tests
         {
             using (var connect = new SOLVOFENConnect("app-1", _port, "Studio"))
             {
+                var errors = 0;
+                connect.ServerError += (s, e) => errors++;
                 connect.StartServer();
                 Assert.Equal(HttpStatusCode.NotFound, Get("/").StatusCode);
                 connect.StopServer();
                 Assert.ThrowsAny<SocketException>(() => new TcpClient("127.0.0.1", _port).Dispose());
                 connect.StartServer();
                 Assert.Equal(HttpStatusCode.NotFound, Get("/").StatusCode);
+                Assert.Equal(0, errors);
             }
         }
 

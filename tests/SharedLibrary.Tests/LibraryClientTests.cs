@@ -39,6 +39,18 @@ namespace SharedLibrary.Tests
         }
 
         [Fact]
+        public void AnExpiredHostTokenOfTheProductsClientIsRefreshedAndListsThePlaces()
+        {
+            AddDestination("Drive", "list");
+            _cloud.Server.Sts.TokenLifetimeSeconds = 0;
+            var grant = _cloud.Server.Sts.IssueTokens(_cloud.Configuration.ClientId, _cloud.UserId);
+            _cloud.Server.Sts.TokenLifetimeSeconds = 3600;
+            var token = new Token(grant.AccessToken, grant.RefreshToken) { CreationTime = DateTime.Now.AddHours(-2) };
+
+            Assert.Equal("Drive", new LibraryClient(_cloud.Configuration, token).GetUserDestinations().Single().Name);
+        }
+
+        [Fact]
         public async Task SharesAFileIntoAFolderOrTheRootAndFollowsTheJob()
         {
             var destinationId = AddDestination("Drive", "share", "list");

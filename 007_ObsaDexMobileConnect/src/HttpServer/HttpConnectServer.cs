@@ -102,7 +102,8 @@ namespace ObsaDex.MobileConnect.HttpServer
             catch (Exception e)
             {
                 // Closing the listener ends the pending request with an exception: that is no error.
-                if (listener.IsListening)
+                // Close lets the listener go, so one that is still ours was not closed.
+                if (_listener == listener)
                 {
                     ServerException(e);
                 }
