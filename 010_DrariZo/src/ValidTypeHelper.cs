@@ -127,7 +127,23 @@ namespace DrariZo
 
         public static void GetValidExtension(ref string strExtension, string strMimeType)
         {
+            // A blank or unknown extension takes the first table entry of the same content type;
+            // entries with an empty content type are skipped.
+            if (IsValidExtension(strExtension))
+            {
+                return;
+            }
 
+            int nIndx;
+            for (nIndx = 0; nIndx < ExtensionMimeTypeFields.Length; ++nIndx)
+            {
+                if (!String.IsNullOrEmpty(ExtensionMimeTypeFields[nIndx].strMimetype) &&
+                    String.Compare(strMimeType, ExtensionMimeTypeFields[nIndx].strMimetype, true) == 0)
+                {
+                    strExtension = ExtensionMimeTypeFields[nIndx].strExtension;
+                    return;
+                }
+            }
         }
 
         public static string GetValidMimeTypeForExtension(string strExtension)

@@ -159,7 +159,8 @@ namespace GoogleServices.Tests
             drive.UploadFile(WriteFile("notes.txt", 5), "notes.txt", folderId, new Progress(), GoogleDrivePrivacySetting.GOOGLEDRIVE_Public, ref noSpace);
             string path = WriteFile("clip.mp4", 300 * 1024);
             drive.UploadFile(path, "clip.mp4", folderId, new Progress(), GoogleDrivePrivacySetting.GOOGLEDRIVE_Public, ref noSpace);
-            // One file a page: the clip is on the second page.
+            drive.UploadFile(WriteFile("take.mov", 5), "take", folderId, new Progress(), GoogleDrivePrivacySetting.GOOGLEDRIVE_Public, ref noSpace);
+            // One file a page: the clip and the take are on later pages.
             Server.PageSize = 1;
 
             Assert.True(drive.GetItems("mimeType = 'application/vnd.google-apps.folder'", false));
@@ -169,7 +170,9 @@ namespace GoogleServices.Tests
             Assert.True(folders[0].GetIsSharedWithMe());
 
             Assert.True(drive.GetItems("'" + folderId + "' in parents", true));
-            var clip = Walk(drive.GetDriveList()).Single();
+            var items = Walk(drive.GetDriveList());
+            var clip = items.Single(i => i.GetName() == "clip.mp4");
+            Assert.Equal("mov", items.Single(i => i.GetName() == "take").GetExtension());
             Assert.Equal("clip.mp4", clip.GetName());
             Assert.Equal("mp4", clip.GetExtension());
             Assert.False(clip.GetIsFolder());
