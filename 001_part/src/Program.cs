@@ -19,6 +19,7 @@ internal static class Program
         StarGate starGate = new StarGate(projectManager);
         new SaveProjectTipDlgGate().SetProjectManager(projectManager);
         new TrialWatermarkDlgGate().SetProjectManager(projectManager);
+        new CAIMessageDlgGate().SetProjectManager(projectManager);
         TimelineViewModel timelineViewModel = new TimelineViewModel((ITimeline)starGate.GetTimelineGate(),
             (IMixer)starGate.GetMixerGate(), (ITrack)starGate.GetTrackGate());
 

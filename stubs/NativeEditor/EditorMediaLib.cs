@@ -70,6 +70,7 @@ namespace EditorMediaLib
     public struct IAudioEffectsBehavior { }
     public struct IBehaviorProvider { }
     public struct ICaptionController { }
+    public struct ICAIMessageDlgCallback { }
     public struct IClipSpeedBehavior { }
     public struct IClipboardBehavior { }
     public struct IConfigBehavior { }
