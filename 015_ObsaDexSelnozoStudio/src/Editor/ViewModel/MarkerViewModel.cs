@@ -4,7 +4,7 @@ using ObsaDex.SelnozoStudio.EditorDataTypes;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
 namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 {
-	public class MarkerViewModel : ParameterViewModel
+	public class MarkerViewModel : ParameterViewModel, IDraggableParameter
 	{
 		private ObjectId _markerId;
 		private bool _isOnHiddenMedia;
@@ -30,6 +30,9 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 				OnPropertyChanged("MarkerId");
 			}
 		}
+
+		public ObjectId ParameterId { get { return MarkerId; } }
+		public SnapDragContextType DragContextType { get { return SnapDragContextType.DragMarker; } }
 
 		public bool IsOnHiddenMedia
 		{

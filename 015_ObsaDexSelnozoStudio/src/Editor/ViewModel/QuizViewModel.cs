@@ -15,7 +15,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         }
     }
 
-    public class QuizViewModel : ParameterViewModel
+    public class QuizViewModel : ParameterViewModel, IDraggableParameter
     {
         private ObjectId _QuizId;
         private bool _isOnHiddenMedia;
@@ -36,6 +36,9 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
             get { return _QuizId; }
             set { _QuizId = value; OnPropertyChanged("QuizId"); }
         }
+
+        public ObjectId ParameterId { get { return QuizId; } }
+        public SnapDragContextType DragContextType { get { return SnapDragContextType.DragQuiz; } }
 
         public bool IsOnHiddenMedia
         {

@@ -13,7 +13,7 @@ using Point = System.Windows.Point;
 namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
 {
     /// <summary>
-    /// This will move a quiz marker to a new position in time when a drag operation is performed.
+    /// This will move a quiz marker, or a marker, to a new position in time when a drag operation is performed.
     /// </summary>
     internal class QuizMover : Behavior<Thumb>
     {
@@ -64,11 +64,11 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
             }
         }
 
-        private QuizViewModel QuizVM
+        private IDraggableParameter QuizVM
         {
             get
             {
-                return _attachedElement.DataContext as QuizViewModel;
+                return _attachedElement.DataContext as IDraggableParameter;
             }
         }
 
@@ -103,8 +103,8 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
             SnaplineManager.PrepareDragContext(
                 new EditorDataTypes.SnapDragContext
                     {
-                        DragContextType = EditorDataTypes.SnapDragContextType.DragQuiz, 
-                        ObjectId = QuizVM.QuizId,
+                        DragContextType = QuizVM.DragContextType, 
+                        ObjectId = QuizVM.ParameterId,
                         InitialTime = QuizVM.GlobalTime
                     });
             _prevMousePosition = NativeMethods.GetMousePosition(TimelineVisual);
