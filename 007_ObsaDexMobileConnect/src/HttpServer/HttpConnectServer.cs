@@ -61,8 +61,10 @@ namespace ObsaDex.MobileConnect.HttpServer
         {
             if (_listener != null)
             {
-                _listener.Close();
+                // Let go first, so the listen callback that closing ends knows it was stopped.
+                var listener = _listener;
                 _listener = null;
+                listener.Close();
             }
         }
 
