@@ -46,36 +46,27 @@ internal partial class Module1
 
     internal static unsafe int InProductNotificationsStartup(void* pHandle)
     {
-        TSInProductNotifications.InProductNotifcations ipn;
-
-        if (!GlobalObjsInProductNotification._GIPNLibMap.TryGetValue(*(int*)pHandle, out ipn))
-            return -1;
-
-        ipn.Startup();
-
-        return 0;
+        return InProductNotificationsCall(pHandle, ipn => ipn.Startup());
     }
 
     internal static unsafe int InProductNotificationsShowPopup(void* pHandle, int xSrc, int ySrc, int wSrc, int hSrc)
     {
-        TSInProductNotifications.InProductNotifcations ipn;
-
-        if (!GlobalObjsInProductNotification._GIPNLibMap.TryGetValue(*(int*)pHandle, out ipn))
-            return -1;
-
-        ipn.ShowPopup(xSrc, ySrc, wSrc, hSrc);
-
-        return 0;
+        return InProductNotificationsCall(pHandle, ipn => ipn.ShowPopup(xSrc, ySrc, wSrc, hSrc));
     }
 
     internal static unsafe int InProductNotificationsShutdown(void* pHandle)
+    {
+        return InProductNotificationsCall(pHandle, ipn => ipn.Shutdown());
+    }
+
+    private static unsafe int InProductNotificationsCall(void* pHandle, Action<TSInProductNotifications.InProductNotifcations> call)
     {
         TSInProductNotifications.InProductNotifcations ipn;
 
         if (!GlobalObjsInProductNotification._GIPNLibMap.TryGetValue(*(int*)pHandle, out ipn))
             return -1;
 
-        ipn.Shutdown();
+        call(ipn);
 
         return 0;
     }
