@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using ObsaDex.SelnozoStudio.EditorInterfaces;
@@ -18,7 +17,7 @@ namespace EditorInterop
     {
       // Make sure we have a strong reference to our delegate that will not get GC'd
       _openDialogDelegate = new OpenDialogDelegate(OpenDialogHandler);
-      _GCHandleList.Add(GCHandle.Alloc(_openDialogDelegate));
+      _openDialogHandle = GCHandle.Alloc(_openDialogDelegate);
     }
 
     public override void SetProjectManager(void* projectManager)
@@ -61,11 +60,8 @@ namespace EditorInterop
       try
       {
         ClearCAIMessageDlgCallbacks();
-        foreach (GCHandle handle in _GCHandleList)
-        {
-          handle.Free();
-        }
-        _GCHandleList.Clear();
+        if (_openDialogHandle.IsAllocated)
+          _openDialogHandle.Free();
       }
       finally
       {
@@ -73,10 +69,10 @@ namespace EditorInterop
       }
     }
 
-    // We need to keep strong references to the delegates to prevent GC from collecting them
+    // We need to keep a strong reference to the delegate to prevent GC from collecting it
     // while native code holds an IntPtr to it.
     private readonly OpenDialogDelegate _openDialogDelegate;
-    private readonly IList<GCHandle> _GCHandleList = new List<GCHandle>();
+    private GCHandle _openDialogHandle;
     private EditorMediaLib.ICAIMessageDlgCallback* _CAIMessageDlgCallback;
   }
 }
