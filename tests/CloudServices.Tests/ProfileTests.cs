@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using ObsaDex.CloudServices.Api;
 using ObsaDex.CloudServices.Api.Apis.Profile;
@@ -38,6 +39,13 @@ namespace CloudServices.Tests
             Assert.Equal(new[] { "a", "b" }, prefs.Data["tags"].AsType<List<string>>());
             Assert.Equal(new[] { "default", "prefs" }, _api.GetProfiles(_cloud.UserId).Keys.OrderBy(k => k));
             Assert.Throws<ProfileAlreadyExistsException>(() => _api.CreateProfile(Prefs("theme", "light")));
+            // Another client may store an object; it is read back as its JSON text.
+            using (var web = new WebClient())
+            {
+                web.Headers[HttpRequestHeader.Authorization] = "Bearer " + _cloud.SignIn().GetAccessToken().AccessToken;
+                web.UploadString(_cloud.Url + "api/v1/profiles/me/prefs", "PATCH", "{\"window\":{\"width\":800}}");
+            }
+            Assert.Equal("{\"width\":800}", _api.GetProfile("me", "prefs").Data["window"].RawValue);
             Assert.True(_api.DeleteProfile(_cloud.UserId, "prefs"));
             Assert.False(_api.DeleteProfile(_cloud.UserId, "prefs"));
             Assert.Throws<ProfileNotFoundException>(() => _api.GetProfile(_cloud.UserId, "prefs"));

@@ -373,7 +373,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Profile {
 		
 		/// <summary>
 		/// Arrays are kept as compact JSON text and tagged Array; every other token is read as a
-		/// string, so objects or numbers rely on Value&lt;string&gt; converting them.
+		/// string, objects as compact JSON text and numbers via Value&lt;string&gt; converting them.
 		/// </summary>
 		private static ProfileItem AsProfileItem(JToken itemValue) {
 			string  itemValueAsString;
@@ -384,7 +384,9 @@ namespace ObsaDex.CloudServices.Api.Apis.Profile {
 				itemValueAsString = itemValue.ToString(Formatting.None);
 			} else {
 				itemType          = ProfileItemType.String;
-				itemValueAsString = itemValue.Value<string>();
+				itemValueAsString = itemValue.Type == JTokenType.Object
+					? itemValue.ToString(Formatting.None)
+					: itemValue.Value<string>();
 			}
 
 			var item = new ProfileItem(itemValueAsString, itemType);
