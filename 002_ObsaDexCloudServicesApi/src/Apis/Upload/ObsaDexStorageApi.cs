@@ -119,15 +119,20 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
 
             request.AddParameter("chunkIndex", chunkIndex, ParameterType.GetOrPost);
 
-            // Read's return value is ignored. The full sizeInBytes buffer is always written, so a
-            // short read sends trailing zero bytes.
+            // The stream is read until sizeInBytes bytes arrive or it ends, and only the bytes read
+            // are written.
             Action<System.IO.Stream> writeAction = writeStream =>
             {
                 // The stream is read only when RestSharp writes the body, so it must stay open and
                 // positioned until Execute returns.
                 var buffer = new byte[sizeInBytes];
-                stream.Read(buffer, 0, sizeInBytes);
-                writeStream.Write(buffer, 0, sizeInBytes);
+                var total = 0;
+                int read;
+                while (total < sizeInBytes && (read = stream.Read(buffer, total, sizeInBytes - total)) > 0)
+                {
+                    total += read;
+                }
+                writeStream.Write(buffer, 0, total);
             };
             // The form field name "chunkData" must match what the server expects for a single
             // chunk.
@@ -168,8 +173,13 @@ namespace ObsaDex.CloudServices.Api.Apis.Upload
                 {
                                       var sizeInBytes = chunkCopy.Key.SizeInBytes;
                                       var buffer = new byte[sizeInBytes];
-                                      chunkCopy.Value.Read(buffer, 0, sizeInBytes);
-                                      writeStream.Write(buffer, 0, sizeInBytes);
+                                      var total = 0;
+                                      int read;
+                                      while (total < sizeInBytes && (read = chunkCopy.Value.Read(buffer, total, sizeInBytes - total)) > 0)
+                                      {
+                                          total += read;
+                                      }
+                                      writeStream.Write(buffer, 0, total);
                                   }, name, chunk.Key.SizeInBytes);
             }
 
