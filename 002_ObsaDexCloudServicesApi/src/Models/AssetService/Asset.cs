@@ -8,6 +8,7 @@ namespace ObsaDex.CloudServices.Api.Models.AssetService
     /// Wire names match the property names except StartDate and EndDate, which go out as Start and
     /// End.
     /// </summary>
+    [DataContract]
     public class Asset
     {
 		[DataMember(Name = "AssetKey")]
