@@ -154,14 +154,12 @@ namespace CloudServer
         }
 
         /// <summary>
-        /// The SDK sends dates as MM/dd/yyyy, with the sender's date separator.
+        /// The SDK sends dates as MM/dd/yyyy.
         /// </summary>
         private static DateTime ParseDate(string text)
         {
             DateTime date;
-            var parts = (text ?? "").Split('/', '.', '-');
-            return parts.Length == 3 && DateTime.TryParseExact(string.Join("/", parts), "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)
-                ? date : DateTime.MinValue;
+            return DateTime.TryParseExact(text, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? date : DateTime.MinValue;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
 
@@ -14,22 +15,22 @@ namespace ObsaDex.CloudServices.Api.Models.AssetService
 		[DataMember(Name = "IsTextContent")] public bool IsTextContent { get; set; }
 
 		/// <summary>
-		/// Dates go over the wire as MM/dd/yyyy strings, and the slash follows the current
-		/// culture's date separator.
+		/// Dates go over the wire as MM/dd/yyyy strings, formatted with the invariant culture
+		/// so the separator is always a slash.
 		/// </summary>
 		[DataMember(Name = "Start")]
 		public string Start
 		{
-			get { return string.Format("{0:MM/dd/yyyy}", StartDate); }
-			// Parses with the current culture, and null or unparsable text throws.
-			set { this.StartDate = DateTime.Parse(value); }
+			get { return string.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yyyy}", StartDate); }
+			// Parses with the invariant culture, and null or unparsable text throws.
+			set { this.StartDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
 		}
 
 		[DataMember(Name = "End")]
 		public string End
 		{
-			get { return string.Format("{0:MM/dd/yyyy}", EndDate); }
-			set { this.EndDate = DateTime.Parse(value); }
+			get { return string.Format(CultureInfo.InvariantCulture, "{0:MM/dd/yyyy}", EndDate); }
+			set { this.EndDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
 		}
 
 		/// <summary>
