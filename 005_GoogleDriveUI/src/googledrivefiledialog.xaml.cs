@@ -102,7 +102,19 @@ namespace GoogleDriveUI
             {
                 Thread.CurrentThread.CurrentCulture = cultureInfo;
                 Thread.CurrentThread.CurrentUICulture = uiCultureInfo;
-                FileTree = manager.GetFullDriveHierarchy();
+                try
+                {
+                    FileTree = manager.GetFullDriveHierarchy();
+                }
+                catch (Exception ex)
+                {
+                    Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        FileTreeView.Items.Clear();
+                        MessageBox.Show(this, ex.Message, WindowTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+                    }));
+                    return;
+                }
                 InitializeTreeView(defaultFolderId);
             };
 
@@ -145,9 +157,13 @@ namespace GoogleDriveUI
             {
                 InitializeParents(driveFolder);
                 FileTreeView.Items.Add(driveFolder);
+                FileTreeView.UpdateLayout();
                 var treeViewItem = FileTreeView.ItemContainerGenerator.ContainerFromItem(driveFolder) as TreeViewItem;
                 // Only the first root added is selected. Every later root gets IsSelected false.
-                treeViewItem.IsSelected = FileTreeView.Items.Count == 1;
+                if (treeViewItem != null)
+                {
+                    treeViewItem.IsSelected = FileTreeView.Items.Count == 1;
+                }
             }
 
             if (!String.IsNullOrEmpty(defaultFolderId))
