@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
@@ -9,6 +10,20 @@ namespace Costura
     /// </summary>
     internal static class AssemblyLoader
     {
+        private static readonly Dictionary<string, Assembly> LoadedAssemblies =
+            new Dictionary<string, Assembly>(StringComparer.OrdinalIgnoreCase);
+
+        private static Assembly Remember(string name, Assembly loaded)
+        {
+            lock (LoadedAssemblies)
+            {
+                Assembly existing;
+                if (LoadedAssemblies.TryGetValue(name, out existing))
+                    return existing;
+                LoadedAssemblies[name] = loaded;
+                return loaded;
+            }
+        }
         /// <summary>
         /// Returns null when no embedded resource matches, letting other resolvers or the normal
         /// failure proceed.
@@ -17,6 +32,12 @@ namespace Costura
         {
             var assemblyName = new AssemblyName(args.Name);
             var name = assemblyName.Name;
+            lock (LoadedAssemblies)
+            {
+                Assembly cached;
+                if (LoadedAssemblies.TryGetValue(name, out cached))
+                    return cached;
+            }
             // Resource names use only the simple name, so version and culture in the request are
             // ignored.
             var resourceName = $"Costura.{name}.dll";
@@ -39,14 +60,14 @@ namespace Costura
                     {
                         var pdbRawBytes = new byte[pdbStream.Length];
                         pdbStream.Read(pdbRawBytes, 0, pdbRawBytes.Length);
-                        return Assembly.Load(assemblyRawBytes, pdbRawBytes);
+                        return Remember(name, Assembly.Load(assemblyRawBytes, pdbRawBytes));
                     }
                 }
                 finally
                 {
                     pdbStream?.Dispose();
                 }
-                return Assembly.Load(assemblyRawBytes);
+                return Remember(name, Assembly.Load(assemblyRawBytes));
             }
         }
 
