@@ -180,11 +180,14 @@ namespace Identity.Product.UI.AttachedBehaviors
             }
 
             // Links starting with '#' go to the internal anchor command. Any other value must be
-            // an absolute URI, or the Uri constructor throws.
+            // an absolute URI, or the text is shown as plain data.
             var internalLink = hlink[0] == '#';
-            var uri = internalLink
-                          ? new System.Uri(hlink, System.UriKind.Relative)
-                          : new System.Uri(hlink);
+            System.Uri uri;
+            if (!System.Uri.TryCreate(hlink, internalLink ? System.UriKind.Relative : System.UriKind.Absolute, out uri))
+            {
+                inlineCollection.Add(textRun);
+                return;
+            }
 
             var effectiveCommand = internalLink ? SignInWindowCommands.InternalAnchorCommand : command;
 
