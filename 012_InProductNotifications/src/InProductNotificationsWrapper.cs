@@ -118,18 +118,24 @@ namespace InProductNotifications
             Task.Factory.StartNew(() => GetMessages())
                 .ContinueWith((Task<List<MessageData>> task) =>
                 {
-                    // The continuation runs on a pool thread; the collection is bound to the UI,
-                    // so it is changed on the popup's dispatcher.
-                    _popup.Dispatcher.Invoke((Action)delegate
+                    try
                     {
-                        _config.Callback.OnMessagesUpdated(task.Result.Count(m => !m.Read));
-                        // The cache is replaced by the new list; messages that drop out of the
-                        // latest five also lose their stored read flag.
-                        CacheMessages(task.Result);
-                        _popupVm.MessageCollection.Clear();
-                        task.Result.ForEach(m => _popupVm.MessageCollection.Add(m));
-                    });
-                    _timer.Start();
+                        // The continuation runs on a pool thread; the collection is bound to the UI,
+                        // so it is changed on the popup's dispatcher.
+                        _popup.Dispatcher.Invoke((Action)delegate
+                        {
+                            _config.Callback.OnMessagesUpdated(task.Result.Count(m => !m.Read));
+                            // The cache is replaced by the new list; messages that drop out of the
+                            // latest five also lose their stored read flag.
+                            CacheMessages(task.Result);
+                            _popupVm.MessageCollection.Clear();
+                            task.Result.ForEach(m => _popupVm.MessageCollection.Add(m));
+                        });
+                    }
+                    finally
+                    {
+                        _timer.Start();
+                    }
                 });
         }
 
@@ -228,7 +234,7 @@ namespace InProductNotifications
                     {
                         CachedMessages = JsonConvert.DeserializeObject<List<MessageData>>(notificationsCache);
                     }
-                    catch (JsonSerializationException)
+                    catch (JsonException)
                     {
                         // A corrupt cache is ignored: the list stays as it was and no unread count
                         // is reported.
