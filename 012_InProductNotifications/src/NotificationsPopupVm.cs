@@ -457,8 +457,8 @@ namespace InProductNotifications
             }
             else
             {
-                //if we are told something was removed, then we don't know if anything is left or not.
-                ListState = ListState.Empty;
+                //if we are told something was removed, check whether anything is left.
+                ListState = MessageCollection.Count > 0 ? ListState.NotEmpty : ListState.Empty;
             }
         }
 
