@@ -267,8 +267,8 @@ namespace SharedLibrary.Product.UI.ViewModels
         public void RefreshDestinations(object sender, EventArgs eventArgs)
         {
             // Everything is rebuilt from the server, so any selection and loaded control are
-            // dropped. Entries are always built in select mode (true), whatever _fileToShare
-            // holds.
+            // dropped. Entries are built in select mode only when no file is being shared, so
+            // they match the dialog's mode.
             Destinations.Clear();
             LoadedControl = null;
 
@@ -276,7 +276,7 @@ namespace SharedLibrary.Product.UI.ViewModels
 
             foreach (var destination in destinations)
             {
-                var cloudDestinationVm = new CloudDestinationVm(_servicesProvider, destination, _uiConfiguration, null, true);
+                var cloudDestinationVm = new CloudDestinationVm(_servicesProvider, destination, _uiConfiguration, null, string.IsNullOrWhiteSpace(_fileToShare));
                 CloudDestinationVm.AuthCredentialsUpdated addNewAuthCredentialsDestinationControlVm = () =>
                 {
                     cloudDestinationVm.ResetAuthCredentialsDestinationControlVm();
