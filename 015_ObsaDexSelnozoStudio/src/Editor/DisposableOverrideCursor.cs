@@ -21,7 +21,8 @@ namespace ObsaDex.SelnozoStudio.Editor
 			if(!_isDisposed)
 			{
 				// Null removes the override, restoring the normal cursors.
-				Mouse.OverrideCursor = null;
+				if(disposing)
+					Mouse.OverrideCursor = null;
 				_isDisposed = true;
 			}
 		}
