@@ -163,11 +163,11 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 var mediaVm = _mediaProvider.MediaFromId(mediaId);
                 if (mediaVm == null)
                     return;
-                var keyframeVm = mediaVm.KeyframeWithId(keyframeId, KeyframeType.AudioLevel);
-                var selectionLeftOffset = _playheadInfoProvider.SelectionStartFrame;
-                // This range is passed as the selection stands and is not clamped to the clip,
-                // unlike in StartDoubleKeyframeRangeDrag.
-                var selectionLength = _playheadInfoProvider.SelectionEndFrame - selectionLeftOffset;
+                AudioKeyframeBeingDragged = mediaVm.KeyframeWithId(keyframeId, KeyframeType.AudioLevel) as AudioLevelKeyframeViewModel;
+                long selectionLeftOffset, selectionEnd;
+                ClampTimelineRangeSelectionToMedia(mediaVm, out selectionLeftOffset, out selectionEnd);
+                // This range is clamped to the clip, as in StartDoubleKeyframeRangeDrag.
+                var selectionLength = selectionEnd - selectionLeftOffset;
 
                 _track.StartDoubleKeyframeRangeSelectionDrag(mediaId, KeyframeType.AudioLevel, selectionLeftOffset, selectionLength);
             }
