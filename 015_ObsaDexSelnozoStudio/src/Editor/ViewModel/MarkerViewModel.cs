@@ -56,7 +56,8 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 			{
 				long ret = _parametricTime;
 
-				MediaViewModelBase media = MediaVm.MediaProvider.MediaFromId(MediaId);
+				MediaViewModelBase mediaVm = MediaVm;
+				MediaViewModelBase media = mediaVm == null ? null : mediaVm.MediaProvider.MediaFromId(MediaId);
 				if (media != null) ret += media.TransitionStartAdjust;
 
 				return ret;
