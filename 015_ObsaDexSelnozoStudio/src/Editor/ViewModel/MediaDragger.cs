@@ -84,9 +84,9 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 }
             }
 
-            // Unlike the branches above, this line dereferences media without a null check, so a
-            // null media reaches here only to fail on MediaId.
-            return _timeline.StartDrag(media.MediaId);
+            // As in the branches above, a null media is checked before MediaId is read, and
+            // no drag is started for it.
+            return media != null && _timeline.StartDrag(media.MediaId);
         }
 
         public void UpdateDrag(ObjectId currentTrackId, long time, bool chainMove)
