@@ -609,7 +609,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 						(long)(mediaHostOnTimelineVM.VisibleStartTime / mediaHostOnTimelineVM.Stretch 
 						+ media.StartTime);
 				}
-				else if (media.StartTime < Math.Abs(mediaHostOnTimelineVM.VisibleStartTime))
+				else if (media.StartTime < Math.Abs((long)(mediaHostOnTimelineVM.VisibleStartTime / mediaHostOnTimelineVM.Stretch)))
 				{
 					return -(Math.Abs((long)(mediaHostOnTimelineVM.VisibleStartTime / mediaHostOnTimelineVM.Stretch)) - media.StartTime);
 				}
@@ -635,7 +635,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 			MediaHostOnTimelineViewModel mediaHostOnTimelineVM = mixer as MediaHostOnTimelineViewModel;
 			if (mediaHostOnTimelineVM != null)
 			{
-				if (mediaHostOnTimelineVM.VisibleStartTimeDirty)
+				if (mediaHostOnTimelineVM.VisibleEndOffsetDirty)
 				{
 					mediaHostOnTimelineVM.UpdateVisibleEndOffset(false);
 				}
