@@ -61,7 +61,8 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 // The getter adds the clip's TransitionStartAdjust when MediaId resolves to a
                 // clip, so a stored 300 with an adjust of 20 reads back as 320; a clip that can't
                 // be found gives the stored value unchanged.
-                MediaViewModelBase mediaVm = MediaVm.MediaProvider.MediaFromId(MediaId);
+                MediaViewModelBase ownerVm = MediaVm;
+                MediaViewModelBase mediaVm = ownerVm != null ? ownerVm.MediaProvider.MediaFromId(MediaId) : null;
                 if (mediaVm != null)
                     parametricTime += mediaVm.TransitionStartAdjust;
                 return parametricTime;
@@ -187,7 +188,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 return _editQuizCommand ?? (_editQuizCommand = new RelayCommand
                     (
                         () => EditQuiz(),
-                        () => MediaVm != null && !(MediaVm.IsNotEditable)
+                        () => MediaId <= 0 || (MediaVm != null && !(MediaVm.IsNotEditable))
                     ));
             }
         }
