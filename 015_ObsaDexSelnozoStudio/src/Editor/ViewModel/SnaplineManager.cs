@@ -206,7 +206,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
             // shows them.
             if (System.Windows.Input.Keyboard.Modifiers != System.Windows.Input.ModifierKeys.Control)
             {
-                AddSnaplinesAtTime(points);
+                _nearestSnapPoint = AddSnaplinesAtTime(points);
             }
         }
         #endregion
