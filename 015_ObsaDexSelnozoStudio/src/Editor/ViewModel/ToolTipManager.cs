@@ -61,6 +61,10 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
             {
                 return;
             }
+            if (_mediaWithTip != null && _mediaWithTip != media)
+            {
+                _mediaWithTip.IsSmartFocusToolTipOpen = false;
+            }
             _mediaWithTip = media;
             _mediaWithTip.IsSmartFocusToolTipOpen = true;
 
