@@ -778,7 +778,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 {
                     returnList.Add(medium);
                     // A group's contents come right after the group, following root track order.
-                    // This needs the group's track list to be loaded, or the lookup throws.
+                    // A group whose track list is not loaded adds no contents.
                     if (medium is GroupViewModel)
                     {
                         var gvm = medium as GroupViewModel;
@@ -786,7 +786,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                         {
                             returnList.AddRange(
                                 MediaAtFrameOrderedByTrackIndexRelativeToRoot(
-                                    TracksDictionary[gvm.MixerId].OrderBy(x => x.TrackIndex),
+                                    TrackList(gvm.MixerId).OrderBy(x => x.TrackIndex),
                                     frame));
                         }
                     }
