@@ -9,7 +9,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 {
     /// <summary>
     /// Tracks which clips use each waveform id and the data stored for it. Every public method
-    /// except Dispose and ResetAll takes _waveformDataLock.
+    /// except Dispose takes _waveformDataLock.
     /// </summary>
     public class WaveformManager : ViewModelBase
     {
@@ -45,8 +45,11 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
         public void ResetAll()
         {
-            _waveformDictionary.Clear();
-            _mediaDictionary.Clear();
+            lock( _waveformDataLock )
+            {
+                _waveformDictionary.Clear();
+                _mediaDictionary.Clear();
+            }
         }
 
 
