@@ -452,7 +452,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
             
             // A snapped axis stays fixed until the pointer moves more than SnapOffDistance away
             // from the start offset, and only if snapping off on that axis is enabled.
-            if (!_isSnappedVertical || (ShouldSnapOffVertical && Math.Abs(_initialVerticalOffset - delta.Y) > SnapOffDistance))
+            if (!_isSnappedVertical || (ShouldSnapOffVertical && Math.Abs(delta.Y) > SnapOffDistance))
             {
                 newVolume = AudioLevelKeyframe.AudioLevelFromPixelOffset(_parentKeyframe.AudioLevelPixelOffset + delta.Y,
                                                                          _parentKeyframe.BottomSectionHeight,
@@ -460,7 +460,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
                 _isSnappedVertical = false;
             }
 
-            if (!_isSnappedHorizontal || (ShouldSnapOffHorizontal && Math.Abs(_initialHorizontalOffset - delta.X) > SnapOffDistance))
+            if (!_isSnappedHorizontal || (ShouldSnapOffHorizontal && Math.Abs(delta.X) > SnapOffDistance))
             {
                 // The time is rounded to a whole frame.
                 newTime = Convert.ToInt64(KeyframeVM.KeyframeTime + delta.X / PixelsPerFrame);
