@@ -36,9 +36,12 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
 
         private void AttachedElementSizeChanged(object sender, SizeChangedEventArgs e)
         {
+            MediaViewModelBase mediaVMB = MediaVMB;
+            if (mediaVMB == null)
+                return;
             // The two heights always add up to ActualHeight.
-            MediaVMB.BottomSectionHeight = _attachedElement.ActualHeight * RatioOfBottom;
-            MediaVMB.TopSectionHeight = _attachedElement.ActualHeight * (1.0 - RatioOfBottom);
+            mediaVMB.BottomSectionHeight = _attachedElement.ActualHeight * RatioOfBottom;
+            mediaVMB.TopSectionHeight = _attachedElement.ActualHeight * (1.0 - RatioOfBottom);
         }
 
         #region Fields (1)
