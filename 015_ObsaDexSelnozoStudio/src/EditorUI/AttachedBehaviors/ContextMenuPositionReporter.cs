@@ -11,7 +11,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
     /// </summary>
     internal class ContextMenuPositionReporter : Behavior<ContextMenu>
     {
-        public static readonly DependencyProperty PlacementPointProperty = DependencyProperty.Register("PlacementPoint", typeof(Point), typeof(ContextMenuPositionReporter), new PropertyMetadata(null));
+        public static readonly DependencyProperty PlacementPointProperty = DependencyProperty.Register("PlacementPoint", typeof(Point), typeof(ContextMenuPositionReporter), new PropertyMetadata(default(Point)));
         public Point PlacementPoint
         {
             get { return (Point)GetValue(PlacementPointProperty); }
