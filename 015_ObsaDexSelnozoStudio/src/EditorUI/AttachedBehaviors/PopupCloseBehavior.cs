@@ -78,7 +78,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
                     _placementTarget.LostFocus += OnComboBoxLostFocus;
                     _placementTarget.LostKeyboardFocus += OnComboBoxLostFocus;
                 }
-                else
+                else if (_placementTarget != null)
                 {
                     _placementTarget.LostFocus += OnClosePopup;
                     _placementTarget.LostKeyboardFocus += OnClosePopup;
