@@ -27,6 +27,11 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
         /// The _attached element.
         /// </summary>
         private UIElement _attachedElement;
+
+        /// <summary>
+        /// True while the event is being reraised on the target element.
+        /// </summary>
+        private bool _isReraising;
         #endregion
 
         #region Methods
@@ -96,7 +101,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
         /// </summary>
         private void AttachedElementEventHandler(object sender, RoutedEventArgs e)
         {
-            if (TargetElement == null)
+            if (TargetElement == null || _isReraising)
                 return;
 
             // The same args object is reraised, so Handled is cleared to let target handlers run
@@ -104,7 +109,15 @@ namespace ObsaDex.SelnozoStudio.EditorUI.AttachedBehaviors
             var wasHandled = e.Handled;
             if (e.Handled)
                 e.Handled = false;
-            TargetElement.RaiseEvent(e);
+            _isReraising = true;
+            try
+            {
+                TargetElement.RaiseEvent(e);
+            }
+            finally
+            {
+                _isReraising = false;
+            }
             if (wasHandled)
                 e.Handled = true;
         }
