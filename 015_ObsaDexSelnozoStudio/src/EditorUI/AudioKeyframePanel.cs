@@ -21,6 +21,12 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 				size.Height = 0;
 			}
 
+			// An infinite width cannot be returned as a desired size, so the panel then asks for none.
+			if (double.IsPositiveInfinity(availableSize.Width))
+			{
+				size.Width = 0;
+			}
+
 			for (int i = 0; i < Children.Count; i++)
 			{
 				UIElement childElement = Children[i];
