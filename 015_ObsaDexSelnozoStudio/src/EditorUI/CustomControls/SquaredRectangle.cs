@@ -168,8 +168,15 @@ namespace ObsaDex.SelnozoStudio.EditorUI.CustomControls
                 }
                 else
                 {
-                    // If only one side is infinite this still returns that infinity as the desired
-                    // size.
+                    // If only one side is infinite the finite side is used for both, giving a square.
+                    if (Double.IsInfinity(constraint.Width))
+                    {
+                        return new Size(constraint.Height, constraint.Height);
+                    }
+                    if (Double.IsInfinity(constraint.Height))
+                    {
+                        return new Size(constraint.Width, constraint.Width);
+                    }
                     return constraint;
                 }
             }
