@@ -193,7 +193,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.CustomControls
 			// The geometry is rebuilt on the first non-empty arrange or when the visible range
 			// differs from the one it was built for; otherwise only the scaling is redone.
 			if (_renderHeight <= 0 || _renderWidth <= 0 ||
-				WaveformViewportChanged())
+				(_viewModel != null && WaveformViewportChanged()))
 			{
 				force = true;
 			}
@@ -264,7 +264,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.CustomControls
 
 		protected void TransformPath()
 		{
-			if (_geometry == null)
+			if (_geometry == null || _viewModel == null)
 			{
 				return;
 			}
