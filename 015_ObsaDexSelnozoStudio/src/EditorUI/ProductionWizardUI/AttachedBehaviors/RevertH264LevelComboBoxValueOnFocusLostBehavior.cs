@@ -59,7 +59,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.ProductionWizardUI.AttachedBehaviors
 			{
 				return;
 			}
-			if (HasErrors)
+			if (HasErrors && ValidEncodeLevel != null)
 			{
 				// Restores the display text, not SelectedItem.
 				AssociatedObject.Text = ValidEncodeLevel.DisplayName;
