@@ -26,11 +26,24 @@ namespace ObsaDex.SelnozoStudio.EditorUI.Timeline
         {
             this.InitializeComponent();
             this.Unloaded += AudioLevelEnvelope_Unloaded;
+            this.Loaded += AudioLevelEnvelope_Loaded;
+        }
+
+        /// <summary>
+        /// Restores the per-item PropertyChanged handlers and the Unloaded handler when the control
+        /// is loaded again. Existing handlers are removed first so each item holds only one.
+        /// </summary>
+        void AudioLevelEnvelope_Loaded(object sender, RoutedEventArgs e)
+        {
+            Unloaded -= AudioLevelEnvelope_Unloaded;
+            Unloaded += AudioLevelEnvelope_Unloaded;
+            RemoveHandlersFromItems(AudioLevelKeyframeList);
+            AddHandlersToItems(AudioLevelKeyframeList);
         }
 
         /// <summary>
         /// Removes the strong per-item PropertyChanged handlers so keyframe view models no longer
-        /// hold this control. The handler also removes itself, so it runs only once.
+        /// hold this control. The handler also removes itself until the control is loaded again.
         /// </summary>
         void AudioLevelEnvelope_Unloaded(object sender, RoutedEventArgs e)
         {
