@@ -43,6 +43,10 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 			{
 				panelDesiredSize.Height = 0;
 			}
+			if (double.IsPositiveInfinity(availableSize.Width))
+			{
+				panelDesiredSize.Width = 0;
+			}
 			int firstVisibleItemIndex;
 			int lastVisibleItemIndex;
 			GetVisibleRange(out firstVisibleItemIndex, out lastVisibleItemIndex);
