@@ -28,6 +28,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 		Stopwatch _debugStopwatch;
 
 		private HashSet<MediaViewModelBase> _realizedItems;
+		private HashSet<MediaViewModelBase> _subscribedItems = new HashSet<MediaViewModelBase>();
 		#endregion
 
 		#region Constructors
@@ -510,13 +511,16 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 			// that have moved.
 			if (args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
 			{
+				foreach (var subscribed in _subscribedItems)
+					subscribed.MediaMoved -= MediaMovedHandler;
+				_subscribedItems.Clear();
 				var list = sender as IList;
 				if (list != null)
 				{
 					foreach (var item in list)
 					{
 						var media = item as MediaViewModelBase;
-						if (media != null)
+						if (media != null && _subscribedItems.Add(media))
 							media.MediaMoved += MediaMovedHandler;
 					}
 				}
@@ -527,7 +531,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 				foreach (var item in list)
 				{
 					var media = item as MediaViewModelBase;
-					if (media != null)
+					if (media != null && _subscribedItems.Add(media))
 						media.MediaMoved += MediaMovedHandler;
 				}
 			}
@@ -537,7 +541,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 				foreach (var item in list)
 				{
 					var media = item as MediaViewModelBase;
-					if (media != null)
+					if (media != null && _subscribedItems.Remove(media))
 						media.MediaMoved -= MediaMovedHandler;
 				}
 			}
