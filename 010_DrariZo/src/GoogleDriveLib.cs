@@ -288,7 +288,7 @@ namespace DrariZo
 				// Wait with cancel token.
 				t.Wait(m_cancel.Token);
 			}
-			catch (OperationCanceledException ex)
+			catch (OperationCanceledException)
 			{
 			}
 
@@ -467,7 +467,7 @@ namespace DrariZo
 				// Wait with cancel token.
 				t.Wait(m_cancel.Token);
 			}
-			catch (OperationCanceledException ex)
+			catch (OperationCanceledException)
 			{
 				bCanceled = true;
 				// The download stops at its next chunk: it is let finish, so that it reports to

@@ -59,7 +59,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI.Timeline
         {
             if(managerType == typeof(AudioLevelKeyframeCollectionChangedEventHandlerManager))
             {
-                AudioLevelKeyframeListCollectionChanged(sender, (NotifyCollectionChangedEventArgs)(object)e);
+                AudioLevelKeyframeListCollectionChanged(sender, (NotifyCollectionChangedEventArgs)e);
                 return true;
             }
             return false;
