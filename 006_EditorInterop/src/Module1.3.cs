@@ -66,7 +66,7 @@ internal unsafe partial class Module1
 
     internal static void _Destroy(std.tx* _Alval, EditorMediaLib.HotkeyInfo* _Pdest) 
     {
-        std.bm* _Str = (std.bm*)((byte*)_Pdest + 4);
+        std.NarrowString* _Str = (std.NarrowString*)((byte*)_Pdest + 4);
 
         // Capacity sits at offset 20 and size at 16. A capacity of 16 or more means the text lives
         // in a separate heap buffer that must be freed. Below that, the characters sit inline in
@@ -94,7 +94,7 @@ internal unsafe partial class Module1
 
     internal static void destroy(std.tx* __unnamed000, EditorMediaLib.HotkeyInfo* _Ptr) 
     {
-        std.bm* _Obj = (std.bm*)((byte*)_Ptr + 4);
+        std.NarrowString* _Obj = (std.NarrowString*)((byte*)_Ptr + 4);
 
         if (16u <= *(uint*)((byte*)_Obj + 20))
             delete(*(void**)_Obj);
@@ -113,7 +113,7 @@ internal unsafe partial class Module1
 
     internal static void _Destroy(EditorMediaLib.HotkeyInfo* _Ptr) 
     {
-        std.bm* _Obj = (std.bm*)((byte*)_Ptr + 4);
+        std.NarrowString* _Obj = (std.NarrowString*)((byte*)_Ptr + 4);
 
         if (16u <= *(uint*)((byte*)_Obj + 20))
             delete(*(void**)_Obj);
@@ -132,7 +132,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void* deleting_destructor(EditorMediaLib.HotkeyInfo* a, uint __unnamed001) 
     {
-        std.bm* _Obj = (std.bm*)((byte*)a + 4);
+        std.NarrowString* _Obj = (std.NarrowString*)((byte*)a + 4);
 
         if (16u <= *(uint*)((byte*)_Obj + 20))
             delete(*(void**)_Obj);
@@ -151,7 +151,7 @@ internal unsafe partial class Module1
 
     internal static void destruct(EditorMediaLib.HotkeyInfo* __unnamed000) 
     {
-        std.bm* _Obj = (std.bm*)((byte*)__unnamed000 + 4);
+        std.NarrowString* _Obj = (std.NarrowString*)((byte*)__unnamed000 + 4);
 
         if (16u <= *(uint*)((byte*)_Obj + 20))
             delete(*(void**)_Obj);
@@ -233,7 +233,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void _Destroy(EditorMediaLib.CaptionInfo* this_) 
     {
-        std.bm* _Obj = (std.bm*)((byte*)this_ + 16);
+        std.NarrowString* _Obj = (std.NarrowString*)((byte*)this_ + 16);
 
         if (16u <= *(uint*)((byte*)_Obj + 20))
             delete(*(void**)_Obj);
@@ -282,7 +282,7 @@ internal unsafe partial class Module1
     /// Shrinking erases from _Newsize to the end. Growing appends the difference. For example, size
     /// 5 and newsize 8 append 3 zero characters.
     /// </summary>
-    internal static void resize(std.bm* this_, uint _Newsize) 
+    internal static void resize(std.NarrowString* this_, uint _Newsize) 
     {
         uint _Size = *(uint*)((byte*)this_ + 16);
 
@@ -419,8 +419,8 @@ internal unsafe partial class Module1
     internal static EditorMediaLib.MediaReporter* get(boost.aaa* ptr) 
         { return *(EditorMediaLib.MediaReporter**)ptr; }
 
-    internal static std.bm* deref(std.abb* this_) 
-        { return *(std.bm**)this_; }
+    internal static std.NarrowString* deref(std.abb* this_) 
+        { return *(std.NarrowString**)this_; }
 
     /// <summary>
     /// Each step advances by one 28-byte string object.
@@ -562,7 +562,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Same as the other resize, but grown positions are filled with _Ch.
     /// </summary>
-    internal static void resize(std.bm* this_, uint _Newsize, sbyte _Ch) 
+    internal static void resize(std.NarrowString* this_, uint _Newsize, sbyte _Ch) 
     {
         uint _Size = *(uint*)((byte*)this_ + 16);
 
@@ -595,11 +595,11 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void _Tidy(std.aap* this_) 
     {
-        if (*((std.bm**)this_) != null)
+        if (*((std.NarrowString**)this_) != null)
         {
             ContainerOrphanAll((std._Container_base0*)this_);
-            std.bm* _Last = *((std.bm**)((byte*)this_ + 4));
-            std.bm* ptr = *((std.bm**)this_);
+            std.NarrowString* _Last = *((std.NarrowString**)((byte*)this_ + 4));
+            std.NarrowString* ptr = *((std.NarrowString**)this_);
 
             if (ptr != _Last)
             {
@@ -612,7 +612,7 @@ internal unsafe partial class Module1
                     *(sbyte*)ptr = 0;
                     // Elements are 28 bytes apart, so the third element starts 56 bytes after the
                     // first.
-                    ptr = (std.bm*)((byte*)ptr + 28);
+                    ptr = (std.NarrowString*)((byte*)ptr + 28);
                 } while (ptr != _Last);
             }
 
@@ -695,9 +695,9 @@ internal unsafe partial class Module1
     internal static bool equal(std.abb* this_, std.abb* _Right) 
         { return *(int*)this_ == *(int*)_Right; }
 
-    internal static std.aaq* _Construct(std.aaq* this_, std.bm* _Parg, std._Container_base0* _Pvector) 
+    internal static std.aaq* _Construct(std.aaq* this_, std.NarrowString* _Parg, std._Container_base0* _Pvector) 
     {
-        *(std.bm**)this_ = _Parg;
+        *(std.NarrowString**)this_ = _Parg;
         return this_;
     }
 
@@ -836,7 +836,7 @@ internal unsafe partial class Module1
     /// Resets each string in [_First, _Last) in place without freeing the block that holds them. An
     /// empty range does nothing.
     /// </summary>
-    internal static void _Destroy_range(std.aap* this_, std.bm* _First, std.bm* _Last) 
+    internal static void _Destroy_range(std.aap* this_, std.NarrowString* _First, std.NarrowString* _Last) 
     {
         if (_First != _Last)
         {
@@ -847,12 +847,12 @@ internal unsafe partial class Module1
                 *(int*)((byte*)_First + 20) = 15;
                 *(int*)((byte*)_First + 16) = 0;
                 *(sbyte*)_First = 0;
-                _First = (std.bm*)((byte*)_First + 28);
+                _First = (std.NarrowString*)((byte*)_First + 28);
             } while (_First != _Last);
         }
     }
 
-    internal static void deallocate(std.abf* this_, std.bm* _Ptr, uint __unnamed001) 
+    internal static void deallocate(std.abf* this_, std.NarrowString* _Ptr, uint __unnamed001) 
     {
         delete((void*)_Ptr);
     }
@@ -867,9 +867,9 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static std.abb* _Construct(std.abb* this_, std.bm* _Parg, std._Container_base0* _Pvector) 
+    internal static std.abb* _Construct(std.abb* this_, std.NarrowString* _Parg, std._Container_base0* _Pvector) 
     {
-        *(std.bm**)this_ = _Parg;
+        *(std.NarrowString**)this_ = _Parg;
         return this_;
     }
 

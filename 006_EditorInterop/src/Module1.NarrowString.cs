@@ -4,9 +4,9 @@
 /// </summary>
 internal partial class Module1
 {
-    internal static unsafe string NarrowStringToManaged(std.bm* str)
+    internal static unsafe string NarrowStringToManaged(std.NarrowString* str)
     {
-        std.cz begin;
+        std.NarrowStringIterator begin;
         return new string(NarrowStringBegin(str, &begin)->_Ptr, 0, str->_Mysize);
     }
 }

@@ -38,19 +38,19 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.bw* bog(std.bw* p0, std.bw* p1, uint p2, uint p3);
+    internal static extern unsafe std.WideString* bog(std.WideString* p0, std.WideString* p1, uint p2, uint p3);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.bw* bog(std.bw* p0, char* p1, uint p2);
+    internal static extern unsafe std.WideString* bog(std.WideString* p0, char* p1, uint p2);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.bm* bst(std.bm* p0, std.bm* p1, uint p2, uint p3);
+    internal static extern unsafe std.NarrowString* bst(std.NarrowString* p0, std.NarrowString* p1, uint p2, uint p3);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.bm* bst(std.bm* p0, sbyte* p1, uint p2);
+    internal static extern unsafe std.NarrowString* bst(std.NarrowString* p0, sbyte* p1, uint p2);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
@@ -98,11 +98,11 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.bm* erase(std.bm* p0, uint p1, uint p2);
+    internal static extern unsafe std.NarrowString* erase(std.NarrowString* p0, uint p1, uint p2);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.bm* _Insert(std.bm* p0, uint p1, sbyte p2);
+    internal static extern unsafe std.NarrowString* _Insert(std.NarrowString* p0, uint p1, sbyte p2);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]

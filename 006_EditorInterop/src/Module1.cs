@@ -94,7 +94,7 @@ internal partial class Module1
 		Module1.ExceptionDestruct((std.exception*)error);
 	}
 
-	internal static unsafe std.bw* WideStringConstruct(std.bw* str, std.bw* _Right)
+	internal static unsafe std.WideString* WideStringConstruct(std.WideString* str, std.WideString* _Right)
 	{
 		// The fields are set to the empty inline state (capacity 7 plus the terminator) before the
 		// copy, so the assign call sees a valid empty string.
@@ -105,7 +105,7 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe void WideStringDestroy(std.bw* str)
+	internal static unsafe void WideStringDestroy(std.WideString* str)
 	{
 		// A reserve of 8 or more means the characters live on the heap. A smaller reserve means
 		// they sit in the 8-char inline buffer, which must not be freed.
@@ -120,7 +120,7 @@ internal partial class Module1
 		*(short*)&str->_Bx = 0;
 	}
 
-	internal static unsafe uint WideStringLength(std.bw* str)
+	internal static unsafe uint WideStringLength(std.WideString* str)
 	{
 		return (uint)str->_Mysize;
 	}
@@ -146,21 +146,21 @@ internal partial class Module1
 		return pointer;
 	}
 
-	internal static unsafe std.cv* CharAllocator(std.cv* target, std.cv* source)
+	internal static unsafe std.CharAllocator* CharAllocator(std.CharAllocator* target, std.CharAllocator* source)
 	{
 		return target;
 	}
 
-	internal static unsafe std.db* WideStringValueInit(std.db* value, std.cx* _Al)
+	internal static unsafe std.WideStringValue* WideStringValueInit(std.WideStringValue* value, std.WideCharAllocator* _Al)
 	{
 		return value;
 	}
 
-	internal static unsafe void WideStringValueDestroy(std.db* value)
+	internal static unsafe void WideStringValueDestroy(std.WideStringValue* value)
 	{
 	}
 
-	internal static unsafe std.cx* WideCharAllocator(std.cx* target, std.cx* source)
+	internal static unsafe std.WideCharAllocator* WideCharAllocator(std.WideCharAllocator* target, std.WideCharAllocator* source)
 	{
 		return target;
 	}
@@ -181,7 +181,7 @@ internal partial class Module1
 	/// Writes a null right after the new length. Example: a _Newsize of 3 puts the null at byte
 	/// offset 6, in the heap buffer or the inline one.
 	/// </summary>
-	internal static unsafe void WideStringSetSize(std.bw* str, uint _Newsize)
+	internal static unsafe void WideStringSetSize(std.WideString* str, uint _Newsize)
 	{
 		str->_Mysize = (int)_Newsize;
 		char* ptr;
@@ -198,22 +198,22 @@ internal partial class Module1
 		*(short*)((nint)ptr + (int)(_Newsize * 2u)) = 0;
 	}
 
-	internal static unsafe void WideCharDeallocate(std.cx* allocator, char* _Ptr, uint count)
+	internal static unsafe void WideCharDeallocate(std.WideCharAllocator* allocator, char* _Ptr, uint count)
 	{
 		Module1.delete(_Ptr);
 	}
 
-	internal static unsafe uint WideStringMaxSize(std.bw* str)
+	internal static unsafe uint WideStringMaxSize(std.WideString* str)
 	{
 		return 2147483646u;
 	}
 
-	internal static unsafe char* WideCharAllocate(std.cx* allocator, uint _Count)
+	internal static unsafe char* WideCharAllocate(std.WideCharAllocator* allocator, uint _Count)
 	{
 		return Module1.bpa(_Count, 0);
 	}
 
-	internal static unsafe uint WideCharAllocatorMaxSize(std.cx* allocator)
+	internal static unsafe uint WideCharAllocatorMaxSize(std.WideCharAllocator* allocator)
 	{
 		return 2147483647u;
 	}
@@ -421,7 +421,7 @@ internal partial class Module1
 
 	internal static unsafe void CursorEffectClickPropertiesDestroy(GoMediaLib.CursorEffectClickProperties* properties)
 	{
-		std.bm* text = (std.bm*)((nint)properties + 48);
+		std.NarrowString* text = (std.NarrowString*)((nint)properties + 48);
 		// The narrow string sits at offset 48. For narrow strings the inline buffer holds 16
 		// bytes, so the heap threshold is 16 instead of 8.
 		if (16u <= (uint)text->_Myres)
@@ -433,7 +433,7 @@ internal partial class Module1
 		*(sbyte*)&text->_Bx = 0;
 	}
 
-	internal static unsafe string WideStringToManaged(std.bw* ws)
+	internal static unsafe string WideStringToManaged(std.WideString* ws)
 	{
 		// The marshal context is disposed on every path. If the string build throws, the finally
 		// block disposes it; otherwise it is disposed after the try.
@@ -474,7 +474,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe std.bm* NarrowStringConstruct(std.bm* str, std.bm* _Right)
+	internal static unsafe std.NarrowString* NarrowStringConstruct(std.NarrowString* str, std.NarrowString* _Right)
 	{
 		str->_Myres = 15;
 		str->_Mysize = 0;
@@ -483,7 +483,7 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe std.bm* NarrowStringConstruct(std.bm* str)
+	internal static unsafe std.NarrowString* NarrowStringConstruct(std.NarrowString* str)
 	{
 		str->_Myres = 15;
 		str->_Mysize = 0;
@@ -491,7 +491,7 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe std.bm* NarrowStringMoveConstruct(std.bm* str, std.bm* _Right)
+	internal static unsafe std.NarrowString* NarrowStringMoveConstruct(std.NarrowString* str, std.NarrowString* _Right)
 	{
 		str->_Myres = 15;
 		str->_Mysize = 0;
@@ -500,7 +500,7 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe void NarrowStringDestroy(std.bm* str)
+	internal static unsafe void NarrowStringDestroy(std.NarrowString* str)
 	{
 		if (16u <= (uint)str->_Myres)
 		{
@@ -511,17 +511,17 @@ internal partial class Module1
 		*(sbyte*)&str->_Bx = 0;
 	}
 
-	internal static unsafe uint NarrowStringLength(std.bm* str)
+	internal static unsafe uint NarrowStringLength(std.NarrowString* str)
 	{
 		return (uint)str->_Mysize;
 	}
 
-	internal static unsafe uint NarrowStringSize(std.bm* str)
+	internal static unsafe uint NarrowStringSize(std.NarrowString* str)
 	{
 		return (uint)str->_Mysize;
 	}
 
-	internal static unsafe std.bw* WideStringConstruct(std.bw* str)
+	internal static unsafe std.WideString* WideStringConstruct(std.WideString* str)
 	{
 		str->_Myres = 7;
 		str->_Mysize = 0;
@@ -529,7 +529,7 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe std.bw* WideStringConstruct(std.bw* str, char* _Ptr, uint _Count)
+	internal static unsafe std.WideString* WideStringConstruct(std.WideString* str, char* _Ptr, uint _Count)
 	{
 		str->_Myres = 7;
 		str->_Mysize = 0;
@@ -538,7 +538,7 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe std.bw* WideStringMoveConstruct(std.bw* str, std.bw* _Right)
+	internal static unsafe std.WideString* WideStringMoveConstruct(std.WideString* str, std.WideString* _Right)
 	{
 		str->_Myres = 7;
 		str->_Mysize = 0;
@@ -547,12 +547,12 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe std.bw* WideStringAssign(std.bw* str, std.bw* _Right)
+	internal static unsafe std.WideString* WideStringAssign(std.WideString* str, std.WideString* _Right)
 	{
 		return Module1.bog(str, _Right, 0u, uint.MaxValue);
 	}
 
-	internal static unsafe uint WideStringSize(std.bw* str)
+	internal static unsafe uint WideStringSize(std.WideString* str)
 	{
 		return (uint)str->_Mysize;
 	}
@@ -717,7 +717,7 @@ internal partial class Module1
 		return iterator->_Ptr != _Right->_Ptr;
 	}
 
-	internal static unsafe std.bm* NarrowStringMove(std.bm* str, std.bm* _Right)
+	internal static unsafe std.NarrowString* NarrowStringMove(std.NarrowString* str, std.NarrowString* _Right)
 	{
 		checked
 		{
@@ -755,7 +755,7 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe std.cz* NarrowStringEnd(std.bm* str, std.cz* iterator)
+	internal static unsafe std.NarrowStringIterator* NarrowStringEnd(std.NarrowString* str, std.NarrowStringIterator* iterator)
 	{
 		sbyte* ptr;
 		if (16u <= (uint)str->_Myres)
@@ -770,21 +770,21 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe std.da* NarrowStringValueInit(std.da* value, std.cv* _Al)
+	internal static unsafe std.NarrowStringValue* NarrowStringValueInit(std.NarrowStringValue* value, std.CharAllocator* _Al)
 	{
 		return value;
 	}
 
-	internal static unsafe void NarrowStringValueDestroy(std.da* value)
+	internal static unsafe void NarrowStringValueDestroy(std.NarrowStringValue* value)
 	{
 	}
 
-	internal static unsafe std.cv* CharAllocator(std.cv* allocator)
+	internal static unsafe std.CharAllocator* CharAllocator(std.CharAllocator* allocator)
 	{
 		return allocator;
 	}
 
-	internal static unsafe std.bw* WideStringMove(std.bw* str, std.bw* _Right)
+	internal static unsafe std.WideString* WideStringMove(std.WideString* str, std.WideString* _Right)
 	{
 		checked
 		{
@@ -818,12 +818,12 @@ internal partial class Module1
 		return str;
 	}
 
-	internal static unsafe std.bw* WideStringAssignCopy(std.bw* str, std.bw* _Right)
+	internal static unsafe std.WideString* WideStringAssignCopy(std.WideString* str, std.WideString* _Right)
 	{
 		return Module1.bog(str, _Right, 0u, uint.MaxValue);
 	}
 
-	internal static unsafe std.cx* WideCharAllocator(std.cx* allocator)
+	internal static unsafe std.WideCharAllocator* WideCharAllocator(std.WideCharAllocator* allocator)
 	{
 		return allocator;
 	}
@@ -944,12 +944,12 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe std.bm* NarrowStringAssign(std.bm* str, std.bm* _Right)
+	internal static unsafe std.NarrowString* NarrowStringAssign(std.NarrowString* str, std.NarrowString* _Right)
 	{
 		return Module1.bst(str, _Right, 0u, uint.MaxValue);
 	}
 
-	internal static unsafe std.cz* NarrowStringBegin(std.bm* str, std.cz* iterator)
+	internal static unsafe std.NarrowStringIterator* NarrowStringBegin(std.NarrowString* str, std.NarrowStringIterator* iterator)
 	{
 		sbyte* ptr;
 		if (16u <= (uint)str->_Myres)
@@ -964,22 +964,22 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe std.cv* NarrowStringGetAllocator(std.bm* str, std.cv* allocator)
+	internal static unsafe std.CharAllocator* NarrowStringGetAllocator(std.NarrowString* str, std.CharAllocator* allocator)
 	{
 		return allocator;
 	}
 
-	internal static unsafe void CharDeallocate(std.cv* allocator, sbyte* _Ptr, uint count)
+	internal static unsafe void CharDeallocate(std.CharAllocator* allocator, sbyte* _Ptr, uint count)
 	{
 		Module1.delete(_Ptr);
 	}
 
-	internal static unsafe std.cx* WideStringGetAllocator(std.bw* str, std.cx* allocator)
+	internal static unsafe std.WideCharAllocator* WideStringGetAllocator(std.WideString* str, std.WideCharAllocator* allocator)
 	{
 		return allocator;
 	}
 
-	internal static unsafe bool WideStringInside(std.bw* str, char* _Ptr)
+	internal static unsafe bool WideStringInside(std.WideString* str, char* _Ptr)
 	{
 		// A null pointer is never inside the string. Otherwise the pointer must lie in [data, data
 		// + _Mysize).
@@ -1087,18 +1087,18 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe std.cz* NarrowIteratorInit(std.cz* iterator, sbyte* _Parg, std._Container_base0* _Pstring)
+	internal static unsafe std.NarrowStringIterator* NarrowIteratorInit(std.NarrowStringIterator* iterator, sbyte* _Parg, std._Container_base0* _Pstring)
 	{
 		iterator->_Ptr = _Parg;
 		return iterator;
 	}
 
-	internal static unsafe std.bm* NarrowStringAssignCopy(std.bm* str, std.bm* _Right)
+	internal static unsafe std.NarrowString* NarrowStringAssignCopy(std.NarrowString* str, std.NarrowString* _Right)
 	{
 		return Module1.bst(str, _Right, 0u, uint.MaxValue);
 	}
 
-	internal static unsafe uint NarrowStringMaxSize(std.bm* str)
+	internal static unsafe uint NarrowStringMaxSize(std.NarrowString* str)
 	{
 		return 4294967294u;
 	}
@@ -1132,55 +1132,55 @@ internal partial class Module1
 		return 48806446u;
 	}
 
-	internal static unsafe std.cz* NarrowIteratorAdvance(std.cz* iterator, int _Off)
+	internal static unsafe std.NarrowStringIterator* NarrowIteratorAdvance(std.NarrowStringIterator* iterator, int _Off)
 	{
 		iterator->_Ptr = iterator->_Ptr + _Off;
 		return iterator;
 	}
 
-	internal static unsafe std.aj* NarrowConstIteratorInit(std.aj* iterator, sbyte* _Parg, std._Container_base0* _Pstring)
+	internal static unsafe std.NarrowStringConstIterator* NarrowConstIteratorInit(std.NarrowStringConstIterator* iterator, sbyte* _Parg, std._Container_base0* _Pstring)
 	{
 		iterator->_Ptr = _Parg;
 		return iterator;
 	}
 
-	internal static unsafe int NarrowConstIteratorDistance(std.aj* iterator, std.aj* _Right)
+	internal static unsafe int NarrowConstIteratorDistance(std.NarrowStringConstIterator* iterator, std.NarrowStringConstIterator* _Right)
 	{
 		// The distance counts chars, not bytes, because the pointers are sbyte.
 		return (int)(iterator->_Ptr - _Right->_Ptr);
 	}
 
-	internal static unsafe uint CharAllocatorMaxSize(std.cv* allocator)
+	internal static unsafe uint CharAllocatorMaxSize(std.CharAllocator* allocator)
 	{
 		return uint.MaxValue;
 	}
 
-	internal static unsafe std.aj* NarrowConstIteratorAdvance(std.aj* iterator, int _Off)
+	internal static unsafe std.NarrowStringConstIterator* NarrowConstIteratorAdvance(std.NarrowStringConstIterator* iterator, int _Off)
 	{
 		iterator->_Ptr = iterator->_Ptr + _Off;
 		return iterator;
 	}
 
-	internal static unsafe void NarrowConstIteratorCompat(std.aj* _Left, std.aj* _Right)
+	internal static unsafe void NarrowConstIteratorCompat(std.NarrowStringConstIterator* _Left, std.NarrowStringConstIterator* _Right)
 	{
 	}
 
-	internal static unsafe std.cv* ForwardCharAllocator(std.cv* _Arg)
-	{
-		return _Arg;
-	}
-
-	internal static unsafe std.bm* ForwardNarrowString(std.bm* _Arg)
+	internal static unsafe std.CharAllocator* ForwardCharAllocator(std.CharAllocator* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe std.cx* ForwardWideCharAllocator(std.cx* _Arg)
+	internal static unsafe std.NarrowString* ForwardNarrowString(std.NarrowString* _Arg)
 	{
 		return _Arg;
 	}
 
-	internal static unsafe std.bw* ForwardWideString(std.bw* _Arg)
+	internal static unsafe std.WideCharAllocator* ForwardWideCharAllocator(std.WideCharAllocator* _Arg)
+	{
+		return _Arg;
+	}
+
+	internal static unsafe std.WideString* ForwardWideString(std.WideString* _Arg)
 	{
 		return _Arg;
 	}
@@ -1230,7 +1230,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe bool CharAllocatorEqual(std.cv* _Left, std.cv* _Right)
+	internal static unsafe bool CharAllocatorEqual(std.CharAllocator* _Left, std.CharAllocator* _Right)
 	{
 		return false;
 	}

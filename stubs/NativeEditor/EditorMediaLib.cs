@@ -11,8 +11,8 @@ namespace EditorMediaLib
     public unsafe struct CalloutInfo
     {
         public long DrawTime;
-        public std.bw FileName;
-        public std.bw FriendlyName;
+        public std.WideString FileName;
+        public std.WideString FriendlyName;
         public int Type;
         public bool IsHotspot;
     }
@@ -21,7 +21,7 @@ namespace EditorMediaLib
     {
         public int MediaId;
         public int KeyframeId;
-        public std.bw Text;
+        public std.WideString Text;
         public long Time;
         public int Justification;
     }
@@ -65,7 +65,7 @@ namespace EditorMediaLib
     public unsafe struct HotkeyInfo
     {
         public int HotkeyType;
-        public std.bw HotkeyString;
+        public std.WideString HotkeyString;
     }
     public struct IAudioEffectsBehavior { }
     public struct IBehaviorProvider { }
@@ -114,7 +114,7 @@ namespace EditorMediaLib
     public struct MarkerReporter { }
     public unsafe struct MediaInfo
     {
-        public std.bw DisplayName;
+        public std.WideString DisplayName;
         public long Duration;
         public long StartTime;
         public long AudioMediaStartTime;
@@ -167,9 +167,9 @@ namespace EditorMediaLib
         public bool AutoHideControls;
         public bool PauseAtStart;
         public int StartScreenThumbnailType;
-        public std.bw StartScreenThumbnailFileLocation;
+        public std.WideString StartScreenThumbnailFileLocation;
         public int EndAction;
-        public std.bw EndActionGoToUrlLocation;
+        public std.WideString EndActionGoToUrlLocation;
         public bool MaintainEmbedAspectRatio;
         public int EmbedWidth;
         public int EmbedHeight;
@@ -200,7 +200,7 @@ namespace EditorMediaLib
         public int MarkerDisplay;
         public bool AllowCommentsForScreencast;
         public int LibraryThumbnailType;
-        public std.bw LibraryThumbnailFileLocation;
+        public std.WideString LibraryThumbnailFileLocation;
     }
     public struct PlayHeadReporter { }
     public struct PlayStateReporter { }
@@ -226,14 +226,14 @@ namespace EditorMediaLib
         public int TrackId;
         public int MixerId;
         public int TrackIndex;
-        public std.bw TrackName;
+        public std.WideString TrackName;
         public double TrackHeight;
         public bool IsHidden;
         public bool IsLocked;
     }
     public unsafe struct TransitionInfo
     {
-        public std.bw FileName;
+        public std.WideString FileName;
         public int Style;
     }
     public struct TransitionReporter { }

@@ -67,21 +67,21 @@ namespace std
     public struct adv { }
     public struct adw { }
     public struct adx { }
-    public unsafe struct aj
+    public unsafe struct NarrowStringConstIterator
     {
         public sbyte* _Ptr;
     }
     public struct allocator<T> { }
     public struct basic_string<T0, T1, T2> { }
     public struct bk { }
-    public unsafe struct bm
+    public unsafe struct NarrowString
     {
         public _Bxty _Bx;
         public int _Mysize;
         public int _Myres;
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit, Size = 16)] public struct _Bxty { [System.Runtime.InteropServices.FieldOffset(0)] public sbyte* _Ptr; }
     }
-    public unsafe struct bw
+    public unsafe struct WideString
     {
         public _Bxty _Bx;
         public int _Mysize;
@@ -89,14 +89,14 @@ namespace std
         [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit, Size = 16)] public struct _Bxty { [System.Runtime.InteropServices.FieldOffset(0)] public char* _Ptr; }
     }
     public struct char_traits<T> { }
-    public struct cv { }
-    public struct cx { }
-    public unsafe struct cz
+    public struct CharAllocator { }
+    public struct WideCharAllocator { }
+    public unsafe struct NarrowStringIterator
     {
         public sbyte* _Ptr;
     }
-    public struct da { }
-    public struct db { }
+    public struct NarrowStringValue { }
+    public struct WideStringValue { }
     public struct exception { }
     public unsafe struct hu
     {

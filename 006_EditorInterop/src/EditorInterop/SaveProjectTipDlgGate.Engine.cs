@@ -21,7 +21,7 @@ namespace EditorInterop
         Engine.Call("ISaveProjectTipDlgBehavior", "ClearCallbacks");
     }
 
-    private void OpenDialogHandler(int hMainWnd, std.bw* strLang, std.bw* imagePath, void* pSaveProjectTipCallback)
+    private void OpenDialogHandler(int hMainWnd, std.WideString* strLang, std.WideString* imagePath, void* pSaveProjectTipCallback)
     {
       SetSaveProjectTipCallback(pSaveProjectTipCallback);
       SaveProjectTipDlg dialog = new SaveProjectTipDlg(this, Module1.WideStringToManaged(imagePath));

@@ -117,7 +117,7 @@ namespace EditorInterop
     }	
     #endregion
 
-    private unsafe delegate void OpenDialogDelegate(int hMainWnd, std.bw *strLang, std.bw *imagePath, void* pSaveProjectTipCallback);
+    private unsafe delegate void OpenDialogDelegate(int hMainWnd, std.WideString *strLang, std.WideString *imagePath, void* pSaveProjectTipCallback);
 
     [HandleProcessCorruptedStateExceptions]	
     protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

@@ -71,7 +71,7 @@ namespace EditorInterop
             raise_HotkeyUpdate(this, ea);
         }
 
-        unsafe private void MarkerAddedToTimelineHandler(int markerID, long position, std.bm* text)
+        unsafe private void MarkerAddedToTimelineHandler(int markerID, long position, std.NarrowString* text)
         {
             ParameterAddedToTimelineEventArgs ea = new ParameterAddedToTimelineEventArgs();
             ea.ParamId = (ObjectId) markerID;
@@ -80,7 +80,7 @@ namespace EditorInterop
             raise_MarkerAddedToTimeline(this, ea);
         }
 
-        unsafe private void MarkerChangedHandler(int markerId, long position, std.bw* text)
+        unsafe private void MarkerChangedHandler(int markerId, long position, std.WideString* text)
         {
             ParameterChangedOnTimelineEventArgs ea = new ParameterChangedOnTimelineEventArgs();
             ea.ParamId = (ObjectId) markerId;
@@ -89,7 +89,7 @@ namespace EditorInterop
             raise_MarkerChangedOnTimeline(this, ea);
         }
 
-        unsafe private void MarkerAddedToMediaHandler(int mediaId, int markerID, long position, std.bm* text)
+        unsafe private void MarkerAddedToMediaHandler(int mediaId, int markerID, long position, std.NarrowString* text)
         {
             ParameterAddedToMediaEventArgs ea = new ParameterAddedToMediaEventArgs();
             ea.MediaId = (ObjectId) mediaId;
@@ -99,7 +99,7 @@ namespace EditorInterop
             raise_MarkerAddedToMedia(this, ea);
         }
 
-        unsafe private void MarkerChangedOnMediaHandler(int mediaId, int markerId, long position, std.bw* text)
+        unsafe private void MarkerChangedOnMediaHandler(int mediaId, int markerId, long position, std.WideString* text)
         {
             ParameterChangedOnMediaEventArgs ea = new ParameterChangedOnMediaEventArgs();
             ea.MediaId = (ObjectId) mediaId;
@@ -109,7 +109,7 @@ namespace EditorInterop
             raise_MarkerChangedOnMedia(this, ea);
         }
 
-        unsafe private void QuizAddedToTimelineHandler(int quizID, long position, std.bm* text)
+        unsafe private void QuizAddedToTimelineHandler(int quizID, long position, std.NarrowString* text)
         {
             ParameterAddedToTimelineEventArgs ea = new ParameterAddedToTimelineEventArgs();
             ea.ParamId = (ObjectId) quizID;
@@ -118,7 +118,7 @@ namespace EditorInterop
             raise_QuizAddedToTimeline(this, ea);
         }
 
-        unsafe private void QuizAddedToMediaHandler(int mediaId, int quizID, long position, std.bm* text)
+        unsafe private void QuizAddedToMediaHandler(int mediaId, int quizID, long position, std.NarrowString* text)
         {
             ParameterAddedToMediaEventArgs ea = new ParameterAddedToMediaEventArgs();
             ea.MediaId = (ObjectId) mediaId;
@@ -128,7 +128,7 @@ namespace EditorInterop
             raise_QuizAddedToMedia(this, ea);
         }
 
-        unsafe private void QuizChangedHandler(int quizId, long position, std.bw* text)
+        unsafe private void QuizChangedHandler(int quizId, long position, std.WideString* text)
         {
             ParameterChangedOnTimelineEventArgs ea = new ParameterChangedOnTimelineEventArgs();
             ea.ParamId = (ObjectId) quizId;
@@ -137,7 +137,7 @@ namespace EditorInterop
             raise_QuizChangedOnTimeline(this, ea);
         }
 
-        unsafe private void QuizChangedOnMediaHandler(int mediaId, int quizId, long position, std.bw* text)
+        unsafe private void QuizChangedOnMediaHandler(int mediaId, int quizId, long position, std.WideString* text)
         {
             ParameterChangedOnMediaEventArgs ea = new ParameterChangedOnMediaEventArgs();
             ea.MediaId = (ObjectId) mediaId;

@@ -65,24 +65,24 @@ namespace EditorInterop
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe private delegate bool SmartFocusRequestDelegate(EditorMediaLib.SmartFocus.SmartFocusOption* option);
         private delegate void DoubleClickOnMediaDelegate(int mediaId);
-        unsafe private delegate void MarkerAddedToTimelineDelegate(int markerID, long position, std.bm* text);
+        unsafe private delegate void MarkerAddedToTimelineDelegate(int markerID, long position, std.NarrowString* text);
         private delegate void MarkerRemovedFromTimelineDelegate(int markerId);
-        unsafe private delegate void MarkerChangedDelegate(int markerId, long position, std.bw* text);
+        unsafe private delegate void MarkerChangedDelegate(int markerId, long position, std.WideString* text);
         private delegate void MarkerMovedDelegate(int markerId, long position);
-        unsafe private delegate void MarkerAddedToMediaDelegate(int mediaId, int markerID, long position, std.bm* text);
+        unsafe private delegate void MarkerAddedToMediaDelegate(int mediaId, int markerID, long position, std.NarrowString* text);
         private delegate void MarkerRemovedFromMediaDelegate(int mediaId, int markerId);
-        unsafe private delegate void MarkerChangedOnMediaDelegate(int mediaId, int markerId, long position, std.bw* text);
+        unsafe private delegate void MarkerChangedOnMediaDelegate(int mediaId, int markerId, long position, std.WideString* text);
         private delegate void MarkerMovedOnMediaDelegate(int mediaId, int markerId, long position);
         private delegate void MarkerSelectionChangedDelegate(int markerId, [MarshalAs(UnmanagedType.I1)]bool selected);
         private delegate void MediaMarkerSelectionChangedDelegate(int mediaId, int markerId, [MarshalAs(UnmanagedType.I1)]bool selected);
-        unsafe private delegate void QuizAddedToTimelineDelegate(int quizID, long position, std.bm* text);
-        unsafe private delegate void QuizAddedToMediaDelegate(int mediaId, int quizID, long position, std.bm* text);
+        unsafe private delegate void QuizAddedToTimelineDelegate(int quizID, long position, std.NarrowString* text);
+        unsafe private delegate void QuizAddedToMediaDelegate(int mediaId, int quizID, long position, std.NarrowString* text);
         private delegate void QuizMovedDelegate(int quizId, long position);
         private delegate void QuizMovedOnMediaDelegate(int mediaId, int quizId, long position);
         private delegate void QuizRemovedFromTimelineDelegate(int quizId);
-        unsafe private delegate void QuizChangedDelegate(int quizId, long position, std.bw* text);
+        unsafe private delegate void QuizChangedDelegate(int quizId, long position, std.WideString* text);
         private delegate void QuizRemovedFromMediaDelegate(int mediaId, int quizId);
-        unsafe private delegate void QuizChangedOnMediaDelegate(int mediaId, int quizId, long position, std.bw* text);
+        unsafe private delegate void QuizChangedOnMediaDelegate(int mediaId, int quizId, long position, std.WideString* text);
         private delegate void QuizSelectionChangedDelegate(int quizId, [MarshalAs(UnmanagedType.I1)]bool selected);
         private delegate void MediaQuizSelectionChangedDelegate(int mediaId, int quizId, [MarshalAs(UnmanagedType.I1)]bool selected);
         private delegate void CommandHistoryChangedDelegate(

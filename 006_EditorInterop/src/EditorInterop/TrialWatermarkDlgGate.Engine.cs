@@ -22,7 +22,7 @@ namespace EditorInterop
         Engine.Call("ITrialWatermarkDlgBehavior", "ClearCallbacks");
     }
 
-    private TrialWatermarkDialogResult OpenDialogHandler(int hMainWnd, std.bw* redirectUrl, void* pTrialWatermarkDlg)
+    private TrialWatermarkDialogResult OpenDialogHandler(int hMainWnd, std.WideString* redirectUrl, void* pTrialWatermarkDlg)
     {
       _TrialWatermarkDlgCallback = (EditorMediaLib.ITrialWatermarkDlgCallback*)pTrialWatermarkDlg;
       TrialWatermarkDlg dialog = new TrialWatermarkDlg(Module1.WideStringToManaged(redirectUrl), this);

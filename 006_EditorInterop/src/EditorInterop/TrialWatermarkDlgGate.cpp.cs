@@ -105,7 +105,7 @@ namespace EditorInterop
     }
     #endregion
 
-    private unsafe delegate TrialWatermarkDialogResult OpenDialogDelegate(int hMainWnd, std.bw *redirectUrl, void* pTrialWatermarkDlg);
+    private unsafe delegate TrialWatermarkDialogResult OpenDialogDelegate(int hMainWnd, std.WideString *redirectUrl, void* pTrialWatermarkDlg);
 
     [HandleProcessCorruptedStateExceptions]	
     protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
