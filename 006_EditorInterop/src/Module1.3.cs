@@ -220,7 +220,7 @@ internal unsafe partial class Module1
 
     internal static void _Destroy(EditorMediaLib.VisualEffectsInfo* this_) 
     {
-        _Tidy((std.aap*)((byte*)this_ + 8));
+        _Tidy((std.NarrowStringVector*)((byte*)this_ + 8));
     }
 
     internal static void _Destroy(EditorMediaLib.GroupInfo* __unnamed000) 
@@ -296,7 +296,7 @@ internal unsafe partial class Module1
     /// The vector's three words are first, last and end of storage. They are zeroed after freeing,
     /// so a repeated tidy sees null and skips the delete.
     /// </summary>
-    internal static void _Tidy(std.rp* this_) 
+    internal static void _Tidy(std.DoubleVector* this_) 
     {
         if (*(double**)this_ != null)
         {
@@ -311,30 +311,30 @@ internal unsafe partial class Module1
         *(int*)((byte*)this_ + 8) = 0;
     }
 
-    internal static std.aao* begin(std.rp* this_, std.aao* _It) 
+    internal static std.DoubleVectorIterator* begin(std.DoubleVector* this_, std.DoubleVectorIterator* _It) 
     {
         *(int*)_It = *(int*)this_;
         return _It;
     }
 
-    internal static std.aao* end(std.rp* this_, std.aao* _It) 
+    internal static std.DoubleVectorIterator* end(std.DoubleVector* this_, std.DoubleVectorIterator* _It) 
     {
         *(int*)_It = *(int*)((byte*)this_ + 4);
         return _It;
     }
 
-    internal static void destruct(std.aap* this_) 
+    internal static void destruct(std.NarrowStringVector* this_) 
     {
         _Tidy(this_);
     }
 
-    internal static std.aaq* begin(std.aap* this_, std.aaq* _It) 
+    internal static std.NarrowStringVectorIterator* begin(std.NarrowStringVector* this_, std.NarrowStringVectorIterator* _It) 
     {
         *(int*)_It = *(int*)this_;
         return _It;
     }
 
-    internal static std.aaq* end(std.aap* this_, std.aaq* _It) 
+    internal static std.NarrowStringVectorIterator* end(std.NarrowStringVector* this_, std.NarrowStringVectorIterator* _It) 
     {
         *(int*)_It = *(int*)((byte*)this_ + 4);
         return _It;
@@ -398,19 +398,19 @@ internal unsafe partial class Module1
     internal static EditorMediaLib.ProjectState* get(boost.p* ptr) 
         { return *(EditorMediaLib.ProjectState**)ptr; }
 
-    internal static double* deref(std.aba* this_) 
+    internal static double* deref(std.DoubleVectorConstIterator* this_) 
         { return *(double**)this_; }
 
     /// <summary>
     /// Each step advances by one double, which is 8 bytes.
     /// </summary>
-    internal static std.aba* increment(std.aba* this_) 
+    internal static std.DoubleVectorConstIterator* increment(std.DoubleVectorConstIterator* this_) 
     {
         *(int*)this_ = *(int*)this_ + 8;
         return this_;
     }
 
-    internal static bool not_equal(std.aba* this_, std.aba* _Right) 
+    internal static bool not_equal(std.DoubleVectorConstIterator* this_, std.DoubleVectorConstIterator* _Right) 
         { return *(int*)this_ != *(int*)_Right; }
 
     internal static EditorMediaLib.MediaReporter* arrow(boost.aaa* ptr) 
@@ -419,32 +419,32 @@ internal unsafe partial class Module1
     internal static EditorMediaLib.MediaReporter* get(boost.aaa* ptr) 
         { return *(EditorMediaLib.MediaReporter**)ptr; }
 
-    internal static std.NarrowString* deref(std.abb* this_) 
+    internal static std.NarrowString* deref(std.NarrowStringVectorConstIterator* this_) 
         { return *(std.NarrowString**)this_; }
 
     /// <summary>
     /// Each step advances by one 28-byte string object.
     /// </summary>
-    internal static std.abb* increment(std.abb* this_) 
+    internal static std.NarrowStringVectorConstIterator* increment(std.NarrowStringVectorConstIterator* this_) 
     {
         *(int*)this_ = *(int*)this_ + 28;
         return this_;
     }
 
-    internal static bool not_equal(std.abb* this_, std.abb* _Right) 
+    internal static bool not_equal(std.NarrowStringVectorConstIterator* this_, std.NarrowStringVectorConstIterator* _Right) 
         { return *(int*)this_ != *(int*)_Right; }
 
     /// <summary>
     /// CaptionInfo elements are destroyed through the allocator at offset 12 before the storage
     /// itself is released.
     /// </summary>
-    internal static void _Tidy(std.jj* this_) 
+    internal static void _Tidy(std.CaptionInfoVector* this_) 
     {
         if (*(EditorMediaLib.CaptionInfo**)this_ != null)
         {
             ContainerOrphanAll((std._Container_base0*)this_);
             std._Nonscalar_ptr_iterator_tag t2 = default(std._Nonscalar_ptr_iterator_tag);
-            _Destroy(*(EditorMediaLib.CaptionInfo**)this_, *(EditorMediaLib.CaptionInfo**)((byte*)this_ + 4), (std.acl*)((byte*)this_ + 12), t2);
+            _Destroy(*(EditorMediaLib.CaptionInfo**)this_, *(EditorMediaLib.CaptionInfo**)((byte*)this_ + 4), (std.CaptionInfoAllocator*)((byte*)this_ + 12), t2);
             delete(*(void**)this_);
         }
 
@@ -453,14 +453,14 @@ internal unsafe partial class Module1
         *(int*)((byte*)this_ + 8) = 0;
     }
 
-    internal static uint size(std.jj* this_) 
+    internal static uint size(std.CaptionInfoVector* this_) 
     {
         // Elements are 56 bytes each. For example, begin at 1000 and end at 1112 give 112 / 56 =
         // 2.
         return (uint)((*(int*)((byte*)this_ + 4) - *(int*)this_) / 56);
     }
 
-    internal static EditorMediaLib.CaptionInfo* _At(std.jj* this_, uint _Pos) 
+    internal static EditorMediaLib.CaptionInfo* _At(std.CaptionInfoVector* this_, uint _Pos) 
     {
         // _Pos is not range checked, so the caller must keep it below size.
         return (EditorMediaLib.CaptionInfo*)(*(byte**)this_ + _Pos * 56);
@@ -572,7 +572,7 @@ internal unsafe partial class Module1
             _Insert(this_, _Newsize - _Size, _Ch);
     }
 
-    internal static void destruct(std.rp* this_) 
+    internal static void destruct(std.DoubleVector* this_) 
     {
         if (*(double**)this_ != null)
         {
@@ -593,7 +593,7 @@ internal unsafe partial class Module1
     /// Every string element is reset in turn before the block holding them is freed. The 28-byte
     /// stride matches the string object size.
     /// </summary>
-    internal static void _Tidy(std.aap* this_) 
+    internal static void _Tidy(std.NarrowStringVector* this_) 
     {
         if (*((std.NarrowString**)this_) != null)
         {
@@ -628,10 +628,10 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static std.abf* select_on_container_copy_construction(std.abf* this_) 
+    internal static std.NarrowStringAllocator* select_on_container_copy_construction(std.NarrowStringAllocator* this_) 
         { return this_; }
 
-    internal static std.abf* assign(std.abf* this_, std.abf* arg1) 
+    internal static std.NarrowStringAllocator* assign(std.NarrowStringAllocator* this_, std.NarrowStringAllocator* arg1) 
         { return this_; }
 
     internal static void destruct(boost.ot*** ptr) 
@@ -680,10 +680,10 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)this_ + 4) = tmp_pi;
     }
 
-    internal static bool equal(std.aba* this_, std.aba* _Right) 
+    internal static bool equal(std.DoubleVectorConstIterator* this_, std.DoubleVectorConstIterator* _Right) 
         { return *(int*)this_ == *(int*)_Right; }
 
-    internal static std.aao* _Construct(std.aao* this_, double* _Parg, std._Container_base0* _Pvector) 
+    internal static std.DoubleVectorIterator* _Construct(std.DoubleVectorIterator* this_, double* _Parg, std._Container_base0* _Pvector) 
     {
         *(double**)this_ = _Parg;
         return this_;
@@ -692,22 +692,22 @@ internal unsafe partial class Module1
     internal static void destruct(boost.aaa*** ptr) 
         {  }
 
-    internal static bool equal(std.abb* this_, std.abb* _Right) 
+    internal static bool equal(std.NarrowStringVectorConstIterator* this_, std.NarrowStringVectorConstIterator* _Right) 
         { return *(int*)this_ == *(int*)_Right; }
 
-    internal static std.aaq* _Construct(std.aaq* this_, std.NarrowString* _Parg, std._Container_base0* _Pvector) 
+    internal static std.NarrowStringVectorIterator* _Construct(std.NarrowStringVectorIterator* this_, std.NarrowString* _Parg, std._Container_base0* _Pvector) 
     {
         *(std.NarrowString**)this_ = _Parg;
         return this_;
     }
 
-    internal static void destruct(std.jj* this_) 
+    internal static void destruct(std.CaptionInfoVector* this_) 
     {
         if (*(EditorMediaLib.CaptionInfo**)this_ != null)
         {
             ContainerOrphanAll((std._Container_base0*)this_);
             std._Nonscalar_ptr_iterator_tag t2 = default(std._Nonscalar_ptr_iterator_tag);
-            _Destroy(*(EditorMediaLib.CaptionInfo**)this_, *(EditorMediaLib.CaptionInfo**)((byte*)this_ + 4), (std.acl*)((byte*)this_ + 12), t2);
+            _Destroy(*(EditorMediaLib.CaptionInfo**)this_, *(EditorMediaLib.CaptionInfo**)((byte*)this_ + 4), (std.CaptionInfoAllocator*)((byte*)this_ + 12), t2);
             delete(*(void**)this_);
         }
 
@@ -823,11 +823,11 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)this_ + 4) = tmp_pi;
     }
 
-    internal static void _Destroy_range(std.rp* this_, double* _First, double* _Last) 
+    internal static void _Destroy_range(std.DoubleVector* this_, double* _First, double* _Last) 
     {
     }
 
-    internal static void deallocate(std.tz* this_, double* _Ptr, uint __unnamed001) 
+    internal static void deallocate(std.DoubleAllocator* this_, double* _Ptr, uint __unnamed001) 
     {
         delete((void*)_Ptr);
     }
@@ -836,7 +836,7 @@ internal unsafe partial class Module1
     /// Resets each string in [_First, _Last) in place without freeing the block that holds them. An
     /// empty range does nothing.
     /// </summary>
-    internal static void _Destroy_range(std.aap* this_, std.NarrowString* _First, std.NarrowString* _Last) 
+    internal static void _Destroy_range(std.NarrowStringVector* this_, std.NarrowString* _First, std.NarrowString* _Last) 
     {
         if (_First != _Last)
         {
@@ -852,38 +852,38 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void deallocate(std.abf* this_, std.NarrowString* _Ptr, uint __unnamed001) 
+    internal static void deallocate(std.NarrowStringAllocator* this_, std.NarrowString* _Ptr, uint __unnamed001) 
     {
         delete((void*)_Ptr);
     }
 
-    internal static std.aba* _Construct(std.aba* this_, double* _Parg, std._Container_base0* _Pvector) 
+    internal static std.DoubleVectorConstIterator* _Construct(std.DoubleVectorConstIterator* this_, double* _Parg, std._Container_base0* _Pvector) 
     {
         *(double**)this_ = _Parg;
         return this_;
     }
 
-    internal static void _Compat(std.aba* this_, std.aba* __unnamed000) 
+    internal static void _Compat(std.DoubleVectorConstIterator* this_, std.DoubleVectorConstIterator* __unnamed000) 
     {
     }
 
-    internal static std.abb* _Construct(std.abb* this_, std.NarrowString* _Parg, std._Container_base0* _Pvector) 
+    internal static std.NarrowStringVectorConstIterator* _Construct(std.NarrowStringVectorConstIterator* this_, std.NarrowString* _Parg, std._Container_base0* _Pvector) 
     {
         *(std.NarrowString**)this_ = _Parg;
         return this_;
     }
 
-    internal static void _Compat(std.abb* this_, std.abb* __unnamed000) 
+    internal static void _Compat(std.NarrowStringVectorConstIterator* this_, std.NarrowStringVectorConstIterator* __unnamed000) 
     {
     }
 
-    internal static void _Destroy_range(std.jj* this_, EditorMediaLib.CaptionInfo* _First, EditorMediaLib.CaptionInfo* _Last) 
+    internal static void _Destroy_range(std.CaptionInfoVector* this_, EditorMediaLib.CaptionInfo* _First, EditorMediaLib.CaptionInfo* _Last) 
     {
         std._Nonscalar_ptr_iterator_tag t = default(std._Nonscalar_ptr_iterator_tag);
-        _Destroy(_First, _Last, (std.acl*)((byte*)this_ + 12), t);
+        _Destroy(_First, _Last, (std.CaptionInfoAllocator*)((byte*)this_ + 12), t);
     }
 
-    internal static void deallocate(std.acl* this_, EditorMediaLib.CaptionInfo* _Ptr, uint __unnamed001) 
+    internal static void deallocate(std.CaptionInfoAllocator* this_, EditorMediaLib.CaptionInfo* _Ptr, uint __unnamed001) 
     {
         delete((void*)_Ptr);
     }
@@ -897,7 +897,7 @@ internal unsafe partial class Module1
     internal static std.acn._Node** _Prevnode(std.acn._Node* _Pnode) 
         { return (std.acn._Node**)((byte*)_Pnode + 4); }
 
-    internal static std.acn* _Construct(std.acn* this_, std.abf* _Al) 
+    internal static std.acn* _Construct(std.acn* this_, std.NarrowStringAllocator* _Al) 
         { return this_; }
 
     internal static void deallocate(std.aco* this_, std.acn._Node* _Ptr, uint __unnamed001) 

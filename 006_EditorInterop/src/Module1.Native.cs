@@ -66,7 +66,7 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void btd(std.hu* p0, uint p1);
+    internal static extern unsafe void btd(std.GoogleBasicFileTypeVector* p0, uint p1);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
@@ -150,5 +150,5 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void _Destroy(EditorMediaLib.CaptionInfo* p0, EditorMediaLib.CaptionInfo* p1, std.acl* p2, std._Nonscalar_ptr_iterator_tag p3);
+    internal static extern unsafe void _Destroy(EditorMediaLib.CaptionInfo* p0, EditorMediaLib.CaptionInfo* p1, std.CaptionInfoAllocator* p2, std._Nonscalar_ptr_iterator_tag p3);
 }

@@ -601,7 +601,7 @@ internal partial class Module1
 		return *(EditorMediaLib.IBehaviorProvider**)pointer;
 	}
 
-	internal static unsafe std.hu* BasicFileListInit(std.hu* list)
+	internal static unsafe std.GoogleBasicFileTypeVector* BasicFileListInit(std.GoogleBasicFileTypeVector* list)
 	{
 		list->_First = null;
 		list->_Mylast = null;
@@ -609,7 +609,7 @@ internal partial class Module1
 		return list;
 	}
 
-	internal static unsafe void BasicFileListPushBack(std.hu* list, EditorMediaLib.GoogleBasicFileType* _Val)
+	internal static unsafe void BasicFileListPushBack(std.GoogleBasicFileTypeVector* list, EditorMediaLib.GoogleBasicFileType* _Val)
 	{
 		EditorMediaLib.GoogleBasicFileType* last = list->_Mylast;
 		int inside;
@@ -676,7 +676,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe std.hx* FileListInit(std.hx* list)
+	internal static unsafe std.GoogleFileTypeVector* FileListInit(std.GoogleFileTypeVector* list)
 	{
 		list->_First = null;
 		list->_Mylast = null;
@@ -684,35 +684,35 @@ internal partial class Module1
 		return list;
 	}
 
-	internal static unsafe void FileListDestroy(std.hx* list)
+	internal static unsafe void FileListDestroy(std.GoogleFileTypeVector* list)
 	{
 		Module1.FileListTidy(list);
 	}
 
-	internal static unsafe std.hy* FileListBegin(std.hx* list, std.hy* iterator)
+	internal static unsafe std.GoogleFileTypeConstIterator* FileListBegin(std.GoogleFileTypeVector* list, std.GoogleFileTypeConstIterator* iterator)
 	{
 		iterator->_Ptr = list->_First;
 		return iterator;
 	}
 
-	internal static unsafe std.hy* FileListEnd(std.hx* list, std.hy* iterator)
+	internal static unsafe std.GoogleFileTypeConstIterator* FileListEnd(std.GoogleFileTypeVector* list, std.GoogleFileTypeConstIterator* iterator)
 	{
 		iterator->_Ptr = list->_Mylast;
 		return iterator;
 	}
 
-	internal static unsafe EditorMediaLib.GoogleFileType* FileIteratorValue(std.hz* iterator)
+	internal static unsafe EditorMediaLib.GoogleFileType* FileIteratorValue(std.GoogleFileTypeIterator* iterator)
 	{
 		return (EditorMediaLib.GoogleFileType*)iterator->_Ptr;
 	}
 
-	internal static unsafe std.hz* FileIteratorNext(std.hz* iterator)
+	internal static unsafe std.GoogleFileTypeIterator* FileIteratorNext(std.GoogleFileTypeIterator* iterator)
 	{
 		iterator->_Ptr = (EditorMediaLib.GoogleFileType*)((nint)iterator->_Ptr + 176);
 		return iterator;
 	}
 
-	internal static unsafe bool FileIteratorNotEqual(std.hz* iterator, std.hz* _Right)
+	internal static unsafe bool FileIteratorNotEqual(std.GoogleFileTypeIterator* iterator, std.GoogleFileTypeIterator* _Right)
 	{
 		return iterator->_Ptr != _Right->_Ptr;
 	}
@@ -844,7 +844,7 @@ internal partial class Module1
 		*(boost.detail.sp_counted_base**)((nint)pointer + 4) = count;
 	}
 
-	internal static unsafe bool BasicFileListContains(std.hu* list, EditorMediaLib.GoogleBasicFileType* _Ptr)
+	internal static unsafe bool BasicFileListContains(std.GoogleBasicFileTypeVector* list, EditorMediaLib.GoogleBasicFileType* _Ptr)
 	{
 		int inside;
 		if (_Ptr < list->_Mylast && list->_First <= _Ptr)
@@ -858,11 +858,11 @@ internal partial class Module1
 		return (byte)inside != 0;
 	}
 
-	internal static unsafe void BasicFileListOrphan(std.hu* list, EditorMediaLib.GoogleBasicFileType* first, EditorMediaLib.GoogleBasicFileType* last)
+	internal static unsafe void BasicFileListOrphan(std.GoogleBasicFileTypeVector* list, EditorMediaLib.GoogleBasicFileType* first, EditorMediaLib.GoogleBasicFileType* last)
 	{
 	}
 
-	internal static unsafe std.ig* BasicFileBufferInit(std.ig* buffer, std.ia* _Al)
+	internal static unsafe std.GoogleBasicFileTypeVectorValue* BasicFileBufferInit(std.GoogleBasicFileTypeVectorValue* buffer, std.GoogleBasicFileTypeAllocator* _Al)
 	{
 		buffer->_First = null;
 		buffer->_Mylast = null;
@@ -870,21 +870,21 @@ internal partial class Module1
 		return buffer;
 	}
 
-	internal static unsafe void BasicFileBufferDestroy(std.ig* buffer)
+	internal static unsafe void BasicFileBufferDestroy(std.GoogleBasicFileTypeVectorValue* buffer)
 	{
 	}
 
-	internal static unsafe std.ia* BasicFileAllocator(std.ia* allocator)
+	internal static unsafe std.GoogleBasicFileTypeAllocator* BasicFileAllocator(std.GoogleBasicFileTypeAllocator* allocator)
 	{
 		return allocator;
 	}
 
-	internal static unsafe std.ia* BasicFileAllocator(std.ia* target, std.ia* source)
+	internal static unsafe std.GoogleBasicFileTypeAllocator* BasicFileAllocator(std.GoogleBasicFileTypeAllocator* target, std.GoogleBasicFileTypeAllocator* source)
 	{
 		return target;
 	}
 
-	internal static unsafe void FileListTidy(std.hx* list)
+	internal static unsafe void FileListTidy(std.GoogleFileTypeVector* list)
 	{
 		// An empty list has a null _First; it is only reset and nothing is freed.
 		if (list->_First != null)
@@ -911,7 +911,7 @@ internal partial class Module1
 		list->_Myend = null;
 	}
 
-	internal static unsafe std.ih* FileBufferInit(std.ih* buffer, std.ic* _Al)
+	internal static unsafe std.GoogleFileTypeVectorValue* FileBufferInit(std.GoogleFileTypeVectorValue* buffer, std.GoogleFileTypeAllocator* _Al)
 	{
 		buffer->_First = null;
 		buffer->_Mylast = null;
@@ -919,26 +919,26 @@ internal partial class Module1
 		return buffer;
 	}
 
-	internal static unsafe void FileBufferDestroy(std.ih* buffer)
+	internal static unsafe void FileBufferDestroy(std.GoogleFileTypeVectorValue* buffer)
 	{
 	}
 
-	internal static unsafe std.ic* FileAllocator(std.ic* allocator)
+	internal static unsafe std.GoogleFileTypeAllocator* FileAllocator(std.GoogleFileTypeAllocator* allocator)
 	{
 		return allocator;
 	}
 
-	internal static unsafe std.ic* FileAllocator(std.ic* target, std.ic* source)
+	internal static unsafe std.GoogleFileTypeAllocator* FileAllocator(std.GoogleFileTypeAllocator* target, std.GoogleFileTypeAllocator* source)
 	{
 		return target;
 	}
 
-	internal static unsafe bool FileIteratorEqual(std.hz* iterator, std.hz* _Right)
+	internal static unsafe bool FileIteratorEqual(std.GoogleFileTypeIterator* iterator, std.GoogleFileTypeIterator* _Right)
 	{
 		return iterator->_Ptr == _Right->_Ptr;
 	}
 
-	internal static unsafe std.hy* FileConstIteratorInit(std.hy* iterator, EditorMediaLib.GoogleFileType* _Parg, std._Container_base0* _Pvector)
+	internal static unsafe std.GoogleFileTypeConstIterator* FileConstIteratorInit(std.GoogleFileTypeConstIterator* iterator, EditorMediaLib.GoogleFileType* _Parg, std._Container_base0* _Pvector)
 	{
 		iterator->_Ptr = _Parg;
 		return iterator;
@@ -1015,18 +1015,18 @@ internal partial class Module1
 		return false;
 	}
 
-	internal static unsafe uint BasicFileListCapacity(std.hu* list)
+	internal static unsafe uint BasicFileListCapacity(std.GoogleBasicFileTypeVector* list)
 	{
 		// Byte distances are divided by the 88-byte element size to get element counts.
 		return (uint)(((nint)list->_Myend - (nint)list->_First) / 88);
 	}
 
-	internal static unsafe uint BasicFileListSize(std.hu* list)
+	internal static unsafe uint BasicFileListSize(std.GoogleBasicFileTypeVector* list)
 	{
 		return (uint)(((nint)list->_Mylast - (nint)list->_First) / 88);
 	}
 
-	internal static unsafe uint BasicFileListMaxSize(std.hu* list)
+	internal static unsafe uint BasicFileListMaxSize(std.GoogleBasicFileTypeVector* list)
 	{
 		return 48806446u;
 	}
@@ -1035,7 +1035,7 @@ internal partial class Module1
 	/// Returns the new capacity to allocate: the larger of 1.5 times the current capacity and
 	/// _Count.
 	/// </summary>
-	internal static unsafe uint BasicFileListGrowTo(std.hu* list, uint _Count)
+	internal static unsafe uint BasicFileListGrowTo(std.GoogleBasicFileTypeVector* list, uint _Count)
 	{
 		uint capacity = (uint)(((nint)list->_Myend - (nint)list->_First) / 88);
 		uint half = capacity >> 1;
@@ -1058,7 +1058,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void FileListDestroyRange(std.hx* list, EditorMediaLib.GoogleFileType* _First, EditorMediaLib.GoogleFileType* _Last)
+	internal static unsafe void FileListDestroyRange(std.GoogleFileTypeVector* list, EditorMediaLib.GoogleFileType* _First, EditorMediaLib.GoogleFileType* _Last)
 	{
 		EditorMediaLib.GoogleFileType* ptr = _First;
 		if (_First != _Last)
@@ -1072,18 +1072,18 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void FileDeallocate(std.ic* allocator, EditorMediaLib.GoogleFileType* _Ptr, uint count)
+	internal static unsafe void FileDeallocate(std.GoogleFileTypeAllocator* allocator, EditorMediaLib.GoogleFileType* _Ptr, uint count)
 	{
 		Module1.delete(_Ptr);
 	}
 
-	internal static unsafe std.hz* FileIteratorInit(std.hz* iterator, EditorMediaLib.GoogleFileType* _Parg, std._Container_base0* _Pvector)
+	internal static unsafe std.GoogleFileTypeIterator* FileIteratorInit(std.GoogleFileTypeIterator* iterator, EditorMediaLib.GoogleFileType* _Parg, std._Container_base0* _Pvector)
 	{
 		iterator->_Ptr = _Parg;
 		return iterator;
 	}
 
-	internal static unsafe void FileIteratorCompat(std.hz* _Left, std.hz* _Right)
+	internal static unsafe void FileIteratorCompat(std.GoogleFileTypeIterator* _Left, std.GoogleFileTypeIterator* _Right)
 	{
 	}
 
@@ -1103,7 +1103,7 @@ internal partial class Module1
 		return 4294967294u;
 	}
 
-	internal static unsafe void BasicFileListDestroyRange(std.hu* list, EditorMediaLib.GoogleBasicFileType* _First, EditorMediaLib.GoogleBasicFileType* _Last)
+	internal static unsafe void BasicFileListDestroyRange(std.GoogleBasicFileTypeVector* list, EditorMediaLib.GoogleBasicFileType* _First, EditorMediaLib.GoogleBasicFileType* _Last)
 	{
 		EditorMediaLib.GoogleBasicFileType* ptr = _First;
 		if (_First != _Last)
@@ -1117,17 +1117,17 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void BasicFileDeallocate(std.ia* allocator, EditorMediaLib.GoogleBasicFileType* _Ptr, uint count)
+	internal static unsafe void BasicFileDeallocate(std.GoogleBasicFileTypeAllocator* allocator, EditorMediaLib.GoogleBasicFileType* _Ptr, uint count)
 	{
 		Module1.delete(_Ptr);
 	}
 
-	internal static unsafe EditorMediaLib.GoogleBasicFileType* BasicFileAllocate(std.ia* allocator, uint _Count)
+	internal static unsafe EditorMediaLib.GoogleBasicFileType* BasicFileAllocate(std.GoogleBasicFileTypeAllocator* allocator, uint _Count)
 	{
 		return Module1.bvq(_Count, 0);
 	}
 
-	internal static unsafe uint BasicFileAllocatorMaxSize(std.ia* allocator)
+	internal static unsafe uint BasicFileAllocatorMaxSize(std.GoogleBasicFileTypeAllocator* allocator)
 	{
 		return 48806446u;
 	}
@@ -1190,7 +1190,7 @@ internal partial class Module1
 		return _Val;
 	}
 
-	internal static unsafe void ConstructBasicFile(std.ia* _Alval, EditorMediaLib.GoogleBasicFileType* _Pdest, EditorMediaLib.GoogleBasicFileType* _Src)
+	internal static unsafe void ConstructBasicFile(std.GoogleBasicFileTypeAllocator* _Alval, EditorMediaLib.GoogleBasicFileType* _Pdest, EditorMediaLib.GoogleBasicFileType* _Src)
 	{
 		EditorMediaLib.GoogleBasicFileType* ptr = _Pdest;
 		try
@@ -1210,7 +1210,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ConstructBasicFileAt(std.ia* _Alval, EditorMediaLib.GoogleBasicFileType* _Pdest, EditorMediaLib.GoogleBasicFileType* _Src)
+	internal static unsafe void ConstructBasicFileAt(std.GoogleBasicFileTypeAllocator* _Alval, EditorMediaLib.GoogleBasicFileType* _Pdest, EditorMediaLib.GoogleBasicFileType* _Src)
 	{
 		EditorMediaLib.GoogleBasicFileType* ptr;
 		void* place = (void*)_Pdest;

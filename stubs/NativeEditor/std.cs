@@ -27,15 +27,15 @@ namespace std
     public struct _Scalar_ptr_iterator_tag { }
     public struct aah { }
     public struct aai { }
-    public struct aao { }
-    public struct aap { }
-    public struct aaq { }
-    public struct aba { }
-    public struct abb { }
+    public struct DoubleVectorIterator { }
+    public struct NarrowStringVector { }
+    public struct NarrowStringVectorIterator { }
+    public struct DoubleVectorConstIterator { }
+    public struct NarrowStringVectorConstIterator { }
     public struct abc { }
     public struct abd { }
     public struct abe { }
-    public struct abf { }
+    public struct NarrowStringAllocator { }
     public struct abi { }
     public struct abj { }
     public struct abs { }
@@ -45,7 +45,7 @@ namespace std
     public struct aby { }
     public struct abz { }
     public struct acc { }
-    public struct acl { }
+    public struct CaptionInfoAllocator { }
     public unsafe struct acn
     {
         public struct _Node { }
@@ -98,35 +98,35 @@ namespace std
     public struct NarrowStringValue { }
     public struct WideStringValue { }
     public struct exception { }
-    public unsafe struct hu
+    public unsafe struct GoogleBasicFileTypeVector
     {
         public EditorMediaLib.GoogleBasicFileType* _First;
         public EditorMediaLib.GoogleBasicFileType* _Mylast;
         public EditorMediaLib.GoogleBasicFileType* _Myend;
     }
-    public unsafe struct hx
+    public unsafe struct GoogleFileTypeVector
     {
         public EditorMediaLib.GoogleFileType* _First;
         public EditorMediaLib.GoogleFileType* _Mylast;
         public EditorMediaLib.GoogleFileType* _Myend;
     }
-    public unsafe struct hy
+    public unsafe struct GoogleFileTypeConstIterator
     {
         public EditorMediaLib.GoogleFileType* _Ptr;
     }
-    public unsafe struct hz
+    public unsafe struct GoogleFileTypeIterator
     {
         public EditorMediaLib.GoogleFileType* _Ptr;
     }
-    public struct ia { }
-    public struct ic { }
-    public unsafe struct ig
+    public struct GoogleBasicFileTypeAllocator { }
+    public struct GoogleFileTypeAllocator { }
+    public unsafe struct GoogleBasicFileTypeVectorValue
     {
         public EditorMediaLib.GoogleBasicFileType* _First;
         public EditorMediaLib.GoogleBasicFileType* _Mylast;
         public EditorMediaLib.GoogleBasicFileType* _Myend;
     }
-    public unsafe struct ih
+    public unsafe struct GoogleFileTypeVectorValue
     {
         public EditorMediaLib.GoogleFileType* _First;
         public EditorMediaLib.GoogleFileType* _Mylast;
@@ -146,7 +146,7 @@ namespace std
         public EditorMediaLib.HotkeyInfo* _First;
         public EditorMediaLib.HotkeyInfo* _Mylast;
     }
-    public struct jj { }
+    public struct CaptionInfoVector { }
     public unsafe struct locale
     {
         public _Locimp* _Ptr;
@@ -159,13 +159,13 @@ namespace std
     }
     public struct ol { }
     public struct om { }
-    public struct rp { }
+    public struct DoubleVector { }
     public struct runtime_error { }
     public struct system_error { }
     public struct te { }
     public struct tg { }
     public struct tx { }
-    public struct tz { }
+    public struct DoubleAllocator { }
     public unsafe struct vectorChar_t
     {
         public sbyte* _First;
