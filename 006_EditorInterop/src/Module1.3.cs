@@ -50,7 +50,7 @@ internal unsafe partial class Module1
     	int* _First, 
         int* _Last, 
         int* _Dest, 
-        std.te* __unnamed003, 
+        std.IntAllocator* __unnamed003, 
         int* __unnamed004, 
         std._Scalar_ptr_iterator_tag __unnamed005)
         
@@ -64,7 +64,7 @@ internal unsafe partial class Module1
         return (int*)((byte*)memmove((void*)_Dest, (void*)_First, _Num) + _Num);
     }
 
-    internal static void _Destroy(std.tx* _Alval, EditorMediaLib.HotkeyInfo* _Pdest) 
+    internal static void _Destroy(std.HotkeyInfoAllocator* _Alval, EditorMediaLib.HotkeyInfo* _Pdest) 
     {
         std.NarrowString* _Str = (std.NarrowString*)((byte*)_Pdest + 4);
 
@@ -78,7 +78,7 @@ internal unsafe partial class Module1
         *(sbyte*)_Str = 0;
     }
 
-    internal static void _Destroy(std.tg* _Alval, EditorMediaLib.SnapContext* _Pdest) 
+    internal static void _Destroy(std.SnapContextAllocator* _Alval, EditorMediaLib.SnapContext* _Pdest) 
     {
     }
 
@@ -92,7 +92,7 @@ internal unsafe partial class Module1
         return (EditorMediaLib.SnapContext*)0;
     }
 
-    internal static void destroy(std.tx* __unnamed000, EditorMediaLib.HotkeyInfo* _Ptr) 
+    internal static void destroy(std.HotkeyInfoAllocator* __unnamed000, EditorMediaLib.HotkeyInfo* _Ptr) 
     {
         std.NarrowString* _Obj = (std.NarrowString*)((byte*)_Ptr + 4);
 
@@ -103,11 +103,11 @@ internal unsafe partial class Module1
         *(sbyte*)_Obj = 0;
     }
 
-    internal static void destroy(std.tg* __unnamed000, EditorMediaLib.SnapContext* _Ptr) 
+    internal static void destroy(std.SnapContextAllocator* __unnamed000, EditorMediaLib.SnapContext* _Ptr) 
     {
     }
 
-    internal static void _Destroy(std.te* _Alval, int* _Pdest) 
+    internal static void _Destroy(std.IntAllocator* _Alval, int* _Pdest) 
     {
     }
 
@@ -160,7 +160,7 @@ internal unsafe partial class Module1
         *(sbyte*)_Obj = 0;
     }
 
-    internal static void destroy(std.te* __unnamed000, int* _Ptr) 
+    internal static void destroy(std.IntAllocator* __unnamed000, int* _Ptr) 
     {
     }
 

@@ -5,10 +5,8 @@ namespace std
     public struct ContainerWndPtrAllocator { }
     public struct ContainerWndPtrVector { }
     public struct HotkeyInfoAllocator { }
-    public struct HotkeyInfoVector { }
     public struct IntAllocator { }
     public struct IntConstIterator { }
-    public struct IntVector { }
     public struct SnapContextAllocator { }
     public struct SnapContextConstIterator { }
     public struct SnapContextIterator { }
@@ -136,12 +134,12 @@ namespace std
     {
         public struct failure { }
     }
-    public unsafe struct jg
+    public unsafe struct IntVector
     {
         public int* _First;
         public int* _Mylast;
     }
-    public unsafe struct jh
+    public unsafe struct HotkeyInfoVector
     {
         public EditorMediaLib.HotkeyInfo* _First;
         public EditorMediaLib.HotkeyInfo* _Mylast;
@@ -162,9 +160,6 @@ namespace std
     public struct DoubleVector { }
     public struct runtime_error { }
     public struct system_error { }
-    public struct te { }
-    public struct tg { }
-    public struct tx { }
     public struct DoubleAllocator { }
     public unsafe struct vectorChar_t
     {

@@ -48,7 +48,7 @@ namespace EditorInterop
             raise_WaveFormLoaded(this, ea);
         }
 
-        unsafe private void MediaDurationRequestHandler(std.jg* mediaIds)
+        unsafe private void MediaDurationRequestHandler(std.IntVector* mediaIds)
         {
             MediaDurationRequestEventArgs ea = new MediaDurationRequestEventArgs();
             ea.MediaIds = new List<ObjectId>();
@@ -57,7 +57,7 @@ namespace EditorInterop
             raise_MediaDurationRequest(this, ea);
         }
 
-        unsafe private void HotkeyUpdateHandler(std.jh* hotkeyInfos)
+        unsafe private void HotkeyUpdateHandler(std.HotkeyInfoVector* hotkeyInfos)
         {
             HotkeyUpdateEventArgs ea = new HotkeyUpdateEventArgs();
             ea.HotkeyInfo = new List<HotkeyEventArgs>();

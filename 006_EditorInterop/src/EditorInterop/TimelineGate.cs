@@ -57,8 +57,8 @@ namespace EditorInterop
             Gdiplus.Bitmap* thumbnail);
         private delegate void TimelineZoomRequestDelegate(EditorMediaLib.TimelineZoomRequestType requestType);
         private delegate void ClipSpeedRequestDelegate();
-        unsafe private delegate void MediaDurationRequestDelegate(std.jg* mediaIds);
-        unsafe private delegate void HotkeyUpdateDelegate(std.jh* hotkeyInfos);
+        unsafe private delegate void MediaDurationRequestDelegate(std.IntVector* mediaIds);
+        unsafe private delegate void HotkeyUpdateDelegate(std.HotkeyInfoVector* hotkeyInfos);
         private delegate void ConfigBoolUpdatedDelegate(CSRenderLib.ConfigType id, [MarshalAs(UnmanagedType.I1)]bool value);
         [return: MarshalAs(UnmanagedType.I1)]
         unsafe private delegate bool SpeechToTextRequestDelegate(EditorMediaLib.SpeechToText.SpeechToTextOption* option);
