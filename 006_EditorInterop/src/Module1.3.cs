@@ -365,37 +365,37 @@ internal unsafe partial class Module1
     /// Returns the stored raw pointer without touching the reference count. The result is valid
     /// only while some shared pointer still owns it.
     /// </summary>
-    internal static EditorMediaLib.CursorEffectReporter* get(boost.ot* ptr) 
+    internal static EditorMediaLib.CursorEffectReporter* get(boost.CursorEffectReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.CursorEffectReporter**)ptr; }
 
-    internal static EditorMediaLib.ScreenMetaDataReporter* get(boost.ou* ptr) 
+    internal static EditorMediaLib.ScreenMetaDataReporter* get(boost.ScreenMetaDataReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.ScreenMetaDataReporter**)ptr; }
 
-    internal static EditorMediaLib.ZoomPanReporter* get(boost.ov* ptr) 
+    internal static EditorMediaLib.ZoomPanReporter* get(boost.ZoomPanReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.ZoomPanReporter**)ptr; }
 
-    internal static EditorMediaLib.CalloutReporter* get(boost.ow* ptr) 
+    internal static EditorMediaLib.CalloutReporter* get(boost.CalloutReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.CalloutReporter**)ptr; }
 
-    internal static EditorMediaLib.TransitionReporter* get(boost.ox* ptr) 
+    internal static EditorMediaLib.TransitionReporter* get(boost.TransitionReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.TransitionReporter**)ptr; }
 
-    internal static EditorMediaLib.GroupReporter* get(boost.oy* ptr) 
+    internal static EditorMediaLib.GroupReporter* get(boost.GroupReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.GroupReporter**)ptr; }
 
-    internal static EditorMediaLib.AudioEffectsReporter* get(boost.oz* ptr) 
+    internal static EditorMediaLib.AudioEffectsReporter* get(boost.AudioEffectsReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.AudioEffectsReporter**)ptr; }
 
-    internal static EditorMediaLib.VisualEffectsReporter* get(boost.pa* ptr) 
+    internal static EditorMediaLib.VisualEffectsReporter* get(boost.VisualEffectsReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.VisualEffectsReporter**)ptr; }
 
-    internal static EditorMediaLib.CaptionReporter* get(boost.pb* ptr) 
+    internal static EditorMediaLib.CaptionReporter* get(boost.CaptionReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.CaptionReporter**)ptr; }
 
-    internal static EditorMediaLib.StitchedMediaReporter* get(boost.pc* ptr) 
+    internal static EditorMediaLib.StitchedMediaReporter* get(boost.StitchedMediaReporterSharedPtr* ptr) 
         { return *(EditorMediaLib.StitchedMediaReporter**)ptr; }
 
-    internal static EditorMediaLib.ProjectState* get(boost.p* ptr) 
+    internal static EditorMediaLib.ProjectState* get(boost.ProjectStateSharedPtr* ptr) 
         { return *(EditorMediaLib.ProjectState**)ptr; }
 
     internal static double* deref(std.DoubleVectorConstIterator* this_) 
@@ -413,10 +413,10 @@ internal unsafe partial class Module1
     internal static bool not_equal(std.DoubleVectorConstIterator* this_, std.DoubleVectorConstIterator* _Right) 
         { return *(int*)this_ != *(int*)_Right; }
 
-    internal static EditorMediaLib.MediaReporter* arrow(boost.aaa* ptr) 
+    internal static EditorMediaLib.MediaReporter* arrow(boost.MediaReporterPtr* ptr) 
         { return *(EditorMediaLib.MediaReporter**)ptr; }
 
-    internal static EditorMediaLib.MediaReporter* get(boost.aaa* ptr) 
+    internal static EditorMediaLib.MediaReporter* get(boost.MediaReporterPtr* ptr) 
         { return *(EditorMediaLib.MediaReporter**)ptr; }
 
     internal static std.NarrowString* deref(std.NarrowStringVectorConstIterator* this_) 
@@ -466,32 +466,32 @@ internal unsafe partial class Module1
         return (EditorMediaLib.CaptionInfo*)(*(byte**)this_ + _Pos * 56);
     }
 
-    internal static EditorMediaLib.ITrackController* get(boost.aab* ptr) 
+    internal static EditorMediaLib.ITrackController* get(boost.TrackControllerPtr* ptr) 
     {
         return *(EditorMediaLib.ITrackController**)ptr;
     }
 
-    internal static EditorMediaLib.ITransitionController* get(boost.aac* ptr) 
+    internal static EditorMediaLib.ITransitionController* get(boost.TransitionControllerPtr* ptr) 
     {
         return *(EditorMediaLib.ITransitionController**)ptr;
     }
 
-    internal static EditorMediaLib.IGroupController* get(boost.aad* ptr) 
+    internal static EditorMediaLib.IGroupController* get(boost.GroupControllerPtr* ptr) 
     {
         return *(EditorMediaLib.IGroupController**)ptr;
     }
 
-    internal static EditorMediaLib.ITrimController* get(boost.aae* ptr) 
+    internal static EditorMediaLib.ITrimController* get(boost.TrimControllerPtr* ptr) 
     {
         return *(EditorMediaLib.ITrimController**)ptr;
     }
 
-    internal static EditorMediaLib.IMediaController* get(boost.aaf* ptr) 
+    internal static EditorMediaLib.IMediaController* get(boost.MediaControllerPtr* ptr) 
     {
         return *(EditorMediaLib.IMediaController**)ptr;
     }
 
-    internal static EditorMediaLib.ICursorEffectsController* get(boost.aag* ptr) 
+    internal static EditorMediaLib.ICursorEffectsController* get(boost.CursorEffectsControllerPtr* ptr) 
     {
         return *(EditorMediaLib.ICursorEffectsController**)ptr;
     }
@@ -506,55 +506,55 @@ internal unsafe partial class Module1
     /// Zeroing both the pointer and the count slot yields an empty shared pointer that owns
     /// nothing.
     /// </summary>
-    internal static boost.aaj* empty_init(boost.aaj* ptr) 
+    internal static boost.AudioEffectsBehaviorSharedPtr* empty_init(boost.AudioEffectsBehaviorSharedPtr* ptr) 
     {
         *(int*)ptr = 0;
         *(int*)((byte*)ptr + 4) = 0;
         return ptr;
     }
 
-    internal static EditorMediaLib.IAudioEffectsBehavior* get(boost.aaj* ptr) 
+    internal static EditorMediaLib.IAudioEffectsBehavior* get(boost.AudioEffectsBehaviorSharedPtr* ptr) 
     {
         return *(EditorMediaLib.IAudioEffectsBehavior**)ptr;
     }
 
-    internal static boost.aak* empty_init(boost.aak* ptr) 
+    internal static boost.CursorEffectsBehaviorSharedPtr* empty_init(boost.CursorEffectsBehaviorSharedPtr* ptr) 
     {
         *(int*)ptr = 0;
         *(int*)((byte*)ptr + 4) = 0;
         return ptr;
     }
 
-    internal static EditorMediaLib.ICursorEffectsBehavior* get(boost.aak* ptr) 
+    internal static EditorMediaLib.ICursorEffectsBehavior* get(boost.CursorEffectsBehaviorSharedPtr* ptr) 
     {
         return *(EditorMediaLib.ICursorEffectsBehavior**)ptr;
     }
 
-    internal static EditorMediaLib.ICaptionController* get(boost.aal* ptr) 
+    internal static EditorMediaLib.ICaptionController* get(boost.CaptionControllerPtr* ptr) 
     {
         return *(EditorMediaLib.ICaptionController**)ptr;
     }
 
-    internal static boost.aam* empty_init(boost.aam* ptr) 
+    internal static boost.SourceBinControllerSharedPtr* empty_init(boost.SourceBinControllerSharedPtr* ptr) 
     {
         *(int*)ptr = 0;
         *(int*)((byte*)ptr + 4) = 0;
         return ptr;
     }
 
-    internal static EditorMediaLib.ISourceBinController* get(boost.aam* ptr) 
+    internal static EditorMediaLib.ISourceBinController* get(boost.SourceBinControllerSharedPtr* ptr) 
     {
         return *(EditorMediaLib.ISourceBinController**)ptr;
     }
 
-    internal static boost.aan* empty_init(boost.aan* ptr) 
+    internal static boost.InterpolaterBehaviorSharedPtr* empty_init(boost.InterpolaterBehaviorSharedPtr* ptr) 
     {
         *(int*)ptr = 0;
         *(int*)((byte*)ptr + 4) = 0;
         return ptr;
     }
 
-    internal static EditorMediaLib.IInterpolaterBehavior* get(boost.aan* ptr) 
+    internal static EditorMediaLib.IInterpolaterBehavior* get(boost.InterpolaterBehaviorSharedPtr* ptr) 
     {
         return *(EditorMediaLib.IInterpolaterBehavior**)ptr;
     }
@@ -634,41 +634,41 @@ internal unsafe partial class Module1
     internal static std.NarrowStringAllocator* assign(std.NarrowStringAllocator* this_, std.NarrowStringAllocator* arg1) 
         { return this_; }
 
-    internal static void destruct(boost.ot*** ptr) 
+    internal static void destruct(boost.CursorEffectReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.ou*** ptr) 
+    internal static void destruct(boost.ScreenMetaDataReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.ov*** ptr) 
+    internal static void destruct(boost.ZoomPanReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.ow*** ptr) 
+    internal static void destruct(boost.CalloutReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.ox*** ptr) 
+    internal static void destruct(boost.TransitionReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.oy*** ptr) 
+    internal static void destruct(boost.GroupReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.oz*** ptr) 
+    internal static void destruct(boost.AudioEffectsReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.pa*** ptr) 
+    internal static void destruct(boost.VisualEffectsReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.pb*** ptr) 
+    internal static void destruct(boost.CaptionReporterSharedPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.pc*** ptr) 
+    internal static void destruct(boost.StitchedMediaReporterSharedPtr*** ptr) 
         {  }
 
     /// <summary>
     /// Swaps the object pointer and the count block pointer at offset 4 as two separate pairs. No
     /// reference count changes, because ownership simply trades places.
     /// </summary>
-    internal static void swap(boost.p* this_, boost.p* other) 
+    internal static void swap(boost.ProjectStateSharedPtr* this_, boost.ProjectStateSharedPtr* other) 
     {
         EditorMediaLib.ProjectState* tmp = *(EditorMediaLib.ProjectState**)this_;
         *(EditorMediaLib.ProjectState**)this_ = *(EditorMediaLib.ProjectState**)other;
@@ -689,7 +689,7 @@ internal unsafe partial class Module1
         return this_;
     }
 
-    internal static void destruct(boost.aaa*** ptr) 
+    internal static void destruct(boost.MediaReporterPtr*** ptr) 
         {  }
 
     internal static bool equal(std.NarrowStringVectorConstIterator* this_, std.NarrowStringVectorConstIterator* _Right) 
@@ -719,7 +719,7 @@ internal unsafe partial class Module1
     internal static void destruct(std.abs* this_) 
         {  }
 
-    internal static void destruct(boost.aab*** ptr) 
+    internal static void destruct(boost.TrackControllerPtr*** ptr) 
         {  }
 
     internal static std.abt* _Make_iter(std.abc* this_, std.abt* _It) 
@@ -736,19 +736,19 @@ internal unsafe partial class Module1
         delete(*(void**)ptr);
     }
 
-    internal static void destruct(boost.aac*** ptr) 
+    internal static void destruct(boost.TransitionControllerPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.aad*** ptr) 
+    internal static void destruct(boost.GroupControllerPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.aae*** ptr) 
+    internal static void destruct(boost.TrimControllerPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.aaf*** ptr) 
+    internal static void destruct(boost.MediaControllerPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.aag*** ptr) 
+    internal static void destruct(boost.CursorEffectsControllerPtr*** ptr) 
         {  }
 
     internal static void destruct(std.aby* this_) 
@@ -768,10 +768,10 @@ internal unsafe partial class Module1
         return this_;
     }
 
-    internal static void destruct(boost.aaj*** ptr) 
+    internal static void destruct(boost.AudioEffectsBehaviorSharedPtr*** ptr) 
         {  }
 
-    internal static void swap(boost.aaj* this_, boost.aaj* other) 
+    internal static void swap(boost.AudioEffectsBehaviorSharedPtr* this_, boost.AudioEffectsBehaviorSharedPtr* other) 
     {
         EditorMediaLib.IAudioEffectsBehavior* tmp = *(EditorMediaLib.IAudioEffectsBehavior**)this_;
         *(EditorMediaLib.IAudioEffectsBehavior**)this_ = *(EditorMediaLib.IAudioEffectsBehavior**)other;
@@ -781,10 +781,10 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)this_ + 4) = tmp_pi;
     }
 
-    internal static void destruct(boost.aak*** ptr) 
+    internal static void destruct(boost.CursorEffectsBehaviorSharedPtr*** ptr) 
         {  }
 
-    internal static void swap(boost.aak* this_, boost.aak* other) 
+    internal static void swap(boost.CursorEffectsBehaviorSharedPtr* this_, boost.CursorEffectsBehaviorSharedPtr* other) 
     {
         EditorMediaLib.ICursorEffectsBehavior* tmp = *(EditorMediaLib.ICursorEffectsBehavior**)this_;
         *(EditorMediaLib.ICursorEffectsBehavior**)this_ = *(EditorMediaLib.ICursorEffectsBehavior**)other;
@@ -794,13 +794,13 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)this_ + 4) = tmp_pi;
     }
 
-    internal static void destruct(boost.aal*** ptr) 
+    internal static void destruct(boost.CaptionControllerPtr*** ptr) 
         {  }
 
-    internal static void destruct(boost.aam*** ptr) 
+    internal static void destruct(boost.SourceBinControllerSharedPtr*** ptr) 
         {  }
 
-    internal static void swap(boost.aam* this_, boost.aam* other) 
+    internal static void swap(boost.SourceBinControllerSharedPtr* this_, boost.SourceBinControllerSharedPtr* other) 
     {
         EditorMediaLib.ISourceBinController* tmp = *(EditorMediaLib.ISourceBinController**)this_;
         *(EditorMediaLib.ISourceBinController**)this_ = *(EditorMediaLib.ISourceBinController**)other;
@@ -810,10 +810,10 @@ internal unsafe partial class Module1
         *(boost.detail.sp_counted_base**)((byte*)this_ + 4) = tmp_pi;
     }
 
-    internal static void destruct(boost.aan*** ptr) 
+    internal static void destruct(boost.InterpolaterBehaviorSharedPtr*** ptr) 
         {  }
 
-    internal static void swap(boost.aan* this_, boost.aan* other) 
+    internal static void swap(boost.InterpolaterBehaviorSharedPtr* this_, boost.InterpolaterBehaviorSharedPtr* other) 
     {
         EditorMediaLib.IInterpolaterBehavior* tmp = *(EditorMediaLib.IInterpolaterBehavior**)this_;
         *(EditorMediaLib.IInterpolaterBehavior**)this_ = *(EditorMediaLib.IInterpolaterBehavior**)other;

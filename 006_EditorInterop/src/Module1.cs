@@ -132,14 +132,14 @@ internal partial class Module1
 		return pointer;
 	}
 
-	internal static unsafe boost.o* SharedPtrOInit(boost.o* pointer)
+	internal static unsafe boost.BehaviorProviderSharedPtr* SharedPtrOInit(boost.BehaviorProviderSharedPtr* pointer)
 	{
 		*(int*)pointer = 0;
 		*(int*)((nint)pointer + 4) = 0;
 		return pointer;
 	}
 
-	internal static unsafe boost.p* SharedPtrPInit(boost.p* pointer)
+	internal static unsafe boost.ProjectStateSharedPtr* SharedPtrPInit(boost.ProjectStateSharedPtr* pointer)
 	{
 		*(int*)pointer = 0;
 		*(int*)((nint)pointer + 4) = 0;
@@ -169,11 +169,11 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void SharedPtrORelease(boost.o*** pointer)
+	internal static unsafe void SharedPtrORelease(boost.BehaviorProviderSharedPtr*** pointer)
 	{
 	}
 
-	internal static unsafe void SharedPtrPRelease(boost.p*** pointer)
+	internal static unsafe void SharedPtrPRelease(boost.ProjectStateSharedPtr*** pointer)
 	{
 	}
 
@@ -584,19 +584,19 @@ internal partial class Module1
 		return (char*)buffer->_Ptr;
 	}
 
-	internal static unsafe boost.hw* DriveBehaviorPtrInit(boost.hw* pointer)
+	internal static unsafe boost.GoogleDriveBehaviorSharedPtr* DriveBehaviorPtrInit(boost.GoogleDriveBehaviorSharedPtr* pointer)
 	{
 		*(int*)pointer = 0;
 		*(int*)((nint)pointer + 4) = 0;
 		return pointer;
 	}
 
-	internal static unsafe EditorMediaLib.IGoogleDriveBehavior* GetDriveBehavior(boost.hw* pointer)
+	internal static unsafe EditorMediaLib.IGoogleDriveBehavior* GetDriveBehavior(boost.GoogleDriveBehaviorSharedPtr* pointer)
 	{
 		return *(EditorMediaLib.IGoogleDriveBehavior**)pointer;
 	}
 
-	internal static unsafe EditorMediaLib.IBehaviorProvider* GetBehaviorProvider(boost.o* pointer)
+	internal static unsafe EditorMediaLib.IBehaviorProvider* GetBehaviorProvider(boost.BehaviorProviderSharedPtr* pointer)
 	{
 		return *(EditorMediaLib.IBehaviorProvider**)pointer;
 	}
@@ -828,11 +828,11 @@ internal partial class Module1
 		return allocator;
 	}
 
-	internal static unsafe void DriveBehaviorPtrRelease(boost.hw*** pointer)
+	internal static unsafe void DriveBehaviorPtrRelease(boost.GoogleDriveBehaviorSharedPtr*** pointer)
 	{
 	}
 
-	internal static unsafe void DriveBehaviorPtrSwap(boost.hw* pointer, boost.hw* other)
+	internal static unsafe void DriveBehaviorPtrSwap(boost.GoogleDriveBehaviorSharedPtr* pointer, boost.GoogleDriveBehaviorSharedPtr* other)
 	{
 		// Swaps both halves of the shared pointer: the object pointer at offset 0 and the count
 		// pointer at offset 4.

@@ -25,33 +25,33 @@ namespace boost
     public struct UnlinkAudioBehaviorSharedPtr { }
     public struct VisualEffectsBehaviorSharedPtr { }
     public struct ZoomPanKeyframeBehaviorSharedPtr { }
-    public struct aaa { }
-    public struct aab { }
-    public struct aac { }
-    public struct aad { }
-    public struct aae { }
-    public struct aaf { }
-    public struct aag { }
-    public struct aaj { }
-    public struct aak { }
-    public struct aal { }
-    public struct aam { }
-    public struct aan { }
+    public struct MediaReporterPtr { }
+    public struct TrackControllerPtr { }
+    public struct TransitionControllerPtr { }
+    public struct GroupControllerPtr { }
+    public struct TrimControllerPtr { }
+    public struct MediaControllerPtr { }
+    public struct CursorEffectsControllerPtr { }
+    public struct AudioEffectsBehaviorSharedPtr { }
+    public struct CursorEffectsBehaviorSharedPtr { }
+    public struct CaptionControllerPtr { }
+    public struct SourceBinControllerSharedPtr { }
+    public struct InterpolaterBehaviorSharedPtr { }
     public struct bad_weak_ptr { }
-    public struct hw { }
+    public struct GoogleDriveBehaviorSharedPtr { }
     public struct jf { }
     public struct n { }
-    public struct o { }
-    public struct ot { }
-    public struct ou { }
-    public struct ov { }
-    public struct ow { }
-    public struct ox { }
-    public struct oy { }
-    public struct oz { }
-    public struct p { }
-    public struct pa { }
-    public struct pb { }
-    public struct pc { }
+    public struct BehaviorProviderSharedPtr { }
+    public struct CursorEffectReporterSharedPtr { }
+    public struct ScreenMetaDataReporterSharedPtr { }
+    public struct ZoomPanReporterSharedPtr { }
+    public struct CalloutReporterSharedPtr { }
+    public struct TransitionReporterSharedPtr { }
+    public struct GroupReporterSharedPtr { }
+    public struct AudioEffectsReporterSharedPtr { }
+    public struct ProjectStateSharedPtr { }
+    public struct VisualEffectsReporterSharedPtr { }
+    public struct CaptionReporterSharedPtr { }
+    public struct StitchedMediaReporterSharedPtr { }
     public struct sharedPtrReporter_t { }
 }
