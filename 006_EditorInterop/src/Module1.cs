@@ -132,14 +132,14 @@ internal partial class Module1
 		return pointer;
 	}
 
-	internal static unsafe boost.BehaviorProviderSharedPtr* SharedPtrOInit(boost.BehaviorProviderSharedPtr* pointer)
+	internal static unsafe boost.BehaviorProviderSharedPtr* BehaviorProviderSharedPtrInit(boost.BehaviorProviderSharedPtr* pointer)
 	{
 		*(int*)pointer = 0;
 		*(int*)((nint)pointer + 4) = 0;
 		return pointer;
 	}
 
-	internal static unsafe boost.ProjectStateSharedPtr* SharedPtrPInit(boost.ProjectStateSharedPtr* pointer)
+	internal static unsafe boost.ProjectStateSharedPtr* ProjectStateSharedPtrInit(boost.ProjectStateSharedPtr* pointer)
 	{
 		*(int*)pointer = 0;
 		*(int*)((nint)pointer + 4) = 0;
@@ -169,11 +169,11 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void SharedPtrORelease(boost.BehaviorProviderSharedPtr*** pointer)
+	internal static unsafe void BehaviorProviderSharedPtrRelease(boost.BehaviorProviderSharedPtr*** pointer)
 	{
 	}
 
-	internal static unsafe void SharedPtrPRelease(boost.ProjectStateSharedPtr*** pointer)
+	internal static unsafe void ProjectStateSharedPtrRelease(boost.ProjectStateSharedPtr*** pointer)
 	{
 	}
 
