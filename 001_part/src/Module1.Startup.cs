@@ -12,18 +12,18 @@ using CrtImplementationDetails;
 internal partial class Module1
 {
     // Per-process stage done, module initialized, native stage done, native runtime started here.
-    internal static bool ln;
-    internal static bool lo;
-    internal static bool lp;
-    internal static bool lt;
+    internal static bool perProcessStageDone;
+    internal static bool moduleInitialized;
+    internal static bool nativeStageDone;
+    internal static bool nativeStartedHere;
 
     // App domains that use the module.
-    internal static int lq;
+    internal static int appDomainCount;
 
     // The process at-exit list: its capacity, and its begin and end, kept encoded.
-    internal static uint lx;
-    internal static unsafe delegate*<void>* ly;
-    internal static unsafe delegate*<void>* lz;
+    internal static uint processExitListSize;
+    internal static unsafe delegate*<void>* processExitListBegin;
+    internal static unsafe delegate*<void>* processExitListEnd;
 
     // uint.MaxValue while the module is not being loaded from DllMain or through vcclrit.
     internal static uint __native_dllmain_reason = uint.MaxValue;
@@ -31,20 +31,20 @@ internal partial class Module1
     internal static __enative_startup_state __native_startup_state;
 
     [SecurityCritical]
-    internal static unsafe void qv(object value)
+    internal static unsafe void SetLockObjectHandle(object value)
     {
         lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
     }
 
     [SecurityCritical]
-    internal static unsafe object qw()
+    internal static unsafe object GetLockObject()
     {
         ValueType handle = GetLockObjectHandle();
         return handle == null ? null : ((GCHandle)handle).Target;
     }
 
     [SecurityCritical]
-    internal static unsafe void qx()
+    internal static unsafe void FreeLockObjectHandle()
     {
         if (lockHandle != null)
         {
@@ -56,9 +56,9 @@ internal partial class Module1
     [SecurityCritical]
     internal static unsafe int _atexit_m(delegate*<void> func)
     {
-        fixed (uint* size = &lx)
-        fixed (delegate*<void>** end = &lz)
-        fixed (delegate*<void>** begin = &ly)
+        fixed (uint* size = &processExitListSize)
+        fixed (delegate*<void>** end = &processExitListEnd)
+        fixed (delegate*<void>** begin = &processExitListBegin)
         {
             return _atexit_helper(func, size, end, begin);
         }
@@ -67,8 +67,8 @@ internal partial class Module1
     [SecurityCritical]
     internal static unsafe void _exit_callback()
     {
-        fixed (delegate*<void>** end = &lz)
-        fixed (delegate*<void>** begin = &ly)
+        fixed (delegate*<void>** end = &processExitListEnd)
+        fixed (delegate*<void>** begin = &processExitListBegin)
         {
             RunExitList(begin, end);
         }
@@ -108,25 +108,25 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void qf(LanguageSupport* p0);
+    internal static extern unsafe void InitializeLanguageSupport(LanguageSupport* p0);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void qi();
-
-    [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern bool pn();
+    internal static extern void RunProcessCleanup();
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern bool po();
+    internal static extern bool HasPerProcessStage();
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern void pr();
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static extern bool HasNativeStage();
+
+    [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern void InitializeDefaultDomainNative();
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
@@ -150,13 +150,13 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe AFX_MSGMAP* od();
+    internal static extern unsafe AFX_MSGMAP* ContainerWndGetThisMessageMap();
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe int of(ContainerWnd* p0, tagMSG* p1);
+    internal static extern unsafe int ContainerWndPreTranslateMessage(ContainerWnd* p0, tagMSG* p1);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void ou(std.ContainerWndPtrVector* p0, uint p1);
+    internal static extern unsafe void ContainerWndPtrVectorReserve(std.ContainerWndPtrVector* p0, uint p1);
 }

@@ -385,7 +385,7 @@ internal partial class Module1
 
     internal static unsafe void RegisterAtExitSecond() { _atexit_m(&ny); }
 
-    internal static unsafe AFX_MSGMAP* ContainerWndGetMessageMap(ContainerWnd* p) { return od(); }
+    internal static unsafe AFX_MSGMAP* ContainerWndGetMessageMap(ContainerWnd* p) { return ContainerWndGetThisMessageMap(); }
 
     internal static unsafe int ContainerWndTabInto(ContainerWnd* p, int shiftDirection)
     {
@@ -420,7 +420,7 @@ internal partial class Module1
     internal static unsafe int WPFNuevoPagePreTranslateMessage(WPFNuevoPage* p, tagMSG* pMsg)
     {
         ContainerWnd* pWnd = (ContainerWnd*)(*(int*)((nint)p + 8));
-        return of(pWnd, pMsg);
+        return ContainerWndPreTranslateMessage(pWnd, pMsg);
     }
 
     internal static unsafe int WPFNuevoPageTabInto(WPFNuevoPage* p, int shiftDirection)
@@ -432,8 +432,9 @@ internal partial class Module1
     internal static unsafe void VectorPushBack(std.ContainerWndPtrVector* p, ContainerWnd** _Val)
     {
         var last = (uint)(*(int*)((nint)p + 4));
-        // This checks whether _Val points into the vector's own storage. A reallocation by ou
-        // would leave such a pointer dangling, so it is turned into an index first.
+        // This checks whether _Val points into the vector's own storage. A reallocation by
+        // ContainerWndPtrVectorReserve would leave such a pointer dangling, so it is turned into
+        // an index first.
         if ((uint)(*(int*)p) <= (nuint)(nint)_Val && (nuint)(nint)_Val < last)
         {
             // The element index is taken before any growth, because it survives the move. For
@@ -441,9 +442,10 @@ internal partial class Module1
             uint index = (uint)(((nint)_Val - *(int*)p) >> 2);
             // The vector is full when last equals the end of capacity at offset 8. In that case it
             // grows by at least one slot before the write.
-            if ((int)last == *(int*)((nint)p + 8)) { ou(p, 1u); }
+            if ((int)last == *(int*)((nint)p + 8)) { ContainerWndPtrVectorReserve(p, 1u); }
 
-            // The source is re-read as base plus index*4 because ou may have moved the buffer.
+            // The source is re-read as base plus index*4 because ContainerWndPtrVectorReserve may
+            // have moved the buffer.
             ConstructElement((std.ContainerWndPtrAllocator*)((nint)p + 12),
                              (ContainerWnd**)(*(int*)((nint)p + 4)),
                              (ContainerWnd**)((int)(index * 4u) + *(int*)p));
@@ -452,7 +454,7 @@ internal partial class Module1
         {
             // _Val points outside the vector, so it stays valid across growth and can be copied
             // directly.
-            if ((int)last == *(int*)((nint)p + 8)) { ou(p, 1u); }
+            if ((int)last == *(int*)((nint)p + 8)) { ContainerWndPtrVectorReserve(p, 1u); }
 
             ConstructCopy((std.ContainerWndPtrAllocator*)((nint)p + 12),
                           (ContainerWnd**)(*(int*)((nint)p + 4)), _Val);
@@ -578,13 +580,13 @@ internal partial class Module1
     {
         // Initialization is needed when a per-process or per-appdomain stage is pending and not
         // yet done. The per-appdomain check also requires that native startup has not begun.
-        return (pn() && !ln) || (po() && !lp && (int)__native_startup_state == 0);
+        return (HasPerProcessStage() && !perProcessStageDone) || (HasNativeStage() && !nativeStageDone && (int)__native_startup_state == 0);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool GetIsInitialized()
     {
-        return lo;
+        return moduleInitialized;
     }
 
     internal static void ResetCctorInitialized()
@@ -626,7 +628,7 @@ internal partial class Module1
     internal static unsafe void InitializeDefaultAppDomain(LanguageSupport* p)
     {
         GCRootAssign((GCRootString*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        pr();
+        InitializeDefaultDomainNative();
     }
 
     [DebuggerStepThrough]
@@ -649,17 +651,17 @@ internal partial class Module1
         _exit_callback();
         // Flags are cleared after the exit callbacks run, so a later load starts its
         // initialization again.
-        ln = false;
-        if (lt)
+        perProcessStageDone = false;
+        if (nativeStartedHere)
         {
             // _cexit runs only if this module started the native runtime, and the startup state is
             // then reset for a possible reload.
             _cexit();
             __native_startup_state = default(__enative_startup_state);
-            lt = false;
+            nativeStartedHere = false;
         }
 
-        lp = false;
+        nativeStageDone = false;
         return 0;
     }
 
@@ -677,10 +679,10 @@ internal partial class Module1
         var flag2 = Interlocked.Exchange(ref uninitialized, 1) != 0;
         if (flag2) { return; }
 
-        // Only the last user of the shared count (lq) runs the final process-level cleanup in qi.
-        var unloadThread   = Interlocked.Decrement(ref lq) == 0;
+        // Only the last user of the shared count (appDomainCount) runs the final process-level cleanup in RunProcessCleanup.
+        var unloadThread   = Interlocked.Decrement(ref appDomainCount) == 0;
         RunAppExitCallback();
-        if (unloadThread) { qi(); }
+        if (unloadThread) { RunProcessCleanup(); }
     }
 
     [DebuggerStepThrough]
@@ -690,9 +692,9 @@ internal partial class Module1
     {
         try
         {
-            bool flag = Interlocked.Decrement(ref lq) == 0;
+            bool flag = Interlocked.Decrement(ref appDomainCount) == 0;
             RunAppExitCallback();
-            if (flag) { qi(); }
+            if (flag) { RunProcessCleanup(); }
         }
         catch (Exception nestedException)
         {
@@ -733,11 +735,11 @@ internal partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref lq);
+                Interlocked.Increment(ref appDomainCount);
                 flag = true;
             }
 
-            qf(p);
+            InitializeLanguageSupport(p);
         }
         catch (Exception innerException)
         {
@@ -798,14 +800,14 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void SetLockObject(object value) { lockHandle = null; qv(value); }
+    internal static unsafe void SetLockObject(object value) { lockHandle = null; SetLockObjectHandle(value); }
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockCreated()
     {
-        return qw() != null;
+        return GetLockObject() != null;
     }
 
     [SecurityCritical]
@@ -813,7 +815,7 @@ internal partial class Module1
     internal static void AddLockReference()
     {
         // The first reference creates the lock object and restarts the count. For example, two Add
-        // calls and then two Release calls free it once through qx.
+        // calls and then two Release calls free it once through FreeLockObjectHandle.
         if (!IsLockCreated())
         {
             SetLockObject(new object());
@@ -829,21 +831,21 @@ internal partial class Module1
     {
         lockRefCount--;
         // The lock is released only when the last reference goes away.
-        if (lockRefCount == 0) { qx(); }
+        if (lockRefCount == 0) { FreeLockObjectHandle(); }
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static void EnterLock()
     {
-        Monitor.Enter(qw());
+        Monitor.Enter(GetLockObject());
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal static void ExitLock()
     {
-        Monitor.Exit(qw());
+        Monitor.Exit(GetLockObject());
     }
 
     [SecurityCritical]
@@ -982,10 +984,10 @@ internal partial class Module1
             // Each list starts with 128 bytes, which is 32 four-byte entries, matching the initial
             // size of 32.
             var val  = Marshal.AllocHGlobal(128);
-            ly = (delegate*<void>*)EncodePointer(val.ToPointer());
+            processExitListBegin = (delegate*<void>*)EncodePointer(val.ToPointer());
             // Begin equals end, which means the list is empty.
-            lz = ly;
-            lx = 32u;
+            processExitListEnd = processExitListBegin;
+            processExitListSize = 32u;
             num                                = 1;
         }
 
