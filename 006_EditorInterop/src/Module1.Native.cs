@@ -30,51 +30,51 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void dsg(std.locale._Locimp* p0);
+    internal static extern unsafe void LocaleImplIncref(std.locale._Locimp* p0);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void bmp(std._Iterator_base12* p0, std._Iterator_base12* p1);
+    internal static extern unsafe void IteratorBaseAssign(std._Iterator_base12* p0, std._Iterator_base12* p1);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.WideString* bog(std.WideString* p0, std.WideString* p1, uint p2, uint p3);
+    internal static extern unsafe std.WideString* WideStringAssignRange(std.WideString* p0, std.WideString* p1, uint p2, uint p3);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.WideString* bog(std.WideString* p0, char* p1, uint p2);
+    internal static extern unsafe std.WideString* WideStringAssignRange(std.WideString* p0, char* p1, uint p2);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.NarrowString* bst(std.NarrowString* p0, std.NarrowString* p1, uint p2, uint p3);
+    internal static extern unsafe std.NarrowString* NarrowStringAssignRange(std.NarrowString* p0, std.NarrowString* p1, uint p2, uint p3);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe std.NarrowString* bst(std.NarrowString* p0, sbyte* p1, uint p2);
+    internal static extern unsafe std.NarrowString* NarrowStringAssignRange(std.NarrowString* p0, sbyte* p1, uint p2);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void brs(EditorMediaLib.GoogleFileType* p0);
+    internal static extern unsafe void DestroyGoogleFileType(EditorMediaLib.GoogleFileType* p0);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void brq(EditorMediaLib.GoogleBasicFileType* p0);
+    internal static extern unsafe void DestroyGoogleBasicFileType(EditorMediaLib.GoogleBasicFileType* p0);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void brp(EditorMediaLib.GoogleBasicFileType* p0, EditorMediaLib.GoogleBasicFileType* p1);
+    internal static extern unsafe void CopyConstructGoogleBasicFileType(EditorMediaLib.GoogleBasicFileType* p0, EditorMediaLib.GoogleBasicFileType* p1);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void btd(std.GoogleBasicFileTypeVector* p0, uint p1);
+    internal static extern unsafe void GoogleBasicFileTypeVectorReserve(std.GoogleBasicFileTypeVector* p0, uint p1);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe EditorMediaLib.GoogleBasicFileType* bvq(uint p0, int p1);
+    internal static extern unsafe EditorMediaLib.GoogleBasicFileType* AllocateGoogleBasicFileTypes(uint p0, int p1);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe char* bpa(uint p0, int p1);
+    internal static extern unsafe char* AllocateWideChars(uint p0, int p1);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
@@ -86,15 +86,15 @@ internal partial class Module1
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe sbyte* dso(uint p0);
+    internal static extern unsafe sbyte* AllocateBuffer(uint p0);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void dsn(void* p0);
+    internal static extern unsafe void FreeBuffer(void* p0);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void dst(CSMediaLib.Point* p0);
+    internal static extern unsafe void PointDestroy(CSMediaLib.Point* p0);
 
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]

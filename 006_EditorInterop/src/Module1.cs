@@ -35,7 +35,7 @@ internal partial class Module1
 		// pointers.
 		iterator->_Myproxy = null;
 		iterator->_Mynextiter = null;
-		Module1.bmp(iterator, _Right);
+		Module1.IteratorBaseAssign(iterator, _Right);
 		return iterator;
 	}
 
@@ -76,11 +76,11 @@ internal partial class Module1
 
 	internal static unsafe std.locale* LocaleCopy(std.locale* target, std.locale* _Right)
 	{
-		// The locale shares its implementation object with _Right; dsg is called on that shared
-		// pointer.
+		// The locale shares its implementation object with _Right; LocaleImplIncref is called on that
+		// shared pointer.
 		std.locale._Locimp* ptr = _Right->_Ptr;
 		target->_Ptr = ptr;
-		Module1.dsg(ptr);
+		Module1.LocaleImplIncref(ptr);
 		return target;
 	}
 
@@ -101,7 +101,7 @@ internal partial class Module1
 		str->_Mysize = 0;
 		str->_Myres = 7;
 		*(short*)&str->_Bx = 0;
-		Module1.bog(str, _Right, 0u, uint.MaxValue);
+		Module1.WideStringAssignRange(str, _Right, 0u, uint.MaxValue);
 		return str;
 	}
 
@@ -210,7 +210,7 @@ internal partial class Module1
 
 	internal static unsafe char* WideCharAllocate(std.WideCharAllocator* allocator, uint _Count)
 	{
-		return Module1.bpa(_Count, 0);
+		return Module1.AllocateWideChars(_Count, 0);
 	}
 
 	internal static unsafe uint WideCharAllocatorMaxSize(std.WideCharAllocator* allocator)
@@ -318,13 +318,13 @@ internal partial class Module1
 
 	internal static unsafe msclr.interop.details.gl* CharBufferInit(msclr.interop.details.gl* buffer, uint _size)
 	{
-		buffer->_Ptr = Module1.dso(_size);
+		buffer->_Ptr = Module1.AllocateBuffer(_size);
 		return buffer;
 	}
 
 	internal static unsafe void CharBufferDestroy(msclr.interop.details.gl* buffer)
 	{
-		Module1.dsn(buffer->_Ptr);
+		Module1.FreeBuffer(buffer->_Ptr);
 	}
 
 	internal static unsafe sbyte* CharBufferGet(msclr.interop.details.gl* buffer)
@@ -411,7 +411,7 @@ internal partial class Module1
 
 	internal static unsafe void MediaTransformDestroy(GoMediaLib.MediaTransform* transform)
 	{
-		Module1.dst((CSMediaLib.Point*)((nint)transform + 24));
+		Module1.PointDestroy((CSMediaLib.Point*)((nint)transform + 24));
 	}
 
 	internal static unsafe void ColorDestroy(CSMediaLib.Color* color)
@@ -479,7 +479,7 @@ internal partial class Module1
 		str->_Myres = 15;
 		str->_Mysize = 0;
 		*(sbyte*)&str->_Bx = 0;
-		Module1.bst(str, _Right, 0u, uint.MaxValue);
+		Module1.NarrowStringAssignRange(str, _Right, 0u, uint.MaxValue);
 		return str;
 	}
 
@@ -534,7 +534,7 @@ internal partial class Module1
 		str->_Myres = 7;
 		str->_Mysize = 0;
 		*(short*)&str->_Bx = 0;
-		Module1.bog(str, _Ptr, _Count);
+		Module1.WideStringAssignRange(str, _Ptr, _Count);
 		return str;
 	}
 
@@ -549,7 +549,7 @@ internal partial class Module1
 
 	internal static unsafe std.WideString* WideStringAssign(std.WideString* str, std.WideString* _Right)
 	{
-		return Module1.bog(str, _Right, 0u, uint.MaxValue);
+		return Module1.WideStringAssignRange(str, _Right, 0u, uint.MaxValue);
 	}
 
 	internal static unsafe uint WideStringSize(std.WideString* str)
@@ -570,13 +570,13 @@ internal partial class Module1
 		{
 			byteCount = uint.MaxValue;
 		}
-		buffer->_Ptr = (char*)Module1.dso(byteCount);
+		buffer->_Ptr = (char*)Module1.AllocateBuffer(byteCount);
 		return buffer;
 	}
 
 	internal static unsafe void WideCharBufferDestroy(msclr.interop.details.gk* buffer)
 	{
-		Module1.dsn(buffer->_Ptr);
+		Module1.FreeBuffer(buffer->_Ptr);
 	}
 
 	internal static unsafe char* WideCharBufferGet(msclr.interop.details.gk* buffer)
@@ -633,7 +633,7 @@ internal partial class Module1
 			// built at _Mylast.
 			if (last == list->_Myend)
 			{
-				Module1.btd(list, 1u);
+				Module1.GoogleBasicFileTypeVectorReserve(list, 1u);
 			}
 			EditorMediaLib.GoogleBasicFileType* source = (EditorMediaLib.GoogleBasicFileType*)(index * 88 + (nint)list->_First);
 			EditorMediaLib.GoogleBasicFileType* target = list->_Mylast;
@@ -641,7 +641,7 @@ internal partial class Module1
 			{
 				if (target != null)
 				{
-					Module1.brp(target, source);
+					Module1.CopyConstructGoogleBasicFileType(target, source);
 				}
 			}
 			catch
@@ -657,14 +657,14 @@ internal partial class Module1
 		{
 			if (last == list->_Myend)
 			{
-				Module1.btd(list, 1u);
+				Module1.GoogleBasicFileTypeVectorReserve(list, 1u);
 			}
 			EditorMediaLib.GoogleBasicFileType* target = list->_Mylast;
 			try
 			{
 				if (target != null)
 				{
-					Module1.brp(target, _Val);
+					Module1.CopyConstructGoogleBasicFileType(target, _Val);
 				}
 			}
 			catch
@@ -820,7 +820,7 @@ internal partial class Module1
 
 	internal static unsafe std.WideString* WideStringAssignCopy(std.WideString* str, std.WideString* _Right)
 	{
-		return Module1.bog(str, _Right, 0u, uint.MaxValue);
+		return Module1.WideStringAssignRange(str, _Right, 0u, uint.MaxValue);
 	}
 
 	internal static unsafe std.WideCharAllocator* WideCharAllocator(std.WideCharAllocator* allocator)
@@ -898,7 +898,7 @@ internal partial class Module1
 				{
 					// Each element is destroyed before the block is freed. Elements are 176 bytes
 					// apart.
-					Module1.brs(current);
+					Module1.DestroyGoogleFileType(current);
 					current = (EditorMediaLib.GoogleFileType*)((nint)current + 176);
 				}
 				while (current != last);
@@ -946,7 +946,7 @@ internal partial class Module1
 
 	internal static unsafe std.NarrowString* NarrowStringAssign(std.NarrowString* str, std.NarrowString* _Right)
 	{
-		return Module1.bst(str, _Right, 0u, uint.MaxValue);
+		return Module1.NarrowStringAssignRange(str, _Right, 0u, uint.MaxValue);
 	}
 
 	internal static unsafe std.NarrowStringIterator* NarrowStringBegin(std.NarrowString* str, std.NarrowStringIterator* iterator)
@@ -1065,7 +1065,7 @@ internal partial class Module1
 		{
 			do
 			{
-				Module1.brs(ptr);
+				Module1.DestroyGoogleFileType(ptr);
 				ptr = (EditorMediaLib.GoogleFileType*)((nint)ptr + 176);
 			}
 			while (ptr != _Last);
@@ -1095,7 +1095,7 @@ internal partial class Module1
 
 	internal static unsafe std.NarrowString* NarrowStringAssignCopy(std.NarrowString* str, std.NarrowString* _Right)
 	{
-		return Module1.bst(str, _Right, 0u, uint.MaxValue);
+		return Module1.NarrowStringAssignRange(str, _Right, 0u, uint.MaxValue);
 	}
 
 	internal static unsafe uint NarrowStringMaxSize(std.NarrowString* str)
@@ -1110,7 +1110,7 @@ internal partial class Module1
 		{
 			do
 			{
-				Module1.brq(ptr);
+				Module1.DestroyGoogleBasicFileType(ptr);
 				ptr = (EditorMediaLib.GoogleBasicFileType*)((nint)ptr + 88);
 			}
 			while (ptr != _Last);
@@ -1124,7 +1124,7 @@ internal partial class Module1
 
 	internal static unsafe EditorMediaLib.GoogleBasicFileType* BasicFileAllocate(std.GoogleBasicFileTypeAllocator* allocator, uint _Count)
 	{
-		return Module1.bvq(_Count, 0);
+		return Module1.AllocateGoogleBasicFileTypes(_Count, 0);
 	}
 
 	internal static unsafe uint BasicFileAllocatorMaxSize(std.GoogleBasicFileTypeAllocator* allocator)
@@ -1200,7 +1200,7 @@ internal partial class Module1
 			{
 				return;
 			}
-			Module1.brp(_Pdest, _Src);
+			Module1.CopyConstructGoogleBasicFileType(_Pdest, _Src);
 		}
 		catch
 		{
@@ -1221,7 +1221,7 @@ internal partial class Module1
 			{
 				return;
 			}
-			Module1.brp(_Pdest, _Src);
+			Module1.CopyConstructGoogleBasicFileType(_Pdest, _Src);
 		}
 		catch
 		{
