@@ -1208,12 +1208,14 @@ internal partial class Module1
         
         bool cancel = false;
         DrariZo.IProgress _pProgress = new IGoogleDriveProgressAdapter(pProgress);
-        gd.UploadFile(path, title, folderID, _pProgress, 
+        int rv = 0;
+        // A failed upload, such as one with no Drive space left, returns ~0.
+        if (!gd.UploadFile(path, title, folderID, _pProgress, 
             (GoogleDrivePrivacySetting)nPrivacy,
-            ref cancel);
+            ref cancel))
+            rv = ~rv;
 
-        // Upload failures are not reported, and 0 is always returned once the handle resolves.
-        return 0;
+        return rv;
     }
 
     internal static unsafe int GoogleDriveDownloadFile(

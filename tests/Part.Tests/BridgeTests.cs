@@ -135,6 +135,9 @@ namespace Part.Tests
                 Assert.Equal(-1, Module1.GoogleDriveDownloadFile(drive, url, (int)clip.GetSize(), file, (IGoogleDriveProgress*)progress.Pointer));
                 Assert.False(File.Exists(target));
             }
+            _server.QuotaBytesTotal = 1;
+            fixed (char* file = path, title = "full.mp4")
+                Assert.Equal(-1, Module1.GoogleDriveUploadFile(drive, file, title, null, null, 0));
             Assert.Equal(0, Module1.GoogleDriveFree(&drive));
         }
 
