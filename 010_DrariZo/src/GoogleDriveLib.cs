@@ -281,7 +281,7 @@ namespace DrariZo
 
 			// Create the cancellation token.
 			m_cancel = new CancellationTokenSource();
-			Task t = request.UploadAsync();
+			Task t = request.UploadAsync(m_cancel.Token);
 
 			try
 			{
@@ -290,6 +290,8 @@ namespace DrariZo
 			}
 			catch (OperationCanceledException)
 			{
+				// The upload is let finish, so that it reports to pProgress no more once this returns.
+				try { t.Wait(); } catch (AggregateException) { }
 			}
 
 			bResult = true;
@@ -347,7 +349,7 @@ namespace DrariZo
 			FilesResource.InsertRequest fir = _Service.Files.Insert(folder);
 			createdFolder = SOLVOFENGoogleDriveHelper.ExecuteRequestWithExponentialBackoff<Google.Apis.Drive.v2.Data.File>(fir);
  
-			if (createdFolder != null && String.IsNullOrEmpty(createdFolder.Id))
+			if (createdFolder == null || String.IsNullOrEmpty(createdFolder.Id))
 			{
 				return false;
 			}

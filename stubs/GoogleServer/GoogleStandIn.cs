@@ -40,6 +40,11 @@ namespace GoogleServer
         public bool HasYouTubeChannel = true;
 
         /// <summary>
+        /// While set, making a Drive file or folder answers 500, as when Drive's back end fails.
+        /// </summary>
+        public bool FailFileInserts;
+
+        /// <summary>
         /// Files in one page of a listing; the rest follow by nextPageToken.
         /// </summary>
         public int PageSize = 100;
@@ -183,7 +188,10 @@ namespace GoogleServer
                     Reply(context, 200, Partial(page, query["fields"]));
                     break;
                 case "POST /drive/v2/files":
-                    Reply(context, 200, CreateFile(JObject.Parse(Encoding.UTF8.GetString(body)), null));
+                    if (FailFileInserts)
+                        Reply(context, 500, Error(500, "Backend Error"));
+                    else
+                        Reply(context, 200, CreateFile(JObject.Parse(Encoding.UTF8.GetString(body)), null));
                     break;
                 case "GET /drive/v2/files/{id}":
                     JObject file = FindFile(id);

@@ -82,6 +82,9 @@ namespace GoogleServices.Tests
         public void CreatesAppFolderSharedByLinkOnce()
         {
             var drive = SignIn();
+            Server.FailFileInserts = true;
+            Assert.False(drive.CreateSOLVOFENFolder());
+            Server.FailFileInserts = false;
             Assert.True(drive.CreateSOLVOFENFolder());
             Assert.False(drive.CreateSOLVOFENFolder());
 
@@ -138,6 +141,13 @@ namespace GoogleServices.Tests
             Assert.Equal(100, progress.Reported.Last());
             Assert.True(drive.GetUploadURL(ref url));
             Assert.Equal((string)file["alternateLink"], url);
+
+            // A cancelled upload has stopped reporting once UploadFile returns.
+            var cancelled = new Progress { Cancel = true };
+            drive.UploadFile(path, "Cancelled.mp4", folderId, cancelled, GoogleDrivePrivacySetting.GOOGLEDRIVE_Private, ref noSpace);
+            int reported = cancelled.Reported.Count;
+            System.Threading.Thread.Sleep(1000);
+            Assert.Equal(reported, cancelled.Reported.Count);
         }
 
         [Fact]
