@@ -26,6 +26,7 @@ namespace CloudServices.Tests
             Assert.Equal(new[] { "hello", "bye" }, reader.GetAssetsInCollection("news").Select(a => a.Name));
             Assert.Equal("{\"Title\":\"Bye\"}", reader.GetAssetsInCollection("news", "name:bye").Single().Content);
             Assert.Equal("hello", reader.GetAsset("news", "hello").AssetKey);
+            Assert.Equal(new DateTime(2026, 3, 4), reader.GetAsset("news", "hello").EndDate);
 
             writer.DeleteAsset("news", "hello");
             Assert.Throws<ResourceDoesNotExistException>(() => reader.GetAsset("news", "hello"));

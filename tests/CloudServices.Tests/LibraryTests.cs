@@ -75,6 +75,7 @@ namespace CloudServices.Tests
             Assert.Equal(new[] { "F0", "F1" }, first.Publishes.Select(p => p.Title));
             Assert.Equal(new[] { "F2" }, second.Publishes.Select(p => p.Title));
             Assert.Null(second.NextPageStartIndex);
+            Assert.Equal("Drive", _library.ListPublishesAsync(destination).Result.Name);
         }
 
         [Fact]

@@ -349,11 +349,7 @@ namespace ObsaDex.CloudServices.Api.Apis.Library
                                  HandleErrorResponses(response, HttpStatusCode.OK);
                                  VerifyDeserializationSuccess(response, HttpStatusCode.OK);
 
-                                 return new PublishListing
-                                 {
-                                     NextPageStartIndex = response.Data.NextPageStartIndex,
-                                     Publishes = response.Data.Publishes.Select(ConvertResponseToPublishSummary).ToList()
-                                 };
+                                 return ConvertPublishListingResponseModelToPublishListing(response);
                              });
         }
 

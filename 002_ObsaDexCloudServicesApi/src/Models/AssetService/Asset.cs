@@ -1,12 +1,13 @@
 using System;
 using System.Runtime.Serialization;
 using Newtonsoft.Json;
+using RestSharp.Deserializers;
 
 namespace ObsaDex.CloudServices.Api.Models.AssetService
 {
     /// <summary>
     /// Wire names match the property names except StartDate and EndDate, which go out as Start and
-    /// End.
+    /// End and are read by that name.
     /// </summary>
     [DataContract]
     public class Asset
@@ -27,9 +28,11 @@ namespace ObsaDex.CloudServices.Api.Models.AssetService
 		public string Name { get; set; }
 
 		[DataMember(Name = "Start")]
+		[DeserializeAs(Name = "Start")]
 		public DateTime StartDate { get; set; }
 
 		[DataMember(Name = "End")]
+		[DeserializeAs(Name = "End")]
 		public DateTime EndDate { get; set; }
     }
 }
