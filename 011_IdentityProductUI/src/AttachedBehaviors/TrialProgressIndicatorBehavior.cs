@@ -83,9 +83,9 @@ namespace Identity.Product.UI.AttachedBehaviors
             //    than the Start to avoid this bug.
             if (Position == UpperLimit)
             {
-                // This branch does not set IsLargeArc, so it keeps whatever the last partial value
-                // left there.
+                // A full circle needs the large arc, or the 0.05 offset draws a tiny arc.
                 AssociatedObject.Point = new Point(StartPt.X + 0.05, StartPt.Y);
+                AssociatedObject.IsLargeArc = true;
                 return;
             }
 
