@@ -22,6 +22,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         private readonly IPlayheadInfoProvider _playheadInfoProvider;
         private readonly IWaveformProvider _waveformProvider;
         private readonly ITimelineCommandProvider _timelineCommandProvider;
+        private bool _rangeDragOnSelectionLine;
 
         /// <summary>
         /// The constructor does two things: (1) gets references to the timeline, track,
@@ -209,6 +210,7 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
         public void StartDoubleKeyframeRangeDrag(ObjectId mediaId, KeyframeType keyframeType, DoubleKeyframeViewModel keyframeBeingDragged, bool draggingAudioSelectionLine)
         {
+            _rangeDragOnSelectionLine = draggingAudioSelectionLine;
             if (!draggingAudioSelectionLine)
             {
                 _track.StartDoubleKeyframeRangeDrag(mediaId, keyframeType);
@@ -270,10 +272,9 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
 
         public void EndDoubleKeyframeRangeDrag(ObjectId mediaId, KeyframeType keyframeType, bool continueDrag)
         {
-            // The branch follows the playhead selection state at the time the drag ends, not the
-            // flag given when it started. The two must agree, or the track ends a different drag
-            // than the one it began.
-            if (_playheadInfoProvider.IsPlayheadSelection)
+            // The branch follows the flag given when the drag started, so the track ends the
+            // same drag it began.
+            if (_rangeDragOnSelectionLine)
             {
                 _track.EndDoubleKeyframeRangeSelectionDrag(continueDrag);
             }
@@ -341,9 +342,9 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
                 return;
             foreach (var keyframe in keyframes)
             {
-                // The keyframe's own time is passed back, so only its value changes. Each keyframe
-                // is moved by the same delta from the value it holds when it is reached.
-                _track.DoubleKeyframeDrag(mediaId, keyframe.Id, KeyframeType.AudioLevel, Convert.ToInt64(keyframe.KeyframeTime),
+                // The keyframe's own stored time is passed back, so only its value changes. Each
+                // keyframe is moved by the same delta from the value it holds when it is reached.
+                _track.DoubleKeyframeDrag(mediaId, keyframe.Id, KeyframeType.AudioLevel, Convert.ToInt64(keyframe.KeyframeTimeNoAdjust),
                                           keyframe.KeyframeValue + delta);
             }
         }

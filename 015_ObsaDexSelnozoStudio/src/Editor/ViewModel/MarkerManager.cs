@@ -610,8 +610,8 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         {
             MarkerViewModel marker = TimelineMarkers.MarkerWithId(e.ParamId);
             if (marker == null) return;
-            marker.GlobalTime =  _mediaProvider.GlobalStartTimeOfMedia(_mediaProvider.MediaFromId(e.MediaId), false) + marker.ParametricTime;
             marker.ParametricTime = e.ParamTime;
+            marker.GlobalTime =  _mediaProvider.GlobalStartTimeOfMedia(_mediaProvider.MediaFromId(e.MediaId), false) + marker.ParametricTime;
             marker.Text = e.ParamText;
             LoadMarkerThumbnail(e.ParamId);
         }

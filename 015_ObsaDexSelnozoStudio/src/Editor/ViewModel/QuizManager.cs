@@ -612,8 +612,8 @@ namespace ObsaDex.SelnozoStudio.Editor.ViewModel
         {
             QuizViewModel quiz = TimelineQuizzes.QuizWithId(e.ParamId);
             if (quiz == null) return;
-            quiz.GlobalTime =  _mediaProvider.GlobalStartTimeOfMedia(_mediaProvider.MediaFromId(e.MediaId), false) + quiz.ParametricTime;
             quiz.ParametricTime = e.ParamTime;
+            quiz.GlobalTime =  _mediaProvider.GlobalStartTimeOfMedia(_mediaProvider.MediaFromId(e.MediaId), false) + quiz.ParametricTime;
             quiz.Text = e.ParamText;
             LoadQuizThumbnail(e.ParamId);
         }

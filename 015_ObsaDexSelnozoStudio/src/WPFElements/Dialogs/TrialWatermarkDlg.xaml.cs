@@ -70,6 +70,13 @@ namespace WPFElements.Dialogs
                 this.Close();
             }
         }
+
+        private void CloseButton_Clicked(object sender, RoutedEventArgs e)
+        {
+            _Result = TrialWatermarkDlgResult.CancelProduction;
+            this.Close();
+        }
+
         private void ProduceWithoutWatermark_Clicked(object sender, RoutedEventArgs e)
         {
             // validate license key before we produce without watermark
