@@ -60,6 +60,7 @@ namespace CloudServices.Tests
             Assert.Equal("clip.mp4", _library.GetPublish(destination, _library.GetJobAsync(rootJob.JobId).Result.PublishId).FileName);
             var detail = _library.GetPublish(destination, summary.PublishId);
             Assert.Equal("demo.mp4", detail.FileName);
+            Assert.Equal(PublishType.Folder, _library.GetPublishAsync(destination, folder).Result.PublishType);
             Assert.Equal("frames", new WebClient().DownloadString(detail.DownloadUrl));
         }
 

@@ -5,6 +5,7 @@ using ObsaDex.CloudServices.Api.Apis.AssetService;
 using ObsaDex.CloudServices.Api.Apis.Assessment;
 using ObsaDex.CloudServices.Api.Apis.Errors;
 using ObsaDex.CloudServices.Api.Apis.Library;
+using ObsaDex.CloudServices.Api.Apis.Presentation;
 using ObsaDex.CloudServices.Api.Apis.Profile;
 using ObsaDex.CloudServices.Api.Clients.Upload;
 using ObsaDex.CloudServices.Api.Models.AssetService;
@@ -31,6 +32,7 @@ namespace CloudServices.Tests
             Assert.Throws<UnauthorizedException>(() => new CollectionApi(forged, config).CreateCollection(new CreateCollectionRequest { Name = "n", Title = "t", Description = "d" }));
             Assert.Throws<UnauthorizedException>(() => new ProfileApi(forged, _cloud.Url).GetProfile("me", "default"));
             Assert.Throws<UnauthorizedException>(() => new AssessmentApi(forged, _cloud.Url.TrimEnd('/')).GetAssessment("any"));
+            Assert.Throws<PresentApiException>(() => new AccountApi(forged, config).GetRegistrationToken());
         }
     }
 }

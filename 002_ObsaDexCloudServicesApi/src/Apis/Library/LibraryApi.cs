@@ -411,8 +411,6 @@ namespace ObsaDex.CloudServices.Api.Apis.Library
                                  HandleErrorResponses(response, HttpStatusCode.OK);
                                  VerifyDeserializationSuccess(response, HttpStatusCode.OK);
 
-                                 response.Data.PublishType = PublishType.File;
-
                                  return response.Data;
                              });
         }

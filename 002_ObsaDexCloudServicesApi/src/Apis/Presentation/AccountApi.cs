@@ -1,6 +1,7 @@
 using RestSharp;
 using System;
 using System.Globalization;
+using System.Net;
 using ObsaDex.CloudServices.Api.Apis.Presentation.Model;
 using ObsaDex.CloudServices.Api.OAuth;
 
@@ -63,14 +64,19 @@ namespace ObsaDex.CloudServices.Api.Apis.Presentation
         }
 
         /// <summary>
-        /// Only transport or deserialization failures throw here; a non-success HTTP status with no
-        /// exception returns whatever Data was parsed, possibly null.
+        /// Transport or deserialization failures throw first; any status other than 200 throws
+        /// after them.
         /// </summary>
         private static void HandleErrors(IRestResponse<RegistrationToken> response)
         {
             if (response.ErrorException != null)
             {
                 throw new PresentApiException(string.Format("registration token request failed: {0}", response.ErrorException.Message), response.ErrorException);
+            }
+
+            if (response.StatusCode != HttpStatusCode.OK)
+            {
+                throw new PresentApiException(string.Format("registration token request failed with status code: {0}", response.StatusCode));
             }
         }
     }
