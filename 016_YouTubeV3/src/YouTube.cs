@@ -247,7 +247,7 @@ namespace YouTubeV3
 
             // The Videos.Insert method call uploads the video file with its metadata; UploadAsync then
             // uploads the file in chunks.
-            using (var fileStream = new FileStream(strFile, FileMode.Open))
+            using (var fileStream = new FileStream(strFile, FileMode.Open, FileAccess.Read))
             {
                 m_lBytesTotal = fileStream.Length;
                 var videosInsertRequest = _Service.Videos.Insert(video, "snippet,status", fileStream, "video/*");

@@ -66,8 +66,9 @@ namespace GoogleServices.Tests
             string video = WriteFile("clip.mp4", 600 * 1024), captions = WriteFile("clip.srt", 0), url = null;
             File.WriteAllText(captions, "1\n00:00:00,000 --> 00:00:01,000\nHello\n");
 
-            Assert.True(youTube.UploadFile(video, "My clip", "A clip", "cats,dogs", "22", captions, YouTube.Privacy.Unlisted,
-                YouTube.Comments.Comments_Allowed, true, true, progress, YouTubeDefines.DEVELOPER_TAG));
+            using (new FileStream(video, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(youTube.UploadFile(video, "My clip", "A clip", "cats,dogs", "22", captions, YouTube.Privacy.Unlisted,
+                    YouTube.Comments.Comments_Allowed, true, true, progress, YouTubeDefines.DEVELOPER_TAG));
 
             var uploaded = Server.Videos.Single();
             string id = (string)uploaded["id"];
