@@ -945,7 +945,7 @@ internal partial class Module1
                                                                   new IntPtr((int)(*__pexit_list_size * 4 + 8)));
                             end   = (delegate*<void>*)((nint)block.ToPointer() - (nint)begin + (nint)end);
                             begin = (delegate*<void>*)block.ToPointer();
-                            *__pexit_list_size = *__pexit_list_size + 4;
+                            *__pexit_list_size = *__pexit_list_size + 2;
                         }
                     }
 

@@ -533,7 +533,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 
 	/// <summary>
 	/// Splits the full height evenly into TrackCount rows, with index 0 at the bottom. TrackCount
-	/// must be positive; zero divides to an infinite or NaN row height.
+	/// starts at one row and must stay positive; zero divides to an infinite or NaN row height.
 	/// </summary>
 	public class StretchMediaPanel : BasicMediaPanel
 	{
@@ -541,7 +541,7 @@ namespace ObsaDex.SelnozoStudio.EditorUI
 				"TrackCount",
 				typeof(long),
 				typeof(BasicMediaPanel),
-				new FrameworkPropertyMetadata(0L, FrameworkPropertyMetadataOptions.AffectsMeasure));
+				new FrameworkPropertyMetadata(1L, FrameworkPropertyMetadataOptions.AffectsMeasure));
 
 		public static readonly DependencyProperty MediaTrackIndexProperty = DependencyProperty.RegisterAttached(
 				"MediaTrackIndex",
